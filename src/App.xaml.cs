@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace Wpf.CartesianChart.ConstantChanges
+{
+    public partial class App : Application
+    {
+    }
+}

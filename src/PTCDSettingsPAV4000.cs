@@ -1,0 +1,571 @@
+using System;
+using System.Globalization;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace Wpf.CartesianChart.ConstantChanges
+{
+    /// <summary>
+    /// Interaction logic for PtcdSettingsPAV4000.xaml
+    /// </summary>
+    public partial class PtcdSettingsPAV4000 : Window
+    {
+        private dynamic maf;
+        private UsbComms usbDevice;
+        private int Sensorspecifictype; 
+        private FtResult status;
+        public SensorProtocol sensor;
+        private ConstantChangesChart sensormodel;
+
+        /// <summary>
+        /// Electronic module commands
+        /// </summary>
+        public const byte CMD_SETTINGS_MODE = 0xF0;
+        private const byte CMD_SETTINGS_OFFSET = 0xe2;
+        private const byte CMD_SETTINGS_GAIN = 0xe3;
+        private const byte CMD_SETTINGS_GET_OFFSET = 0xd3;
+        private const byte CMD_SETTINGS_GET_GAIN = 0xd4;
+
+      
+        /// <summary>
+        /// I2C Voltage setting message length（i.e. 1 + (*)）
+        /// </summary>
+        private const int I2C_CMD_MSG_LEN = 1;
+        private const int I2C_VOLTAGE_SETTING_MSG_LEN = 3;
+
+        /// <summary>
+        /// I2C PGA setting message length（i.e. 1 + (*)）
+        /// </summary>
+        private const int I2C_PGA_SETTING_MSG_LEN = 3;
+
+        /// <summary>
+        /// I2C Voltage setting message Data Index
+        /// </summary>
+
+        private const int I2C_CMD_MSG_IDX = 0;
+        private const int I2C_VOLTAGE_LOW_IDX = 1;
+        private const int I2C_VOLTAGE_HIGH_IDX = 2;
+
+        /// <summary>
+        /// I2C PGA setting message Data Index
+        /// </summary>
+        private const int I2C_PGA_IDX = 1;
+        private const int I2C_PGA_2ND_BYTE_IDX = 2;
+        private const int I2C_PGA_2ND_BYTE_VAL = 0;
+
+        private const int I2C_RAWDATA_SETTING_MSG_LEN = 6;
+
+        /// <summary>
+        /// Shift Bits 
+        /// </summary>
+        private const int SHIFT_ONE_BYTE = 8;
+
+        /// <summary>
+        /// Mask Bits 
+        /// </summary>
+        private const int MASK_HIGH_BYTE = 0xFF00;
+        private const int MASK_LOW_BYTE = 0x00FF;
+
+        /// <summary>
+        /// Voltage Settings
+        /// </summary>
+        private const int VOLTAGE_LOW_VAL = 0X00;
+        private const int VOLTAGE_HIGH_VAL = 0X04;
+
+        /// <summary>
+        /// Pop Up Messages
+        /// </summary>
+        private const string MSG_RESTART_DEV = "Settings changed. Please power cycle the sensor for settings to take effect.";
+        private const string MSG_SENSOR_NOT_FOUND = "Sensor not found.";
+        private const string MSG_VOLTAGE_BOUNDS = "Voltage must be between 0 and 4 Volts.";
+
+        /// <summary>
+        /// Message Captions
+        /// </summary>
+        private const string MSG_CAPTION_SETTINGS = "Settings";
+        private const string MSG_CAPTION_ERROR = "Error";
+
+        /// <summary>
+        /// Regular Expressions
+        /// </summary>
+        private const string REGEX_DECIMAL_ONLY = "^[0-9]*$";
+        public object Maf { get; set; }
+
+        /// <summary>
+        /// Selected I2C Address（i.e. the sensor you will be reading from）
+        /// </summary>
+        public int Selectedadress { get; set; }
+        private ushort I2C_ADDRESS1 = 0x50;
+        
+        /// <summary>
+        /// Constructor for PtcdSettingsPAV4000
+        /// </summary>
+        public PtcdSettingsPAV4000()
+        {
+            InitializeComponent();
+            usbDevice = UsbComms.Instance;
+            maf = usbDevice.GetUsb();
+            sensor = new SensorC1();
+            
+            Console.WriteLine("I2C_ADDRESS = 0x{0:X02}", I2C_ADDRESS1);
+            Console.WriteLine("Sensorspecifictype1：{0}", Sensorspecifictype);
+            // Only the filter row and its help label are visible in this window; offset, gain and
+            // zero-raw are hidden.
+            Offset1.Visibility = Visibility.Hidden;
+            ZeroRaw1.Visibility = Visibility.Hidden;
+            Gain1.Visibility = Visibility.Hidden;
+            Filter1.Visibility = Visibility.Visible;
+            PMF8X.Visibility = Visibility.Visible;
+            PMF8X.Content = "Gain: 1, 2, 4, 8, 16, \n\rFilter: 0 = F1, 1 = F2, 2 = F4, 3 = F8, 4 = F16,  \n\r5 = F32, 6 = F64, 7 = F128(default = 7)";
+        }
+
+
+
+        /// <summary>
+        /// 热电压计算函数
+        /// </summary>
+        /// <param name="hv"></param>
+        /// <returns></returns>
+        private int calculateHeaterVoltageVal(decimal hv)
+        {
+            int resbits = 12;
+            int maxBridgeVoltage = 5;
+
+            //VDD＝5V，峰值热电器＝4V
+            //计算热电偶电压的数字值：hcv =（（2 ^分辨率 - 1）/最大电桥电压）* 4f 
+            int tempDecAry = (int)Math.Pow(2, resbits) - 1;     //O point: (2^12)-1
+            tempDecAry = tempDecAry / maxBridgeVoltage;            //O point: 4095/5 = 819
+            tempDecAry = (int)((decimal)tempDecAry * hv);          //O point: (4095/5)*4
+
+            return tempDecAry;
+        }
+        /// <summary>
+        /// Set offset button
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void BtnSetOffset_Click(object sender, RoutedEventArgs e)
+        {
+            byte[] tempAryBx = new byte[3];             // Local data transmission array (send)
+            decimal OffsetTemp = default(Decimal);      // Local variable
+            byte ByteH = 0x00;                          // Local value, A high
+            byte ByteL = 0x00;                          // Local value, A low
+            MessageBoxButton btnsettings = System.Windows.MessageBoxButton.OK;
+
+         
+                //Check the shortcut: prevent null input writing wrong values
+                if (txtOffset.Text != "")
+                {
+                //Switch current to decimal
+                OffsetTemp = Convert.ToDecimal(txtOffset.Text,
+                new CultureInfo("en-US"));
+                }
+                // Only the low 16 bits of the integer part are sent. Fractions are truncated, and
+                // negative values go out as their two's-complement low 16 bits. An empty box sends
+                // 0.
+                ByteH= (byte)(((int)OffsetTemp & MASK_HIGH_BYTE) >> SHIFT_ONE_BYTE);
+                ByteL = (byte)((int)OffsetTemp & MASK_LOW_BYTE);
+
+                //state switches to cali mode
+                sensor.Command =CMD_SETTINGS_MODE;
+                tempAryBx[0]= sensor.Command;
+
+                maf.Write(sensor.Address, tempAryBx, I2C_CMD_MSG_LEN);
+                //write information
+                sensor.Command = CMD_SETTINGS_OFFSET;
+                tempAryBx[0] = sensor.Command;
+                tempAryBx[1] = ByteL;
+                tempAryBx[2] = ByteH;
+                // The sensor receives a three-byte frame: the command, then the low byte, then the
+                // high byte.
+                maf.Write(sensor.Address, tempAryBx, I2C_VOLTAGE_SETTING_MSG_LEN);
+      }
+
+        private void NumberValidationTextBox(object sender, TextCompositionEventArgs e)
+        {
+            // txtGain's text is checked here even when the event comes from txtFilter, which
+            // shares this handler. Only the digits 0-9 are accepted, so negative or decimal input
+            // cannot be typed.
+            string text = txtGain.Text + e.Text;
+            Regex regex = new Regex(REGEX_DECIMAL_ONLY);
+            e.Handled = !regex.IsMatch(text);
+        }
+
+        /// <summary>
+        /// Set gain button
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void BtnSetGain_Click(object sender, RoutedEventArgs e)
+        {
+            byte[] tempAryBx= new byte[3];             // Local data transmission array (send)
+
+            // An empty box leaves -1, which goes out as 0xFF, 0xFF because of the 16-bit masking
+            // below.
+            decimal dcBar =-1;
+            byte ByteH = 0x00;                          // Local value, A high
+            byte ByteL = 0x00;                          // Local value, A low
+            MessageBoxButton btnsettings = System.Windows.MessageBoxButton.OK;
+
+            //Check the shortcut: prevent null input writing wrong values
+            if (txtGain.Text != "")
+            {
+                //Switch current to decimal
+                dcBar = Convert.ToDecimal(txtGain.Text,
+                new CultureInfo("en-US"));
+            }
+            sensor.Command = CMD_SETTINGS_MODE;
+            tempAryBx[0] = sensor.Command;
+            //state switches to cali mode
+            maf.Write(sensor.Address, tempAryBx, I2C_CMD_MSG_LEN);
+
+            // The decimal-to-int cast truncates the fraction, and a value outside the int range
+            // throws OverflowException.
+            Int32 dummy = (Int32)dcBar;
+            ByteH = (byte)((dummy & MASK_HIGH_BYTE) >> SHIFT_ONE_BYTE);
+            ByteL = (byte)(dummy & MASK_LOW_BYTE);
+            
+            sensor.Command = CMD_SETTINGS_GAIN;
+            tempAryBx[0] = sensor.Command;
+            tempAryBx[1] = ByteL;
+            tempAryBx[2] = ByteH;
+            maf.Write(sensor.Address, tempAryBx, I2C_VOLTAGE_SETTING_MSG_LEN);
+        }
+
+
+        /// <summary>
+        /// Read offset button
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void btnGetOffset_Click(object sender, RoutedEventArgs e)
+        {
+            byte[] tempAryBx = new byte[3];             // Local data transmission array (send)
+            MessageBoxButton btnsettings = System.Windows.MessageBoxButton.OK;
+
+            sensor.Command = CMD_SETTINGS_GET_OFFSET;
+            tempAryBx[0] = sensor.Command;
+
+            maf.Write(sensor.Address, tempAryBx, I2C_CMD_MSG_LEN);
+            tempAryBx = maf.Read(sensor.Address);
+            // Checksum is the two's complement of the low byte of the sum of the two data bytes,
+            // so byte0 + byte1 + byte2 wraps to zero mod 256. Example: data 0x34, 0x12 sum to
+            // 0x46, giving 0xFF - 0x46 + 1 = 0xBA.
+            int ChkSum = ((MASK_LOW_BYTE - ((tempAryBx[2] + tempAryBx[1]) & MASK_LOW_BYTE)) + 1) & MASK_LOW_BYTE;
+
+            // The value arrives little-endian: byte 1 is the low byte and byte 2 the high byte,
+            // matching the order the set methods write.
+            int offset = ((int)tempAryBx[2] << 8) | (int)tempAryBx[1];
+
+
+            if (ChkSum == tempAryBx[0])
+            {
+                //Update display UI, need to ensure that this call occurs in the UI thread, see http://stackoverflow.com/questions/3689275/updating-ui-info-using-wpf-and-multithreading
+                this.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    txtOffset.Text = offset.ToString();
+                }));
+            }
+        }
+
+
+
+
+        private void btnGetGain_Click(object sender, RoutedEventArgs e)
+        {
+            byte[] tempAryBx = new byte[3];             // Local data transmission array (send)
+            MessageBoxButton btnsettings = System.Windows.MessageBoxButton.OK;
+
+            sensor.Command = CMD_SETTINGS_GET_GAIN; ;
+            tempAryBx[0] = sensor.Command;
+            maf.Write(sensor.Address, tempAryBx, I2C_CMD_MSG_LEN);
+            tempAryBx = maf.Read(sensor.Address);
+            int ChkSum = ((MASK_LOW_BYTE - ((tempAryBx[2] + tempAryBx[1]) & MASK_LOW_BYTE)) + 1) & MASK_LOW_BYTE;
+
+            int Gain = ((int)tempAryBx[2] << 8) | (int)tempAryBx[1];
+
+
+            if (ChkSum == tempAryBx[0])
+            {
+                this.Dispatcher.BeginInvoke(new Action(() =>
+                {
+
+                    txtGain.Text = Gain.ToString();
+
+                }));
+            }
+        }
+        private void txtGain_TextChanged(object sender, TextChangedEventArgs e)
+        {
+
+        }
+        /// <summary>
+        /// Adjust the offset until the raw zero value is within 2% of the target
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void BtnSetZeroRaw_Click(object sender, RoutedEventArgs e)
+        {
+            MessageBoxButton btnsettings = System.Windows.MessageBoxButton.OK;
+            // The starting offset is read from the sensor without checking its checksum, so a
+            // corrupt read becomes the starting point for the search.
+            int Offset = GetOffset();
+            int ZeroRawtet = GetZeroRaw();
+            double temp = ZeroRawtet;
+            // The window is ±2% of the target taken from the text box, truncated toward zero.
+            // Example: target 8000 gives 160, so the accepted range is 7840 to 8160 inclusive. A
+            // target of 0 or an empty box gives a window of exactly 0.
+            int ZeroRawmax = ZeroRawtet + (int)(temp * 0.02);
+            int ZeroRawmin = ZeroRawtet - (int)(temp * 0.02);
+            // GetRawData computes a checksum but never compares it, so every reading in the loop
+            // is used as returned.
+            int Zerorawnew = GetRawData();
+            System.Windows.MessageBox.Show("Please wait a moment！", "Message");
+
+            int convergetimes = 0;
+            // Each pass moves the offset by one step toward the window and then re-reads. At
+            // roughly 200 ms per read plus 150 ms per write, the 150-pass limit gives up after
+            // about 50 seconds. This loop runs on the UI thread, so the text boxes do not repaint
+            // until it returns.
+            while ( Zerorawnew < ZeroRawmin || Zerorawnew > ZeroRawmax)
+            {
+                Thread.Sleep(200);
+                Zerorawnew = GetRawData();
+                convergetimes = convergetimes + 1;
+                if (convergetimes == 150)
+                {
+                    Thread.Sleep(300);
+                    txtOffset.Text = Offset.ToString();
+                    txtZeroRaw.Text = Zerorawnew.ToString();
+                    System.Windows.MessageBox.Show("Unable to adjust to the target value, please reset or adjust", "Message");
+                    return;
+                }
+
+                // A reading above the window lowers the offset and one below raises it. This
+                // assumes a larger offset raises the raw reading.
+                if (Zerorawnew > ZeroRawmax)
+                {
+                    Offset = Offset - 1;
+                    Thread.Sleep(150);
+                    SetOffset(Offset);
+                }
+
+                else if (Zerorawnew < ZeroRawmin)
+                {
+                    Offset = Offset + 1;
+                    Thread.Sleep(150);
+                    SetOffset(Offset);
+                }
+                txtOffset.Text = Offset.ToString();
+                txtZeroRaw.Text = Zerorawnew.ToString();
+
+            }//endwhile
+            return;
+
+        }
+        /// <summary>
+        /// Read raw zero value button
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void btnGetZeroRaw_Click(object sender, RoutedEventArgs e)
+        {
+
+            byte[] tempAryBx = new byte[6];             // Local data transmission array (send)
+            MessageBoxButton btnsettings = System.Windows.MessageBoxButton.OK;
+
+            sensor.Command = 0xd0;
+            tempAryBx[0] = sensor.Command;
+            maf.Write(sensor.Address, tempAryBx, I2C_CMD_MSG_LEN);
+            tempAryBx = maf.Read(sensor.Address);
+            // This checksum covers bytes 1, 2, 4 and 5 plus a constant 0xFF in place of byte 3, so
+            // byte 3 itself never affects the result.
+            int ChkSum = ((MASK_LOW_BYTE - ((tempAryBx[5] + tempAryBx[4] + MASK_LOW_BYTE + tempAryBx[2] + tempAryBx[1]) & MASK_LOW_BYTE)) + 1) & MASK_LOW_BYTE;
+            // Unlike offset and gain, the raw zero reading is big-endian: byte 1 is the high byte
+            // and byte 2 the low byte.
+            int ZeroRaw = (int)(tempAryBx[1] << 8) | (int)(tempAryBx[2]);
+
+            if (ChkSum == tempAryBx[0])//check sum
+            {
+                //Update display UI, need to ensure that this call occurs in the UI thread, see http://stackoverflow.com/questions/3689275/updating-ui-info-using-wpf-and-multithreading
+                this.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    txtZeroRaw.Text = ZeroRaw.ToString();
+                }));
+            }
+
+
+        }
+
+        /// <summary>
+        /// This performs the same two-write sequence as the Set Offset button, but takes an int
+        /// directly. Only the low 16 bits are sent.
+        /// </summary>
+        private void SetOffset(int OffsetTemp)
+        {
+            // Set offset
+            byte[] tempAryBx = new byte[3];
+            byte ByteH;                          // Local value, A high
+            byte ByteL;
+
+
+            ByteH = (byte)((OffsetTemp & MASK_HIGH_BYTE) >> SHIFT_ONE_BYTE);
+            ByteL = (byte)(OffsetTemp & MASK_LOW_BYTE);
+
+            sensor.Command = CMD_SETTINGS_MODE;
+            tempAryBx[0] = sensor.Command;
+
+            maf.Write(sensor.Address, tempAryBx, I2C_CMD_MSG_LEN);
+
+            sensor.Command = CMD_SETTINGS_OFFSET;
+            tempAryBx[0] = sensor.Command;
+            tempAryBx[1] = ByteL;
+            tempAryBx[2] = ByteH;
+            maf.Write(sensor.Address, tempAryBx, I2C_VOLTAGE_SETTING_MSG_LEN);
+
+        }
+        //Rawdata 电压 
+        private int GetRawData()
+        {
+            byte[] tempAryBx = new byte[I2C_RAWDATA_SETTING_MSG_LEN];             // Local data transmission array (send)
+            sensor.Command = 0xd0;
+            tempAryBx[0] = sensor.Command;
+            maf.Write(sensor.Address, tempAryBx, I2C_CMD_MSG_LEN);
+            tempAryBx = maf.Read(sensor.Address);
+
+            int ChkSum = ((MASK_LOW_BYTE - ((tempAryBx[5] + tempAryBx[4] + MASK_LOW_BYTE + tempAryBx[2] + tempAryBx[1]) & MASK_LOW_BYTE)) + 1) & MASK_LOW_BYTE;
+
+            int rawdata = (int)(tempAryBx[1] << 8) | (int)(tempAryBx[2]);
+
+            return rawdata;
+        }
+
+        // Get offset
+        private int GetOffset()
+        {
+            byte[] tempAryBx = new byte[3];
+
+            sensor.Command = CMD_SETTINGS_GET_OFFSET;
+            tempAryBx[0] = sensor.Command;
+            maf.Write(sensor.Address, tempAryBx, I2C_CMD_MSG_LEN);
+            tempAryBx = maf.Read(sensor.Address);
+            int ChkSum = ((MASK_LOW_BYTE - ((tempAryBx[2] + tempAryBx[1]) & MASK_LOW_BYTE)) + 1) & MASK_LOW_BYTE;
+            int offset = ((int)tempAryBx[2] << 8) | (int)tempAryBx[1];
+
+            return offset;
+
+        }
+
+        private int GetZeroRaw()
+        {
+            byte[] tempAryBx = new byte[3];             // Local data transmission array (send)
+            decimal ZeroRawTemp = default(Decimal);
+            if (txtZeroRaw.Text != "")
+            {
+                //Switch current to decimal
+                ZeroRawTemp = Convert.ToDecimal(txtZeroRaw.Text,
+                new CultureInfo("en-US"));
+            }
+
+            // This takes the target from the text box, not from the sensor. Casting to int
+            // truncates the fraction, and an empty box gives 0.
+            return (int)ZeroRawTemp;
+        }
+        //Filter setting
+        private void BtnSetFilter_Click(object sender, RoutedEventArgs e)
+        {
+            MessageBoxButton btnsettings = System.Windows.MessageBoxButton.OK;
+            byte[] tempAryBx = new byte[3];             // Local data transmission array (send)
+            decimal Filter = -1;
+            int FILTER = 0;
+            byte ByteH = 0x00;                          // Local value, A high
+            byte ByteL = 0x00;                          // Local value, A low
+            //Check the shortcut: prevent null input writing wrong values
+            if (txtFilter.Text != "")
+            {
+                //Switch current to decimal
+                Filter = Convert.ToDecimal(txtFilter.Text,
+                new CultureInfo("en-US"));
+            }
+
+            sensor.Command = CMD_SETTINGS_MODE;
+
+            tempAryBx[0] = sensor.Command;
+
+            maf.Write(sensor.Address, tempAryBx, I2C_CMD_MSG_LEN);
+            // The 100 ms pause after entering settings mode comes before the filter write, unlike
+            // the offset and gain paths, which write immediately.
+            System.Threading.Thread.Sleep(100);
+
+            FILTER = (int)Filter;
+
+            // Only 0 to 7 are written; an empty box gives -1, which passes this test too and is
+            // sent as 0xFF, 0xFF.
+            if (FILTER < 8)
+            {
+                ByteH = (byte)((FILTER & MASK_HIGH_BYTE) >> SHIFT_ONE_BYTE);
+                ByteL = (byte)(FILTER & MASK_LOW_BYTE);
+                Console.WriteLine("setFilter:");
+                Console.WriteLine("{0}", FILTER);
+                Console.WriteLine("{0}", ByteL);
+
+                //write information
+                sensor.Command =0xe7;
+                tempAryBx[0] = sensor.Command;
+                tempAryBx[1] = ByteL;
+                tempAryBx[2] = ByteH;
+                maf.Write(sensor.Address, tempAryBx, I2C_PGA_SETTING_MSG_LEN);
+                
+            }
+            else
+            {
+                System.Windows.MessageBox.Show("Please reset \n\r FILTERED_F1 = 0;          \n\r FILTERED_F2 = 1;           \n\r FILTERED_F4 = 2;           \n\r FILTERED_F8 = 3;            \n\r FILTERED_F16 =4;           \n\r FILTERED_F32 = 5;          \n\r FILTERED_F64 = 6;          \n\r FILTERED_F128 = 7;",
+                    "Message");
+            }
+        }
+        /// <summary>
+        /// Read filter button
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void btnGetFilter_Click(object sender, RoutedEventArgs e)
+        {
+
+            byte[] tempAryBx = new byte[3];             // Local data transmission array (send)
+            MessageBoxButton btnsettings = System.Windows.MessageBoxButton.OK;
+
+            sensor.Command = 0xd7;
+
+            tempAryBx[0] = sensor.Command;
+
+            maf.Write(sensor.Address, tempAryBx, I2C_CMD_MSG_LEN);
+            tempAryBx = maf.Read(sensor.Address);
+            int ChkSum = ((MASK_LOW_BYTE - ((tempAryBx[2] + tempAryBx[1]) & MASK_LOW_BYTE)) + 1) & MASK_LOW_BYTE;
+
+            // Only the low three bits of byte 1 hold the filter code (0 to 7). Byte 2 is counted
+            // in the checksum but is otherwise ignored.
+            int FILTERED = tempAryBx[1]& 0X7;
+
+            if (ChkSum == tempAryBx[0])
+            {
+                //Update display UI, need to ensure that this call occurs in the UI thread, see http://stackoverflow.com/questions/3689275/updating-ui-info-using-wpf-and-multithreading
+                this.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    txtFilter.Text = FILTERED.ToString();
+                }));
+            }
+            else
+            {
+                this.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    // The text "FN" is shown when the checksum fails.
+                    txtFilter.Text = "FN";
+                }));
+
+            }
+        }
+    }
+}

@@ -1,0 +1,537 @@
+#pragma warning disable CS1591
+#pragma warning disable CS0618 // Veraltet
+#pragma warning disable CS0219 // Variable ist zugewiesen, aber ihr Wert wird niemals verwendet
+using LibUsbDotNet;
+using LibUsbDotNet.Main;
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Globalization;
+using System.Threading;
+using System.Text.RegularExpressions;
+
+
+
+namespace Wpf.CartesianChart.ConstantChanges
+{
+    public partial class PtcdSettings5PMF2 : Window
+    {
+        public object Maf
+        {
+            get;
+            set;
+        }
+
+        private dynamic maf;
+        private UsbComms usbDevice;
+
+        private ushort I2C_ADDRESS1 = 0x50;
+        private int Sensorspecifictype;
+
+        public int Selectedadress
+        {
+            get;
+            set;
+        }
+
+        private FtResult status;
+
+        public SensorProtocol sensor;
+
+        ConstantChangesChart sensormodel;
+
+        /// <summary>
+        /// All setting rows start hidden, and only the "No available settings" label is shown, so
+        /// the buttons cannot be clicked unless the rows are made visible elsewhere.
+        /// </summary>
+        public PtcdSettings5PMF2()
+        {
+            InitializeComponent();
+            // UsbComms.Instance is shared; maf is whatever GetUsb returns and is called
+            // dynamically, so Write and Read are resolved at run time.
+            usbDevice = UsbComms.Instance;
+            maf = usbDevice.GetUsb();
+
+            sensor = new SensorPmf();
+            Offset1.Visibility = Visibility.Hidden;
+            ZeroRaw1.Visibility = Visibility.Hidden;
+            Gain1.Visibility = Visibility.Hidden;
+            Filter1.Visibility = Visibility.Hidden;
+            Label5PMF2.Visibility = Visibility.Visible;
+            Label5PMF2.Content = "     No available settings";
+
+        }
+
+
+        public const byte CMD_SETTINGS_MODE = 0xF0;
+        private const byte CMD_SETTINGS_OFFSET = 0xE2;
+        private const byte CMD_SETTINGS_GAIN = 0xE3;
+        private const byte CMD_SETTINGS_GET_OFFSET = 0xD3;
+        private const byte CMD_SETTINGS_GET_GAIN = 0xD4;
+
+        private const int I2C_CMD_MSG_LEN = 1;
+        private const int I2C_VOLTAGE_SETTING_MSG_LEN = 3;
+        private const int I2C_PGA_SETTING_MSG_LEN = 3;
+
+        private const int I2C_CMD_MSG_IDX = 0;
+        private const int I2C_VOLTAGE_LOW_IDX = 1;
+        private const int I2C_VOLTAGE_HIGH_IDX = 2;
+
+        private const int I2C_PGA_IDX = 1;
+        private const int I2C_PGA_2ND_BYTE_IDX = 2;
+        private const int I2C_PGA_2ND_BYTE_VAL = 0x00;
+
+        private const int I2C_RAWDATA_SETTING_MSG_LEN = 6;
+
+        private const int SHIFT_ONE_BYTE = 8;
+        private const int MASK_HIGH_BYTE = 0xFF00;
+        private const int MASK_LOW_BYTE = 0x00FF;
+
+        private const int VOLTAGE_LOW_VAL = 0;
+        private const int VOLTAGE_HIGH_VAL = 4;
+
+        private const string MSG_RESTART_DEV = "Settings changed. Please power cycle the sensor for settings to take effect.";
+        private const string MSG_SENSOR_NOT_FOUND = "Sensor not found.";
+        private const string MSG_VOLTAGE_BOUNDS = "Voltage must be between 0 and 4 Volts.";
+
+        private const string MSG_CAPTION_SETTINGS = "Settings";
+        private const string MSG_CAPTION_ERROR = "Error";
+
+        private const string REGEX_DECIMAL_ONLY = "^[0-9]*";
+
+        /// <summary>
+        /// Scales a voltage onto a 12-bit range over a 5 V full scale. Integer division gives 4095
+        /// / 5 = 819 counts per volt, so hv = 2.5 returns 2047.
+        /// </summary>
+        private int calculateHeaterVoltageVal(decimal hv)
+        {
+
+            int resolution = 12;
+
+            int fsr = (int)Math.Ceiling(5.0);
+
+            int maxval = (int)(Math.Pow(2, resolution) - 1) / fsr;
+            maxval = (int)((decimal)maxval * hv);
+
+            return maxval;
+        }
+
+        private void BtnSetOffset_Click(object sender, RoutedEventArgs e)
+        {
+
+            byte[] buf = new byte[3];
+            decimal targetOffset = 0;
+
+            byte LowByteOffset = 0x00;
+            byte HighByteOffset = 0x00;
+
+            MessageBoxButton dialogbutton = MessageBoxButton.OK;
+
+            // An empty box sends offset 0.
+            if (txtOffset.Text != "")
+            {
+                targetOffset = Convert.ToDecimal(txtOffset.Text, new CultureInfo("en-US"));
+            }
+
+
+            // Despite the names, LowByteOffset holds bits 8-15 and HighByteOffset holds bits 0-7.
+            // For example, 300 = 0x012C gives buf[1] = 0x2C and buf[2] = 0x01, which is the order
+            // btnGetOffset_Click reads back as (buf[2] << 8) | buf[1].
+            LowByteOffset = (byte)((((int)targetOffset) & MASK_HIGH_BYTE) >> SHIFT_ONE_BYTE);
+            HighByteOffset = (byte)(((int)targetOffset) & MASK_LOW_BYTE);
+
+            // set enter setting mode command
+            sensor.Command = 0xF0;
+
+            // Every write of a setting is preceded by the 0xF0 settings-mode command as its own
+            // one-byte transfer.
+            buf[0] = sensor.Command;
+            maf.Write(sensor.Address, buf, 1);
+
+            // Create I2C msg
+            sensor.Command = CMD_SETTINGS_OFFSET;
+            buf[I2C_CMD_MSG_IDX] = sensor.Command;
+            buf[I2C_PGA_IDX] = HighByteOffset;
+            buf[I2C_PGA_2ND_BYTE_IDX] = LowByteOffset;
+
+
+            maf.Write(sensor.Address, buf, 3);
+        }
+
+        /// <summary>
+        /// Validates the combined text of txtGain even when the event comes from txtFilter, since
+        /// both boxes use this handler.
+        /// </summary>
+        private void NumberValidationTextBox(object sender, TextCompositionEventArgs e)
+        {
+
+            string proposedText = txtGain.Text + e.Text;
+
+            Regex reg = new Regex(REGEX_DECIMAL_ONLY);
+            e.Handled = !reg.IsMatch(proposedText);
+        }
+
+        private void BtnSetGain_Click(object sender, RoutedEventArgs e)
+        {
+            byte[] buf = new byte[3];
+            decimal hv = -1;
+            int iVal = 0;
+            byte hb = 0x00;
+            byte lb = 0x00;
+
+            MessageBoxButton dialogbutton = MessageBoxButton.OK;
+
+
+            // An empty box leaves hv at -1, which becomes iVal -1 and is sent as 0xFF, 0xFF.
+            if (txtGain.Text != "")
+            {
+                hv = Convert.ToDecimal(txtGain.Text, new CultureInfo("en-US"));
+            }
+
+            // Change to setting mode
+            sensor.Command = 0xF0;
+            buf[0] = sensor.Command;
+            maf.Write(sensor.Address, buf, 1);
+
+            iVal = (int)hv;
+            hb = (byte)((iVal & MASK_HIGH_BYTE) >> SHIFT_ONE_BYTE);
+            lb = (byte)(iVal & MASK_LOW_BYTE);
+
+            // Create I2C msg
+            sensor.Command = CMD_SETTINGS_GAIN;
+            // Gain goes out low byte first at index 1 and high byte at index 2, with the command
+            // byte at index 0.
+            buf[I2C_VOLTAGE_LOW_IDX] = lb;
+            buf[I2C_VOLTAGE_HIGH_IDX] = hb;
+            buf[I2C_CMD_MSG_IDX] = sensor.Command;
+
+            maf.Write(sensor.Address, buf, 3);
+        }
+
+        private void btnGetOffset_Click(object sender, RoutedEventArgs e)
+        {
+
+            byte[] buf = new byte[3];
+
+            MessageBoxButton dialogbutton = MessageBoxButton.OK;
+
+            // set get offset command
+            sensor.Command = CMD_SETTINGS_GET_OFFSET;
+            buf[I2C_CMD_MSG_IDX] = sensor.Command;
+            maf.Write(sensor.Address, buf, 1);
+
+            buf = maf.Read(sensor.Address);
+
+            // The reply is checksum, low byte, high byte. A valid reply has buf[0] equal to the
+            // two's complement of buf[1] + buf[2], so all three bytes sum to 0 mod 256. For
+            // example, bytes 0x2C and 0x01 sum to 0x2D, so the checksum is 0xFF - 0x2D + 1 = 0xD3.
+            int hvrev = (MASK_LOW_BYTE - (buf[2] + buf[1]) + 1) & MASK_LOW_BYTE;
+
+
+
+            int offset = (int)((buf[2] << SHIFT_ONE_BYTE) | buf[1]);
+
+            // The text box is only updated when the checksum matches; otherwise it keeps its
+            // previous text and no message is shown.
+            if (hvrev == buf[0])
+            {
+                // BeginInvoke queues the update on the window's dispatcher, so the text changes
+                // after this handler returns.
+                this.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    txtOffset.Text = offset.ToString();
+                }));
+            }
+
+        }
+
+        private void btnGetGain_Click(object sender, RoutedEventArgs e)
+        {
+
+
+            byte[] buf = new byte[3];
+
+            MessageBoxButton dialogbutton = MessageBoxButton.OK;
+
+            // set get gain command
+            sensor.Command = CMD_SETTINGS_GET_GAIN;
+            buf[I2C_CMD_MSG_IDX] = sensor.Command;
+            maf.Write(sensor.Address, buf, 1);
+
+            buf = maf.Read(sensor.Address);
+
+            // checksum check
+            int hvrev = (MASK_LOW_BYTE - (buf[2] + buf[1]) + 1) & MASK_LOW_BYTE;
+
+            int gvoltage = (int)((buf[2] << SHIFT_ONE_BYTE) | buf[1]);
+
+            if (hvrev == buf[0])
+            {
+                this.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    txtGain.Text = gvoltage.ToString();
+                }));
+            }
+        }
+
+        private void txtGain_TextChanged(object sender, TextChangedEventArgs e)
+        {
+
+        }
+
+        /// <summary>
+        /// Steps the sensor offset by one count per pass until the raw output lies within ±2% of
+        /// the value in the Zero Raw box.
+        /// </summary>
+        private void BtnSetZeroRaw_Click(object sender, RoutedEventArgs e)
+        {
+
+            MessageBoxButton dialogbutton = MessageBoxButton.OK;
+            // The offset is read from the sensor here, not from the text box, so each adjustment
+            // steps from the stored value.
+            int tmpOffset = GetOffset();
+            int ZeroRaw = GetZeroRaw();
+            double ZeroRawBuffer = ZeroRaw;
+            // The band is truncated to whole counts. For example, ZeroRaw 1000 gives a band of
+            // 980..1020, and ZeroRaw 40 gives 40 + 0 = 40..40.
+            int ZeroRawMax = ZeroRaw + (int)(ZeroRawBuffer * 0.02);//Offset setting range
+            int ZeroRawMin = ZeroRaw - (int)(ZeroRawBuffer * 0.02);//Offset setting range
+            int tmpRawData = GetRawData();
+            MessageBox.Show("Please wait a moment！", "Message");
+            int i = 0;
+            // Each pass waits about 200 ms before reading and 150 ms before writing, so the
+            // 150-pass limit bounds the loop to roughly 150 × 350 ms ≈ 52 s. The loop runs on the
+            // UI thread.
+            while (tmpRawData < ZeroRawMin || tmpRawData > ZeroRawMax)
+            {
+                System.Threading.Thread.Sleep(200);
+                tmpRawData = GetRawData();
+                i++;
+                if (i == 150)
+                {
+                    System.Threading.Thread.Sleep(300);
+                    txtOffset.Text = tmpOffset.ToString();
+                    txtZeroRaw.Text = tmpRawData.ToString();
+                    MessageBox.Show("Unable to adjust to the target value, please reset or adjust", "Message");
+                    return;
+                }
+
+                // Output above the band lowers the offset by one; output below raises it. This
+                // assumes a higher offset gives higher raw output.
+                if (tmpRawData > ZeroRawMax)
+                {
+                    tmpOffset--;
+                    System.Threading.Thread.Sleep(150);
+                    SetOffset(tmpOffset);
+
+                }
+
+                else if (tmpRawData < ZeroRawMin)
+                {
+                    tmpOffset++;
+                    System.Threading.Thread.Sleep(150);
+                    SetOffset(tmpOffset);
+                }
+                txtOffset.Text = tmpOffset.ToString();
+                txtZeroRaw.Text = tmpRawData.ToString();
+            }
+        }
+
+        private void btnGetZeroRaw_Click(object sender, RoutedEventArgs e)
+        {
+            byte[] buf = new byte[6];
+
+            MessageBoxButton dialogbutton = MessageBoxButton.OK;
+
+            // set get raw data command
+            sensor.Command = 0xD0;
+            buf[I2C_CMD_MSG_IDX] = sensor.Command;
+            maf.Write(sensor.Address, buf, 1);
+
+            buf = maf.Read(sensor.Address);
+
+            // The raw-data reply uses six bytes, and the checksum covers bytes 1, 2, 4 and 5 plus
+            // a constant 0xFF in place of buf[3]. A valid reply makes Check equal buf[0].
+            int Check = (MASK_LOW_BYTE - (buf[5] + buf[4] + 0xFF + buf[2] + buf[1]) + 1) & MASK_LOW_BYTE;
+
+
+
+            // Raw data is big-endian (buf[1] is the high byte), unlike offset and gain, which put
+            // the low byte first.
+            int ZeroRaw = (int)((buf[1] << SHIFT_ONE_BYTE) | buf[2]);
+
+            if (Check == buf[0])
+            {
+                this.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    txtZeroRaw.Text = ZeroRaw.ToString();
+                }));
+            }
+
+        }
+        /// <summary>
+        /// Writes the offset with the same byte layout as BtnSetOffset_Click: the command byte,
+        /// then bits 0-7, then bits 8-15.
+        /// </summary>
+        private void SetOffset(int OffsetTemp)
+        {
+            byte[] buf = new byte[3];
+            byte LowByteOffset = 0x00;
+            byte HighByteOffset = 0x00;
+            LowByteOffset = (byte)((OffsetTemp & MASK_HIGH_BYTE) >> SHIFT_ONE_BYTE);
+            HighByteOffset = (byte)(OffsetTemp & MASK_LOW_BYTE);
+            // set enter setting mode command
+            sensor.Command = 0xF0;
+            buf[0] = sensor.Command;
+            maf.Write(sensor.Address, buf, 1);
+
+            // Create I2C msg
+            sensor.Command = CMD_SETTINGS_OFFSET;
+            buf[I2C_CMD_MSG_IDX] = sensor.Command;
+            buf[I2C_PGA_IDX] = HighByteOffset;
+            buf[I2C_PGA_2ND_BYTE_IDX] = LowByteOffset;
+
+            maf.Write(sensor.Address, buf, 3);
+
+        }
+        private int GetRawData()
+        {
+            byte[] buf = new byte[6];
+
+            // set get raw data command
+            sensor.Command = 0xD0;
+            buf[I2C_CMD_MSG_IDX] = sensor.Command;
+            maf.Write(sensor.Address, buf, 1);
+
+            buf = maf.Read(sensor.Address);
+
+            // Check is computed the same way as in btnGetZeroRaw_Click, but this method returns
+            // the value whatever the checksum gives.
+            int Check = (MASK_LOW_BYTE - (buf[5] + buf[4] + 0xFF + buf[2] + buf[1]) + 1) & MASK_LOW_BYTE;
+
+
+
+            int ZeroRaw = (int)((buf[1] << SHIFT_ONE_BYTE) | buf[2]);
+
+            return ZeroRaw;
+
+        }
+        private int GetOffset()
+        {
+            byte[] buf = new byte[3];
+
+
+            // set get offset command
+            sensor.Command = CMD_SETTINGS_GET_OFFSET;
+            buf[I2C_CMD_MSG_IDX] = sensor.Command;
+            maf.Write(sensor.Address, buf, 1);
+
+            buf = maf.Read(sensor.Address);
+
+            // Check is computed as in btnGetOffset_Click, but the offset is returned whatever the
+            // checksum gives.
+            int Check = (MASK_LOW_BYTE - (buf[2] + buf[1]) + 1) & MASK_LOW_BYTE;
+
+            int targetOffset = (int)((buf[2] << SHIFT_ONE_BYTE) | buf[1]);
+
+            return targetOffset;
+
+        }
+        private int GetZeroRaw()
+        {
+            byte[] buf = new byte[3];
+            decimal targetZeroRaw = 0;
+
+            // An empty box gives target 0, so the band becomes 0..0.
+            if (txtZeroRaw.Text != "")
+            {
+                targetZeroRaw = Convert.ToDecimal(txtZeroRaw.Text, new CultureInfo("en-US"));
+            }
+
+
+            return (int)targetZeroRaw;
+        }
+        private void BtnSetFilter_Click(object sender, RoutedEventArgs e)
+        {
+            MessageBoxButton dialogbutton = MessageBoxButton.OK;
+            byte[] buf = new byte[3];
+            decimal target = -1;
+            int targetVal;
+            byte HighByte = 0x00;
+            byte LowByte = 0x00;
+            if (txtFilter.Text != "")
+            {
+                target = Convert.ToDecimal(txtFilter.Text, new CultureInfo("en-US"));
+            }
+            sensor.Command = 0xF0;
+            buf[0] = sensor.Command;
+            maf.Write(sensor.Address, buf, 1);
+            // Gives the sensor 100 ms to enter settings mode before the filter command.
+            Thread.Sleep(100);
+
+            targetVal = (int)target;
+            // Valid filter levels are 0..7, as listed in the message in the else branch. Any other
+            // value, including the -1 from an empty box, sends nothing after the settings-mode
+            // command.
+            if (targetVal >= 0 && targetVal < 8)
+            {
+                HighByte = (byte)((targetVal & MASK_HIGH_BYTE) >> 8);
+                LowByte = (byte)(targetVal & MASK_LOW_BYTE);
+                Console.WriteLine("setFilter:");
+                Console.WriteLine("{0}", targetVal);
+                Console.WriteLine("{0}", LowByte);
+
+                // The level fits in one byte, so HighByte is always 0 here.
+                sensor.Command = 0xE7; //pmf2 address of data filtering configurations
+                buf[0] = sensor.Command;
+                buf[1] = LowByte;
+                buf[2] = HighByte;
+                maf.Write(sensor.Address, buf, 3);
+            }
+            else
+            {
+                System.Windows.MessageBox.Show("Please reset \n\r FILTERED_F1 = 0;          \n\r FILTERED_F2 = 1;           \n\r FILTERED_F4 = 2;           \n\r FILTERED_F8 = 3;            \n\r FILTERED_F16 =4;           \n\r FILTERED_F32 = 5;          \n\r FILTERED_F64 = 6;          \n\r FILTERED_F128 = 7;", "Message");
+            }
+
+        }
+
+        private void btnGetFilter_Click(object sender, RoutedEventArgs e)
+        {
+            byte[] buf = new byte[3];
+
+            MessageBoxButton dialogbutton = MessageBoxButton.OK;
+
+            // set get filter command
+            sensor.Command = 0xD7;
+            buf[I2C_CMD_MSG_IDX] = sensor.Command;
+            maf.Write(sensor.Address, buf, 1);
+
+            buf = maf.Read(sensor.Address);
+
+            int hvrev = (MASK_LOW_BYTE - (buf[2] + buf[1]) + 1) & MASK_LOW_BYTE;
+
+            // Only the low three bits carry the filter level, which matches the 0..7 range
+            // accepted on write.
+            int FILTERED = ((int)buf[1] & 7);
+
+            if (hvrev == buf[0])
+            {
+                this.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    txtFilter.Text = FILTERED.ToString();
+                }));
+            }
+            else
+            {
+                this.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    txtFilter.Text = "FN";
+                }));
+
+            }
+
+
+        }
+    }
+}

@@ -6,6 +6,8 @@ using System.Text;
 
 namespace Wpf.CartesianChart.ConstantChanges
 {
+    public delegate void I2cHandleError();
+
     /// <summary>
     /// Driver for the adapter: every exchange is one command packet of up to 64 bytes written to
     /// endpoint 1, followed by one 64-byte reply read from endpoint 1.
@@ -268,10 +270,6 @@ namespace Wpf.CartesianChart.ConstantChanges
                     this.length = 3;
                     break;
 
-                case MelretixDef.CMD_CLR_BIT:
-                    this.length = 3;
-                    break;
-
 
                 case MelretixDef.CMD_3WIRE_WRITE:
                     this.length = 6;
@@ -282,6 +280,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                     break;
 
                 case MelretixDef.CMD_BLOCK_WRITE:
+                case MelretixDef.CMD_REG_BURST_WRITE_16B_ADDR_16B_DATA:
                     // Sends only the command byte and no data, with numBytes 0.
                     i2c_Write((ushort)this.i2c_ch_1, Convert.ToByte(address), this.command, buffer, 0);
                     this.command = 0xD0;
@@ -289,6 +288,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                     break;
 
                 case MelretixDef.CMD_REG_WITH_DATA:
+                case MelretixDef.CMD_CLR_BIT:
 
                     // Takes buffer[1..2], so buffer must hold at least 3 bytes or BlockCopy
                     // throws.
@@ -341,11 +341,6 @@ namespace Wpf.CartesianChart.ConstantChanges
                     command = 0xD0;
                     length = 6;
                     break;
-                // Leaves command and length as they were, so the next Read repeats this command
-                // byte with the previous length.
-                case MelretixDef.CMD_REG_BURST_WRITE_16B_ADDR_16B_DATA:
-                    break;
-
                 // Unknown command bytes fall back to 0xD0 with a 6-byte reply.
                 default:
                     this.command = 0xD0;

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using LiveCharts;
 using LiveCharts.Wpf;
-using LiveCharts.Defaults;
 using LibUsbDotNet;
 using LibUsbDotNet.Main;
 using System.Windows.Threading;

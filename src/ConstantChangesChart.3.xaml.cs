@@ -5,11 +5,9 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Collections.Generic;
-using LiveCharts.Defaults;
 using System.Windows.Threading;
 using System.Diagnostics;
 using Microsoft.Win32;
-using ZalviRa;
 using System.Management;
 using System.Linq;
 

@@ -6,7 +6,6 @@ using System.Windows.Controls;
 
 using LibUsbDotNet;
 using LibUsbDotNet.Main;
-using LibUsbDotNet.Info;
 
 namespace Wpf.CartesianChart.ConstantChanges
 {
@@ -14,6 +13,7 @@ namespace Wpf.CartesianChart.ConstantChanges
     {
         private void stopDataStream()
         {
+            log.StopLogging();
             // The UI controls are re-enabled through the Dispatcher, so this method can be called
             // from the data-stream thread without touching WPF controls off the UI thread.
             this.Dispatcher.BeginInvoke((Action)(() =>

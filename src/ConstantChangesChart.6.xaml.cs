@@ -4,18 +4,11 @@ using LiveCharts.Wpf;
 using System.Windows;
 using System.Windows.Controls;
 using System.ComponentModel;
-using LiveCharts.Helpers;
 using LiveCharts.Configurations;
 using LibUsbDotNet;
 using System.IO.Ports;
 using Microsoft.Win32;
 using System.Runtime.CompilerServices;
-using DLNJSetUp;
-using Pfm.Lanrito.sensor;
-using SensorDiagnostic;
-using minst;
-using LatestCode;
-using cfg1;
 
 namespace Wpf.CartesianChart.ConstantChanges
 {

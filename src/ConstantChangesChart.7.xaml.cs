@@ -1,7 +1,5 @@
 using LiveCharts;
 using LiveCharts.Configurations;
-using LiveCharts.Definitions.Points;
-using LiveCharts.Definitions.Series;
 using LiveCharts.Wpf;
 using System;
 using System.Windows;
@@ -10,7 +8,6 @@ using System.ComponentModel;
 using System.Timers;
 using System.Windows.Threading;
 using System.Media;
-using GlobalLowLevelHooks;
 
 
 namespace Wpf.CartesianChart.ConstantChanges

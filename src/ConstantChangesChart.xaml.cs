@@ -13,7 +13,8 @@ namespace Wpf.CartesianChart.ConstantChanges
 {
     public partial class ConstantChangesChart : UserControl, INotifyPropertyChanged
     {
-        private UsbComms usb, usbflag;
+        private dynamic usb;
+        private UsbComms usbflag;
         private double _axisMax;
         private double _axisMin;
         private double _yAxisMax;
@@ -164,6 +165,38 @@ namespace Wpf.CartesianChart.ConstantChanges
         public ushort Address { get; set; }
         public int SelectedSensor { get; set; }
         public SeriesCollection SeriesCollection { get; set; }
+        public Func<double, string> DateTimeFormatter { get; set; }
+        public double AxisStep { get; set; }
+        public double AxisUnit { get; set; }
+        public bool IsReading { get; set; }
+        public bool RdoGenericDisplay { get; set; }
+        public double AxisMax
+        {
+            get { return _axisMax; }
+            set
+            {
+                _axisMax = value;
+                OnPropertyChanged("AxisMax");
+            }
+        }
+        public double AxisMin
+        {
+            get { return _axisMin; }
+            set
+            {
+                _axisMin = value;
+                OnPropertyChanged("AxisMin");
+            }
+        }
+        public double YAxisMax
+        {
+            get { return _yAxisMax; }
+            set
+            {
+                _yAxisMax = value;
+                OnPropertyChanged("YAxisMax");
+            }
+        }
         public int I2Caddress { get; set; }
         private Logging log = new Logging();
         public const int PMF5X = 0;
@@ -181,7 +214,7 @@ namespace Wpf.CartesianChart.ConstantChanges
         private const double ATMmaxY0 = 65535.0;
         private SensorProtocol sensor;
         private RadioButton selectedrb;
-        private object maf;
+        private dynamic maf;
         private UsbComms usbDevice;
         private int deviceflag;
         private int Update_I2C_ADDRESS;

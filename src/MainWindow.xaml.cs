@@ -1,5 +1,3 @@
-using ChartExamples;
-using LabUsb40libDotNet;
 using LiveCharts;
 using LiveCharts.Configurations;
 using LiveCharts.Wpf;
@@ -10,11 +8,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using static Wpf.CartesianChart.ConstantChanges.usbDevice;
 using System.Windows.Markup;
-using LiveCharts.Helpers;
-using LiveCharts.Charts;
-using static Wpf.CartesianChart.ConstantChanges.EEPROM_Settings;
 
 namespace Wpf.CartesianChart.ConstantChanges
 {
@@ -915,6 +909,8 @@ namespace Wpf.CartesianChart.ConstantChanges
                 // The layout and the fields above are set before this point, so Read starts with
                 // them in place.
                 Thread.Sleep(100);
+                // A new stream starts a new CSV buffer and auto-save clock.
+                log.StartLogging();
                 // Sampling runs on a thread-pool task, so this method returns while the stream
                 // continues.
                 Task.Factory.StartNew(Read);

@@ -1,4 +1,3 @@
-using ZalviRa.WPF;
 using System;
 using System.Globalization;
 using System.IO.Ports;
@@ -13,7 +12,6 @@ using System.Windows.Input;
 using System.Windows.Shapes;
 using System.Windows.Threading;
 using LibUsbDotNet;
-using LibUsbDotNet.LibUsb;
 using LibUsbDotNet.Main;
 using MessageBox = System.Windows.MessageBox;
 using MessageBoxButton = System.Windows.MessageBoxButton;

@@ -7,7 +7,6 @@ using System.Globalization;
 using System.Windows.Xps.Packaging;
 using System.Windows.Xps;
 using System.Windows.Markup;
-using dln.I2c;
 
 
 

@@ -9,9 +9,6 @@ namespace Wpf.CartesianChart.ConstantChanges
     using System.Windows.Controls;
     using System.Windows.Input;
     using LibUsbDotNet;
-    using LibUsbDotNet.DeviceNotify;
-    using LibUsbDotNet.Info;
-    using LibUsbDotNet.LibUsb;
     using LibUsbDotNet.Main;
     using System.Threading;
 

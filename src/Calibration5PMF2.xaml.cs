@@ -131,8 +131,8 @@ namespace Wpf.CartesianChart.ConstantChanges
             sensor.Command = CMD_CALIBRATE_GET_X0_14;
             command_msg[I2C_CMD_MSG_IDX] = sensor.Command;
 
-            // The selected index maps to a bus address: 0 to 0x50, 1 to 0x28, 2 to 0x60. Any other
-            // value falls back to 0x50.
+            // The selected index maps to I2C_ADDRESS1: 0 to 0x50, 1 to 0x28, 2 to 0x60. Any other
+            // value falls back to 0x50. The write and read below use sensor.Address.
             switch (Selectedadress)
             {
                 case 0:
@@ -149,9 +149,9 @@ namespace Wpf.CartesianChart.ConstantChanges
                     break;
             }
 
-            sensor.Address = I2C_ADDRESS1;
-
             Console.WriteLine("5PMF2 I2C_ADDRESS = 0x{0:X02}", sensor.Address);
+            //write to I2C
+            maf.Write(sensor.Address, command_msg, I2C_CMD_MSG_LEN);
             dataX0_14 = maf.Read(sensor.Address);
             sensor.Command = CMD_CALIBRATE_GET_Y0_14;
             command_msg[I2C_CMD_MSG_IDX] = sensor.Command;
@@ -212,8 +212,6 @@ namespace Wpf.CartesianChart.ConstantChanges
                     I2C_ADDRESS1 = 0x50;
                     break;
             }
-
-            sensor.Address = I2C_ADDRESS1;
 
             //write to I2C
             maf.Write(sensor.Address, command_msg, I2C_CMD_MSG_LEN);

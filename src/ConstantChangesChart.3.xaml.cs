@@ -479,15 +479,15 @@ namespace Wpf.CartesianChart.ConstantChanges
                         {
                             if (deviceflag == 0)
                             {
-                                data = usb.Read(sensor.Address);
+                                data0 = usb.Read(sensor.Address);
                                 Console.WriteLine("TW Diolon Calibrated data1:");
-                                Console.WriteLine("0x{0:X02} 0x{1:X02} 0x{2:X02} 0x{3:X02} 0x{4:X02} 0x{5:X02}", data[0], data[1], data[2], data[3], data[4], data[5]);
+                                Console.WriteLine("0x{0:X02} 0x{1:X02} 0x{2:X02} 0x{3:X02} 0x{4:X02} 0x{5:X02}", data0[0], data0[1], data0[2], data0[3], data0[4], data0[5]);
                             }
                             else
                             {
-                                data = usb.i2c_Read((byte)usb.i2c_ch_1, (byte)sensor.Address, 0, 0, 5);
+                                data0 = usb.i2c_Read((byte)usb.i2c_ch_1, (byte)sensor.Address, 0, 0, 5);
                                 Console.WriteLine("TW ST Calibrated data1:");
-                                Console.WriteLine("0x{0:X02} 0x{1:X02} 0x{2:X02} 0x{3:X02} 0x{4:X02} 0x{5:X02}", data[0], data[1], data[2], data[3], data[4], data[5]);
+                                Console.WriteLine("0x{0:X02} 0x{1:X02} 0x{2:X02} 0x{3:X02} 0x{4:X02} 0x{5:X02}", data0[0], data0[1], data0[2], data0[3], data0[4], data0[5]);
                             }
 
                         }
@@ -497,10 +497,9 @@ namespace Wpf.CartesianChart.ConstantChanges
                     {                          //HW d+
                         by[0] = CMD_PRIMARY_RAW_READ;
                         usb.Write(sensor.Address, by, by.Length);
-                        // This first raw read always runs. In calibrated mode its result is
-                        // overwritten by the read below, and in raw mode by the repeated command
-                        // and read.
-                        data = usb.Read(sensor.Address);
+                        // This first read always runs and takes the reply to 0xD0, the primary
+                        // frame. In raw mode it is overwritten by the plain read below.
+                        data0 = usb.Read(sensor.Address);
                        
                         if (radio_raw)
                         {
@@ -538,9 +537,8 @@ namespace Wpf.CartesianChart.ConstantChanges
                         }
                         else
                         {
-                            // In calibrated mode data0 is not read here, so the calibrated half
-                            // below parses whatever data0 held from an earlier sample, or null on
-                            // the first pass.
+                            // In calibrated mode data0 holds the reply to 0xD0 read above, and
+                            // this plain read fills data with the calibrated frame.
                             if (deviceflag == 0)         //Diolon
                             {
                                 data = usb.Read(sensor.Address);
@@ -1448,8 +1446,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                         }
                     }
                     // The calibrated half is parsed on every pass, including for type-0 sensors
-                    // and after a failed primary parse. It relies on data0 from the current or an
-                    // earlier read.
+                    // and after a failed primary parse, from the data0 read in this pass.
                     sensor.parseReadPrimaryData(data0,  !radio_raw);
                     // The validity check reports on the most recent parse, which here is the
                     // calibrated frame, not the primary frame.
@@ -1524,10 +1521,10 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         // tenth-micron reading.
                                         DataY1tenth = DataY1 / PRODUCT_NUM_PMF86;
                                         Console.WriteLine("DataY1tenth{0}", DataY1tenth);
-                                        // This uses the same linear map as the 1-micron path, with
-                                        // DataY1tenth replacing DataY1 at both ends of the low
-                                        // segment.
-                                        mTorr = (ATMmicron - DataY1tenth) * (rawData2 - DataY1tenth) / (ATMmaxY0 - DataY1tenth) + DataY1tenth;
+                                        // This uses the same linear map as the 1-micron path: the
+                                        // count terms keep DataY1 and the micron terms take
+                                        // DataY1tenth, so DataY1 maps to DataY1tenth.
+                                        mTorr = (ATMmicron - DataY1tenth) * (rawData2 - DataY1) / (ATMmaxY0 - DataY1) + DataY1tenth;
                                         Console.WriteLine("0.1Micron{0} {1}", rawData2, mTorr);
                                     }
                                 }
@@ -1581,13 +1578,6 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         {
                                             DateTime = reading_time,
                                             Value = (double)temperatureData2
-                                        });
-                                        // For sensorV 0, series 2 receives this value a second
-                                        // time, so it grows by two points per pass.
-                                        SeriesCollection[2].Values.Add(new MeasureModel
-                                        {
-                                            DateTime = reading_time,
-                                            Value = (double)rawData2
                                         });
                                         break;
                                     case 1:
@@ -2036,11 +2026,6 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         {
                                             DateTime = reading_time,
                                             Value = (double)temperatureData2
-                                        });
-                                        SeriesCollection[2].Values.Add(new MeasureModel
-                                        {
-                                            DateTime = reading_time,
-                                            Value = (double)filteredData1
                                         });
                                         break;
                                     case 1:
@@ -2556,8 +2541,8 @@ namespace Wpf.CartesianChart.ConstantChanges
                                             // tenth-micron path, so the limits match the displayed
                                             // reading.
                                             DataY1tenth = DataY1 / PRODUCT_NUM_PMF86;
-                                            MaxValueCalibratedMicron = (ATMmicron - DataY1tenth) * (MaxValueCalibratedFirst - DataY1tenth) / (ATMmaxY0 - DataY1tenth) + DataY1tenth;
-                                            MinValueCalibratedMicron = (ATMmicron - DataY1tenth) * (MinValueCalibratedFirst - DataY1tenth) / (ATMmaxY0 - DataY1tenth) + DataY1tenth;
+                                            MaxValueCalibratedMicron = (ATMmicron - DataY1tenth) * (MaxValueCalibratedFirst - DataY1) / (ATMmaxY0 - DataY1) + DataY1tenth;
+                                            MinValueCalibratedMicron = (ATMmicron - DataY1tenth) * (MinValueCalibratedFirst - DataY1) / (ATMmaxY0 - DataY1) + DataY1tenth;
                                             // change mTorr  to mbar
                                             MaxValueCalibratedmBAR = MaxValueCalibratedMicron * 0.0013332237;
                                             MinValueCalibratedmBAR = MinValueCalibratedMicron * 0.0013332237;

@@ -88,9 +88,8 @@ namespace Wpf.CartesianChart.ConstantChanges
                                 // example, 0.05 s gives 50 ms and 1.25 s gives 1250 ms.
                                 SleepTime = (int)(1000.0 * SamplingPeriod);
                                 // Integer division: 50 ms gives 200 points and 1000 ms gives 10
-                                // points. Any period above 10 s gives 0, because 10000 / SleepTime
-                                // truncates.
-                                GraphMaxPoints = 10000 / SleepTime; //set graph to show 10 seconds of points.
+                                // points. Periods above 10 s keep at least the newest point.
+                                GraphMaxPoints = Math.Max(1, 10000 / SleepTime); //set graph to show 10 seconds of points.
                                 // Locks the settings controls while streaming, so the values
                                 // captured above stay in step with what is on screen.
                                 rdoRaw.IsEnabled = false;

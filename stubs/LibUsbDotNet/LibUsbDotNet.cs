@@ -61,14 +61,14 @@ namespace LibUsbDotNet.Main
 {
     public class UsbDeviceFinder
     {
+        readonly int vid;
+        readonly int pid;
+
         public UsbDeviceFinder(int vid, int pid)
         {
-            Vid = vid;
-            Pid = pid;
+            this.vid = vid;
+            this.pid = pid;
         }
-
-        public int Vid { get; }
-        public int Pid { get; }
     }
 
     public enum ReadEndpointID

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Windows;
 
 namespace Wpf.CartesianChart.ConstantChanges
@@ -196,8 +197,12 @@ namespace Wpf.CartesianChart.ConstantChanges
         //---edits original tale data from edited values from datagrid
         private void updateData()
         {
-            // The arrays are allocated only by the reads in getCalibrationData(), so Get must have
-            // succeeded first. Otherwise they are still null.
+            // Before any Get these buffers are created zeroed, so untouched grid rows are written
+            // as 0.
+            if (dataX0_14 == null)
+                dataX0_14 = new byte[NUM_RX_CALIBRATE];
+            if (dataY0_14 == null)
+                dataY0_14 = new byte[NUM_RX_CALIBRATE];
             for (int i = 0; i < NUMBER_DATA_ROWS; i++)
             {
                 // This is the reverse of the split in processData(). Only the low 16 bits survive.
@@ -241,6 +246,7 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             sensor.Command = 0xF0;                            // 0xF0
             i2cWriteBytes[0] = sensor.Command;                // first data byte is command
+            maf.Write(sensor.Address, i2cWriteBytes, 1);            // send ee command to eeprom
 
             System.Threading.Thread.Sleep(100);
 
@@ -252,6 +258,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                 i2cWriteBytes[i + 1] = dataY0_14[i];
 
             maf.Write(sensor.Address, i2cWriteBytes, 31);           // send y constants to eeprom
+            System.Threading.Thread.Sleep(100);
 
             // After the tables are written, the sensor is returned to normal mode with a one-byte
             // command.
@@ -272,7 +279,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             bool complete = true;
 
             getCalibrationData();
-            if ((tempX0_14 != dataX0_14) || (tempY0_14 != dataY0_14))
+            if (!StructuralComparisons.StructuralEqualityComparer.Equals(tempX0_14, dataX0_14) || !StructuralComparisons.StructuralEqualityComparer.Equals(tempY0_14, dataY0_14))
             {
                 complete = false;
             }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Linq;
 using System.Threading;
 using System.Windows;
@@ -182,7 +183,12 @@ namespace Wpf.CartesianChart.ConstantChanges
         }
         private void updateData()
         {
-            // Update the byte table with the datagrid data
+            // Update the byte table with the datagrid data; before any Get it is created zeroed,
+            // so untouched grid rows are written as 0.
+            if (dataX0_14 == null)
+                dataX0_14 = new byte[NUM_RX_CALIBRATE];
+            if (dataY0_14 == null)
+                dataY0_14 = new byte[NUM_RX_CALIBRATE];
             for (int i = 0;
                 i < NUMBER_DATA_ROWS;
                 i++)
@@ -225,9 +231,10 @@ namespace Wpf.CartesianChart.ConstantChanges
             maf.Write(sensor.Address, txData, (NUM_RX_CALIBRATE - 1));
             Thread.Sleep(100);
 
-            // Set 0xF0 command
+            // Send 0xF0 command
             sensor.Command = 0xF0;
             txData[I2C_CMD_MSG_IDX] = sensor.Command;
+            maf.Write(sensor.Address, txData,I2C_CMD_MSG_LEN);
             Thread.Sleep(100);
 
             // Send Y[0:15]
@@ -240,6 +247,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             }
             // The Y table goes out with the same 31-byte layout as the X table.
             maf.Write(sensor.Address, txData, (NUM_RX_CALIBRATE - 1));
+            Thread.Sleep(100);
 
             // Send exit to normal mode
             sensor.Command = CMD_NORMAL_MODE;
@@ -259,8 +267,8 @@ namespace Wpf.CartesianChart.ConstantChanges
             getCalibrationData();
 
             // Compare old vs new settings
-            if (origX != dataX0_14 ||
-                origY != dataY0_14)
+            if (!StructuralComparisons.StructuralEqualityComparer.Equals(origX, dataX0_14) ||
+                !StructuralComparisons.StructuralEqualityComparer.Equals(origY, dataY0_14))
                 isValid = false;
 
             // dataY0_7 and dataY8_14 are not assigned in this class, so this compares null with

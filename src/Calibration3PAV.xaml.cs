@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Windows;
 using System.Threading;
 using System.Data;
@@ -171,6 +172,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                 data_rows[i][1] = (dataX0_14[2 * i + 1] << 8) | dataX0_14[2 * i];
                 data_rows[i][2] = (dataY0_14[2 * i + 1] << 8) | dataY0_14[2 * i];
             }
+            data_rows[0][3] = "";
 
 
             dgvCalibration.Items.Refresh();
@@ -179,8 +181,12 @@ namespace Wpf.CartesianChart.ConstantChanges
 
         private void updateData()
         {
-            // This overwrites the buffers filled by the last Get, so Get must run first. Before
-            // that, dataX0_14 and dataY0_14 are null and this throws.
+            // This overwrites the buffers filled by the last Get. Before any Get they are created
+            // zeroed, so untouched grid rows are written as 0.
+            if (dataX0_14 == null)
+                dataX0_14 = new byte[NUM_RX_CALIBRATE];
+            if (dataY0_14 == null)
+                dataY0_14 = new byte[NUM_RX_CALIBRATE];
             for (int i = 0; i < NUMBER_DATA_ROWS; i++)
             {
                 // Only the low 16 bits of a cell are kept. A value such as 70000 (0x11170) is
@@ -222,6 +228,7 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             sensor.Command = 0xf0;
             txbuf[0] = sensor.Command;
+            maf.Write(sensor.Address, txbuf, I2C_CMD_MSG_LEN);
             Thread.Sleep(100);
 
             // The same txbuf is reused. Its command byte and table bytes are replaced here before
@@ -233,6 +240,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                 txbuf[i + 1] = dataY0_14[i];
             }
             maf.Write(sensor.Address, txbuf, NUM_RX_CALIBRATE - 1);
+            Thread.Sleep(100);
 
             // After both tables are written, this command is sent last.
             sensor.Command = CMD_NORMAL_MODE;
@@ -252,9 +260,8 @@ namespace Wpf.CartesianChart.ConstantChanges
             bool valid = true;
 
             getCalibrationData();
-            // These are reference comparisons on arrays. Any new array returned by the read counts
-            // as a mismatch, even when its contents are equal.
-            if (temp0 != dataX0_14 || temp1 != dataY0_14)
+            // The tables are compared by content, since the read returns new arrays.
+            if (!StructuralComparisons.StructuralEqualityComparer.Equals(temp0, dataX0_14) || !StructuralComparisons.StructuralEqualityComparer.Equals(temp1, dataY0_14))
             {
                 valid = false;
             }

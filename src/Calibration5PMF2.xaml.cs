@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Data;
 using System.Windows;
 using System.Windows.Controls;
@@ -176,12 +177,16 @@ namespace Wpf.CartesianChart.ConstantChanges
         }
         private void updateData()
         {
+            if (dataX0_14 == null)
+                dataX0_14 = new Byte[NUM_RX_CALIBRATE];
+            if (dataY0_14 == null)
+                dataY0_14 = new Byte[NUM_RX_CALIBRATE];
             for (int i = 0; i < NUMBER_DATA_ROWS; i++)
             {
                 // This reverses the packing in processData, low byte first. For example, 4660
                 // becomes 0x34 then 0x12. Bits above 0xFFFF are dropped, so a value of 70000 is
-                // stored as 4464. The arrays are only filled by getCalibrationData, so Get must
-                // run before Set or this indexes a null array.
+                // stored as 4464. Before any Get the arrays are created zeroed above, so untouched
+                // grid rows are written as 0.
                 dataX0_14[2 * i] = (byte)((int)data_rows[i][1] & 0xFF);
                 dataX0_14[(2 * i) + 1] = (byte)(((int)data_rows[i][1] & 0xFF00) >> 8);
                 dataY0_14[2 * i] = (byte)((int)data_rows[i][2] & 0xFF);
@@ -248,6 +253,7 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             //write to I2C
             maf.Write(sensor.Address, command_msg, NUM_RX_CALIBRATE - 1);
+            System.Threading.Thread.Sleep(100);
             // The write sequence ends by sending the normal-mode command on its own, one byte
             // long.
             sensor.Command = CMD_NORMAL_MODE; // entering normal command set (end)
@@ -263,7 +269,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             Byte[] dataY8_14_old = this.dataY8_14;
             Boolean bValidData = true;
             this.getCalibrationData();
-            if ((dataX0_31_old != this.dataX0_14) || (dataY0_14_old != this.dataY0_14))
+            if (!StructuralComparisons.StructuralEqualityComparer.Equals(dataX0_31_old, this.dataX0_14) || !StructuralComparisons.StructuralEqualityComparer.Equals(dataY0_14_old, this.dataY0_14))
             {
                 bValidData = false;
             }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Data;
 using System.Runtime.CompilerServices;
 using System.Threading;
@@ -172,6 +173,12 @@ namespace Wpf.CartesianChart.ConstantChanges
         }
         private void updateData()
         {
+            // Before any Get these buffers are created zeroed, so untouched grid rows are written
+            // as 0.
+            if (dataX0_14 == null)
+                dataX0_14 = new byte[NUM_RX_CALIBRATE];
+            if (dataY0_14 == null)
+                dataY0_14 = new byte[NUM_RX_CALIBRATE];
             for (int i = 0; i < NUMBER_DATA_ROWS; i++)
             {
                 // Edited cells are split back into low and high bytes in the same little-endian
@@ -210,10 +217,10 @@ namespace Wpf.CartesianChart.ConstantChanges
             maf.Write(sensor.Address, dataOut, (NUM_RX_CALIBRATE - 1));//set X axis
 
             Thread.Sleep(100);
-            // Here 0xF0 only goes into the buffer and is overwritten by the Y command below
-            // without being sent.
+            // 0xF0 is sent again before the Y table.
             sensor.Command = 0xF0;
             dataOut[0] = sensor.Command;
+            maf.Write(sensor.Address, dataOut, 1);
             Thread.Sleep(100);
 
             sensor.Command = CMD_CALIBRATE_SET_Y0_14;
@@ -223,6 +230,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                 dataOut[i + 1] = dataY0_14[i];
             }
             maf.Write(sensor.Address, dataOut, (NUM_RX_CALIBRATE - 1)); //set Y data
+            Thread.Sleep(100);
 
             // The sensor is put back into normal mode after the writes so that it measures again.
             sensor.Command = CMD_NORMAL_MODE;
@@ -241,9 +249,8 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             getCalibrationData();
 
-            // These compare array references, not contents. getCalibrationData assigns new arrays,
-            // so a change is reported whenever a read returns a new array.
-            if ((X0_14 != dataX0_14) || (Y0_14 != dataY0_14))
+            // getCalibrationData assigns new arrays, so the tables are compared by content.
+            if (!StructuralComparisons.StructuralEqualityComparer.Equals(X0_14, dataX0_14) || !StructuralComparisons.StructuralEqualityComparer.Equals(Y0_14, dataY0_14))
             {
                 validSettings = false;
             }

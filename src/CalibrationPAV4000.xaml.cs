@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Data;
 using System.Windows;
 
@@ -130,11 +131,14 @@ namespace Wpf.CartesianChart.ConstantChanges {
         }
 
         private void updateData() {
+            if (dataX0_14 == null)
+                dataX0_14 = new byte[NUM_RX_CALIBRATE];
+            if (dataY0_14 == null)
+                dataY0_14 = new byte[NUM_RX_CALIBRATE];
             for (int i = 0; i < NUMBER_DATA_ROWS; i++) {
                     // Only the low 16 bits of each grid value are stored; a cell of 70000
                     // (0x11170) is written back as 0x1170 = 4464. This fills the arrays read by
-                    // getCalibrationData, so Get must run before Set or these arrays are still
-                    // null.
+                    // getCalibrationData; before any Get they are created zeroed above.
                     dataX0_14[2 * i] = (byte)(((int)data_rows[i][1]) & 0x00FF);
                     dataX0_14[2 * i + 1] = (byte)(((int)data_rows[i][1] & 0xFF00) >> 8);
                     dataY0_14[2 * i] = (byte)(((int)data_rows[i][2]) & 0x00FF);
@@ -165,10 +169,10 @@ namespace Wpf.CartesianChart.ConstantChanges {
             maf.Write(sensor.Address, TxData, NUM_RX_CALIBRATE - 1);
             System.Threading.Thread.Sleep(100);
             
-            // This sets the command byte to 0xF0 but sends nothing; the Y command overwrites
-            // TxData[0] before the next write.
+            // 0xF0 is sent again before the Y table.
             sensor.Command = 0xF0;
             TxData[I2C_CMD_MSG_IDX] = sensor.Command;
+            maf.Write(sensor.Address, TxData, I2C_CMD_MSG_LEN);
             System.Threading.Thread.Sleep(100);
 
             //Y0-Y14
@@ -178,6 +182,7 @@ namespace Wpf.CartesianChart.ConstantChanges {
                 TxData[i + 1] = dataY0_14[i];
             }
             maf.Write(sensor.Address, TxData, NUM_RX_CALIBRATE - 1);
+            System.Threading.Thread.Sleep(100);
 
             //saving all changes and return to normal mode
             sensor.Command = CMD_NORMAL_MODE;
@@ -194,9 +199,8 @@ namespace Wpf.CartesianChart.ConstantChanges {
 
             getCalibrationData();
 
-            // These compare array references, not contents, so any new array returned by the read
-            // counts as a change.
-            if (prevDataX0_14 != dataX0_14 || prevDataY0_14 != dataY0_14)
+            // The read returns new arrays, so the tables are compared by content.
+            if (!StructuralComparisons.StructuralEqualityComparer.Equals(prevDataX0_14, dataX0_14) || !StructuralComparisons.StructuralEqualityComparer.Equals(prevDataY0_14, dataY0_14))
                 valid = false;
             if (prevDataY0_7 != dataY0_7 || prevDataY8_14 != dataY8_14)
                 valid = false;

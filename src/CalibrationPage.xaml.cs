@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Windows;
 
 namespace Wpf.CartesianChart.ConstantChanges
@@ -181,6 +182,12 @@ namespace Wpf.CartesianChart.ConstantChanges
 
         private void updateData()
         {
+            // Before any Get these buffers are created zeroed, so untouched grid rows are written
+            // as 0.
+            if (dataX0_14 == null)
+                dataX0_14 = new byte[NUM_RX_CALIBRATE];
+            if (dataY0_14 == null)
+                dataY0_14 = new byte[NUM_RX_CALIBRATE];
             for (int i = 0; i < NUMBER_DATA_ROWS; ++i)
             {
                 // Only the low 16 bits of a cell survive. For example, 70000 (0x11170) is stored
@@ -221,6 +228,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             System.Threading.Thread.Sleep(100);
             sensor.Command = CMD_NORMAL_MODE - 1;  //0xF0
             tx_bytes[0] = sensor.Command;
+            maf.Write(sensor.Address, tx_bytes, I2C_CMD_MSG_LEN);
             //wait or poll for finished Memory updating
             System.Threading.Thread.Sleep(100);
             // tx_bytes still holds the X table at indices 1-31; the loop below overwrites all of
@@ -232,6 +240,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                 tx_bytes[j + 1] = dataY0_14[j];            // must be 31, otherwise it will process the 0xE0 param part of tx_bytes
             }
             maf.Write(sensor.Address, tx_bytes, 31);
+            System.Threading.Thread.Sleep(100);
             //cmd to exit calibrationmode, back into normalmode
             sensor.Command = CMD_NORMAL_MODE;
             tx_bytes[0] = sensor.Command;
@@ -246,9 +255,10 @@ namespace Wpf.CartesianChart.ConstantChanges
             byte[] oldY0_7 = dataY0_7;
             byte[] oldY8_14 = dataY8_14;
             bool valid = true;
-            // Re-reads the sensor, replacing dataX0_14 and dataY0_14 with new arrays.
+            // Re-reads the sensor, replacing dataX0_14 and dataY0_14 with new arrays, so the tables
+            // are compared by content.
             getCalibrationData();
-            if (oldX0_14 != dataX0_14 || oldY0_14 != dataY0_14)
+            if (!StructuralComparisons.StructuralEqualityComparer.Equals(oldX0_14, dataX0_14) || !StructuralComparisons.StructuralEqualityComparer.Equals(oldY0_14, dataY0_14))
             {
                 valid = false;
             }

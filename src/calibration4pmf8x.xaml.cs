@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows.Controls;
 using System.Windows;
 using System;
+using System.Collections;
 
 namespace Wpf.CartesianChart.ConstantChanges
 {
@@ -257,9 +258,9 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             // Third, set the command byte back to the Config Mode
             sensor.Command = 0xF0; // That config mode
-            // This only puts the config-mode command in the buffer. Nothing sends it, and the next
-            // step overwrites index 0 before any write.
             tx_bytes[I2C_CMD_MSG_IDX] = sensor.Command;
+            // Send this command byte ,and check the write status
+            maf.Write(sensor.Address, tx_bytes, I2C_CMD_MSG_LEN);
 
 
             System.Threading.Thread.Sleep(100); // Arbitrary 100ms delay is required between each write/override
@@ -278,6 +279,8 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             // Send the calibration data, and check the write status
             maf.Write(sensor.Address, tx_bytes, NUM_RX_CALIBRATE - 1);
+
+            System.Threading.Thread.Sleep(100); // Arbitrary 100ms delay is required between each write/override
 
             // Finally, set the Config Mode back to the normal run mode
             sensor.Command = CMD_NORMAL_MODE; // That normal mode
@@ -304,7 +307,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             getCalibrationData();
 
             // see if data match
-            if ((old_dataX0_14 != dataX0_14) || (old_dataY0_14 != dataY0_14) || (old_dataY0_7 != dataY0_7) || (old_dataY8_14 != dataY8_14))
+            if (!StructuralComparisons.StructuralEqualityComparer.Equals(old_dataX0_14, dataX0_14) || !StructuralComparisons.StructuralEqualityComparer.Equals(old_dataY0_14, dataY0_14) || (old_dataY0_7 != dataY0_7) || (old_dataY8_14 != dataY8_14))
             {
                 settingsUnchanged = false;
             }

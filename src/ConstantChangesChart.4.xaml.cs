@@ -72,8 +72,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                 int sum_all_byte = result[0];
                 // The three response bytes are accepted only if they sum to zero modulo 256, so
                 // result[0] acts as a checksum over result[1] and result[2]; e.g. 0x12 + 0x34 =
-                // 0x46 needs result[0] = 0xBA. On a mismatch header_id stays 0 and the 0x00 dialog
-                // opens.
+                // 0x46 needs result[0] = 0xBA. On a mismatch no model dialog opens.
                 if (((sum_all + sum_all_byte) & 0xFF) == 0)
                 {
 
@@ -99,6 +98,11 @@ namespace Wpf.CartesianChart.ConstantChanges
                     set.Show();
                 }
 
+                else if (((sum_all + sum_all_byte) & 0xFF) != 0)
+                {
+                    Console.WriteLine("Version read checksum error");
+                    MessageBox.Show("The sensor version could not be read.", "Settings");
+                }
                 else
                 switch(header_id)
                 {

@@ -76,8 +76,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                 // 0xBA = 0x100, which masks to 0.
                 int hello = (checksum + checksum1) & YAXIS_8_BIT;
 
-                // On a checksum failure all fields stay 0. PRODUCT_FAMILY 0 then opens the
-                // Calibration5PMF2 window, so a corrupted reply is treated as that family.
+                // On a checksum failure all fields stay 0, and no family window opens.
                 if (hello == 0)
                 {
                     type = (version_read_buf[1] << 8) | version_read_buf[2];
@@ -108,7 +107,12 @@ namespace Wpf.CartesianChart.ConstantChanges
                 }
                 else
                 {
-                    if (PRODUCT_FAMILY == 0)
+                    if (hello != 0)
+                    {
+                        Console.WriteLine("Version read checksum error");
+                        MessageBox.Show("The sensor version could not be read.", "Calibration");
+                    }
+                    else if (PRODUCT_FAMILY == 0)
                     {
                         Calibration5PMF2 calibrationWindow = new Calibration5PMF2();
                         calibrationWindow.Maf = maf;

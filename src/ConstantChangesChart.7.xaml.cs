@@ -233,6 +233,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                 (this.SeriesCollection[0] as LineSeries).Visibility = Visibility.Collapsed;
                                 (this.SeriesCollection[1] as LineSeries).Visibility = Visibility.Collapsed;
                                 (this.SeriesCollection[3] as LineSeries).Visibility = Visibility.Collapsed;
+                                Resolutionbox.Visibility = Visibility.Hidden;
                                 Console.WriteLine("sensorPAV2{0}", sensorV);
 
                                 rawbeforecomp.Visibility = Visibility.Hidden;

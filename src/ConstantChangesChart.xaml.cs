@@ -98,7 +98,7 @@ namespace Wpf.CartesianChart.ConstantChanges
         private const int YAXIS_11_BIT = 0x7FF;
         private const int YAXIS_12_BIT = 0xFFF;
         private const int YAXIS_13_BIT = 0x1FFF;
-        private const int YAXIS_14_BIT = 0x41C6;
+        private const int YAXIS_14_BIT = 0x3FFF;
         private const int YAXIS_15_BIT = 0x7FFF;
         private const int YAXIS_16_BIT = 0xFFFF;
         private const int MILLISECONDS_IN_SECOND = 1000;

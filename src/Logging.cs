@@ -69,14 +69,14 @@ namespace Wpf.CartesianChart.ConstantChanges
                 File.WriteAllText(dialog.FileName, csv.ToString());
                 csv.Clear();
                 saveIntervalTimer = DateTime.UtcNow;
-                saveIntervalCounter = 0;
             }
         }
 
         public void StartLogging()
         {
+            // The interval file counter is not reset, so files saved earlier under the same
+            // base name are not overwritten.
             saveIntervalTimer = DateTime.UtcNow;
-            saveIntervalCounter = 0;
             csv.Clear();
         }
 
@@ -84,7 +84,6 @@ namespace Wpf.CartesianChart.ConstantChanges
         {
             // The buffer is kept so SaveCsv can still write it after stopping.
             saveIntervalTimer = DateTime.UtcNow;
-            saveIntervalCounter = 0;
         }
     }
 }

@@ -48,10 +48,10 @@ namespace Wpf.CartesianChart.ConstantChanges
             }
             Console.WriteLine("I2Caddress = {0}", I2Caddress);
 
-            // BeginInvoke queues this block on the UI thread and returns at once. The fields it
-            // sets (SamplingPeriod, SleepTime, radio_GenericDisplay and the others) are read later
-            // in this method and by Read, so they are only valid after the queued block has run.
-            this.Dispatcher.BeginInvoke(new Action(() =>
+            // Invoke runs this block on the UI thread before returning. The fields it sets
+            // (SamplingPeriod, SleepTime, radio_GenericDisplay and the others) are read later in
+            // this method and by Read.
+            this.Dispatcher.Invoke(new Action(() =>
                             {
                                 btnGetData.Content = "Stop";
                                 filtered = cmbFilter.SelectedIndex;
@@ -67,10 +67,14 @@ namespace Wpf.CartesianChart.ConstantChanges
 
                                 Console.WriteLine("radio_raw：{0}", radio_raw);
 
-                                // Double.Parse throws FormatException on empty or non-numeric
-                                // text. It also follows the current culture, so "0.05" needs '.'
-                                // as the decimal separator.
-                                SamplingPeriod = Double.Parse(txtSamplePeriod.Text);
+                                // Empty or non-numeric text falls back to 1 s. Parsing follows
+                                // the current culture, so "0.05" needs '.' as the decimal
+                                // separator.
+                                if (!Double.TryParse(txtSamplePeriod.Text, out SamplingPeriod))
+                                {
+                                    SamplingPeriod = 1;
+                                    txtSamplePeriod.Text = "1";
+                                }
                                 // Clamps the period to the range 0.05 s to 30 s and writes the
                                 // clamped value back to the box, so the shown value matches the
                                 // one in use.
@@ -98,15 +102,19 @@ namespace Wpf.CartesianChart.ConstantChanges
                                 Resolution1Micron.IsEnabled = false;
                                 Resolution1in10Micron.IsEnabled = false;
                                 txtSamplePeriod.IsEnabled = false;
-                                // int.Parse throws on empty or non-integer text. The parsed value
-                                // goes straight to the logger's auto-save interval.
-                                SaveInterval = int.Parse(txtAutoSave.Text);
+                                // Empty or non-integer text falls back to 1 hour. The value goes
+                                // straight to the logger's auto-save interval.
+                                if (!int.TryParse(txtAutoSave.Text, out SaveInterval))
+                                {
+                                    SaveInterval = 1;
+                                    txtAutoSave.Text = "1";
+                                }
                                 log.SetSaveInterval(SaveInterval);
                                 txtAutoSave.IsEnabled = false;
                             }));
 
 
-            // Gives the queued UI block time to run before the settings it stores are read below.
+            // A short pause before the adapter is used.
             Thread.Sleep(100);
 
 
@@ -384,6 +392,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                 ((LineSeries)SeriesCollection[1]).Visibility = Visibility.Collapsed;
                                 ((LineSeries)SeriesCollection[3]).Visibility = Visibility.Collapsed;
 
+                                Resolutionbox.Visibility = Visibility.Hidden;
                                 Console.WriteLine("sensorPAV2{0}", temp);
 
                                 rawbeforecomp.Visibility = Visibility.Hidden;

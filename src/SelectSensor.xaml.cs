@@ -22,9 +22,13 @@ namespace Wpf.CartesianChart.ConstantChanges
                 StreamReader reader = new StreamReader(filepath);
                 string line = reader.ReadLine();
                 reader.Close();
-                // Int32.Parse throws on an empty or non-numeric first line; an out-of-range number
-                // is dropped by LoadProgram.
-                LoadProgram(System.Int32.Parse(line));
+                // An empty or non-numeric first line leaves the picker open; an out-of-range
+                // number is dropped by LoadProgram.
+                int idx;
+                if (System.Int32.TryParse(line, out idx))
+                {
+                    LoadProgram(idx);
+                }
             }
         }
 

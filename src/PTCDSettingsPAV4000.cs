@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Text.RegularExpressions;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -160,8 +161,11 @@ namespace Wpf.CartesianChart.ConstantChanges
                 if (txtOffset.Text != "")
                 {
                 //Switch current to decimal
-                OffsetTemp = Convert.ToDecimal(txtOffset.Text,
-                new CultureInfo("en-US"));
+                if (!decimal.TryParse(txtOffset.Text, NumberStyles.Number, new CultureInfo("en-US"), out OffsetTemp) || Math.Abs(OffsetTemp) > int.MaxValue)
+                {
+                    MessageBox.Show("Please enter a number", "Message");
+                    return;
+                }
                 }
                 // Only the low 16 bits of the integer part are sent. Fractions are truncated, and
                 // negative values go out as their two's-complement low 16 bits. An empty box sends
@@ -186,10 +190,10 @@ namespace Wpf.CartesianChart.ConstantChanges
 
         private void NumberValidationTextBox(object sender, TextCompositionEventArgs e)
         {
-            // txtGain's text is checked here even when the event comes from txtFilter, which
-            // shares this handler. Only the digits 0-9 are accepted, so negative or decimal input
+            // The text of the box that receives the input is checked, since txtGain and txtFilter
+            // share this handler. Only the digits 0-9 are accepted, so negative or decimal input
             // cannot be typed.
-            string text = txtGain.Text + e.Text;
+            string text = ((TextBox)sender).Text + e.Text;
             Regex regex = new Regex(REGEX_DECIMAL_ONLY);
             e.Handled = !regex.IsMatch(text);
         }
@@ -203,27 +207,25 @@ namespace Wpf.CartesianChart.ConstantChanges
         {
             byte[] tempAryBx= new byte[3];             // Local data transmission array (send)
 
-            // An empty box leaves -1, which goes out as 0xFF, 0xFF because of the 16-bit masking
-            // below.
+            // An empty box, or text that is not a number, is refused before settings mode.
             decimal dcBar =-1;
             byte ByteH = 0x00;                          // Local value, A high
             byte ByteL = 0x00;                          // Local value, A low
             MessageBoxButton btnsettings = System.Windows.MessageBoxButton.OK;
 
             //Check the shortcut: prevent null input writing wrong values
-            if (txtGain.Text != "")
+            if (!decimal.TryParse(txtGain.Text, NumberStyles.Number, new CultureInfo("en-US"), out dcBar) || Math.Abs(dcBar) > int.MaxValue)
             {
-                //Switch current to decimal
-                dcBar = Convert.ToDecimal(txtGain.Text,
-                new CultureInfo("en-US"));
+                MessageBox.Show("Please enter a number", "Message");
+                return;
             }
             sensor.Command = CMD_SETTINGS_MODE;
             tempAryBx[0] = sensor.Command;
             //state switches to cali mode
             maf.Write(sensor.Address, tempAryBx, I2C_CMD_MSG_LEN);
 
-            // The decimal-to-int cast truncates the fraction, and a value outside the int range
-            // throws OverflowException.
+            // The decimal-to-int cast truncates the fraction; values outside the int range are
+            // refused above.
             Int32 dummy = (Int32)dcBar;
             ByteH = (byte)((dummy & MASK_HIGH_BYTE) >> SHIFT_ONE_BYTE);
             ByteL = (byte)(dummy & MASK_LOW_BYTE);
@@ -307,11 +309,11 @@ namespace Wpf.CartesianChart.ConstantChanges
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void BtnSetZeroRaw_Click(object sender, RoutedEventArgs e)
+        private async void BtnSetZeroRaw_Click(object sender, RoutedEventArgs e)
         {
             MessageBoxButton btnsettings = System.Windows.MessageBoxButton.OK;
-            // The starting offset is read from the sensor without checking its checksum, so a
-            // corrupt read becomes the starting point for the search.
+            // The starting offset is read from the sensor; a reply whose checksum fails gives -1
+            // and the search does not start.
             int Offset = GetOffset();
             int ZeroRawtet = GetZeroRaw();
             double temp = ZeroRawtet;
@@ -320,28 +322,38 @@ namespace Wpf.CartesianChart.ConstantChanges
             // target of 0 or an empty box gives a window of exactly 0.
             int ZeroRawmax = ZeroRawtet + (int)(temp * 0.02);
             int ZeroRawmin = ZeroRawtet - (int)(temp * 0.02);
-            // GetRawData computes a checksum but never compares it, so every reading in the loop
-            // is used as returned.
+            if (Offset < 0 || ZeroRawtet < 0)
+            {
+                System.Windows.MessageBox.Show("Please check the offset reply and the ZeroRaw value", "Message");
+                return;
+            }
+            // GetRawData gives -1 for a reading whose checksum fails, and the loop skips it.
             int Zerorawnew = GetRawData();
             System.Windows.MessageBox.Show("Please wait a moment！", "Message");
 
             int convergetimes = 0;
             // Each pass moves the offset by one step toward the window and then re-reads. At
             // roughly 200 ms per read plus 150 ms per write, the 150-pass limit gives up after
-            // about 50 seconds. This loop runs on the UI thread, so the text boxes do not repaint
-            // until it returns.
+            // about 50 seconds. The waits do not block the UI thread, so the text boxes repaint;
+            // the window is disabled until the loop ends.
+            IsEnabled = false;
             while ( Zerorawnew < ZeroRawmin || Zerorawnew > ZeroRawmax)
             {
-                Thread.Sleep(200);
+                await Task.Delay(200);
                 Zerorawnew = GetRawData();
                 convergetimes = convergetimes + 1;
                 if (convergetimes == 150)
                 {
-                    Thread.Sleep(300);
+                    await Task.Delay(300);
                     txtOffset.Text = Offset.ToString();
                     txtZeroRaw.Text = Zerorawnew.ToString();
+                    IsEnabled = true;
                     System.Windows.MessageBox.Show("Unable to adjust to the target value, please reset or adjust", "Message");
                     return;
+                }
+                if (Zerorawnew < 0)
+                {
+                    continue;
                 }
 
                 // A reading above the window lowers the offset and one below raises it. This
@@ -349,20 +361,21 @@ namespace Wpf.CartesianChart.ConstantChanges
                 if (Zerorawnew > ZeroRawmax)
                 {
                     Offset = Offset - 1;
-                    Thread.Sleep(150);
+                    await Task.Delay(150);
                     SetOffset(Offset);
                 }
 
                 else if (Zerorawnew < ZeroRawmin)
                 {
                     Offset = Offset + 1;
-                    Thread.Sleep(150);
+                    await Task.Delay(150);
                     SetOffset(Offset);
                 }
                 txtOffset.Text = Offset.ToString();
                 txtZeroRaw.Text = Zerorawnew.ToString();
 
             }//endwhile
+            IsEnabled = true;
             return;
 
         }
@@ -440,7 +453,7 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             int rawdata = (int)(tempAryBx[1] << 8) | (int)(tempAryBx[2]);
 
-            return rawdata;
+            return ChkSum == tempAryBx[0] ? rawdata : -1;
         }
 
         // Get offset
@@ -455,7 +468,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             int ChkSum = ((MASK_LOW_BYTE - ((tempAryBx[2] + tempAryBx[1]) & MASK_LOW_BYTE)) + 1) & MASK_LOW_BYTE;
             int offset = ((int)tempAryBx[2] << 8) | (int)tempAryBx[1];
 
-            return offset;
+            return ChkSum == tempAryBx[0] ? offset : -1;
 
         }
 
@@ -466,12 +479,14 @@ namespace Wpf.CartesianChart.ConstantChanges
             if (txtZeroRaw.Text != "")
             {
                 //Switch current to decimal
-                ZeroRawTemp = Convert.ToDecimal(txtZeroRaw.Text,
-                new CultureInfo("en-US"));
+                if (!decimal.TryParse(txtZeroRaw.Text, NumberStyles.Number, new CultureInfo("en-US"), out ZeroRawTemp) || Math.Abs(ZeroRawTemp) > int.MaxValue)
+                {
+                    return -1;
+                }
             }
 
             // This takes the target from the text box, not from the sensor. Casting to int
-            // truncates the fraction, and an empty box gives 0.
+            // truncates the fraction, an empty box gives 0, and text that is not a number gives -1.
             return (int)ZeroRawTemp;
         }
         //Filter setting
@@ -487,8 +502,11 @@ namespace Wpf.CartesianChart.ConstantChanges
             if (txtFilter.Text != "")
             {
                 //Switch current to decimal
-                Filter = Convert.ToDecimal(txtFilter.Text,
-                new CultureInfo("en-US"));
+                if (!decimal.TryParse(txtFilter.Text, NumberStyles.Number, new CultureInfo("en-US"), out Filter) || Math.Abs(Filter) > int.MaxValue)
+                {
+                    MessageBox.Show("Please enter a number", "Message");
+                    return;
+                }
             }
 
             sensor.Command = CMD_SETTINGS_MODE;
@@ -502,9 +520,8 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             FILTER = (int)Filter;
 
-            // Only 0 to 7 are written; an empty box gives -1, which passes this test too and is
-            // sent as 0xFF, 0xFF.
-            if (FILTER < 8)
+            // Only 0 to 7 are written; an empty box gives -1, which is refused here.
+            if (FILTER >= 0 && FILTER < 8)
             {
                 ByteH = (byte)((FILTER & MASK_HIGH_BYTE) >> SHIFT_ONE_BYTE);
                 ByteL = (byte)(FILTER & MASK_LOW_BYTE);

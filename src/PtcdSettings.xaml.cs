@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Text.RegularExpressions;
 using System.Globalization;
 using System.Windows.Threading;
@@ -113,7 +114,11 @@ namespace Wpf.CartesianChart.ConstantChanges
             {
                 // The en-US culture fixes the decimal separator regardless of the machine locale.
                 // The value is truncated to an int below.
-                pga_setting = Convert.ToDecimal(txtOffset.Text, new CultureInfo("en-US"));
+                if (!decimal.TryParse(txtOffset.Text, NumberStyles.Number, new CultureInfo("en-US"), out pga_setting) || Math.Abs(pga_setting) > int.MaxValue)
+                {
+                    MessageBox.Show("Please enter a number", "Message");
+                    return;
+                }
             }
 
 
@@ -141,13 +146,13 @@ namespace Wpf.CartesianChart.ConstantChanges
 
         /// <summary>
         /// Only digits are accepted, with no sign or decimal point. The candidate text is built
-        /// from txtGain for both text boxes that use this handler.
+        /// from the text box that receives the input.
         /// </summary>
         private void NumberValidationTextBox(object sender, TextCompositionEventArgs e)
         {
             Regex regex = new Regex(REGEX_DECIMAL_ONLY);// 只能输入数字
 
-            string str_final = txtGain.Text + e.Text;
+            string str_final = ((TextBox)sender).Text + e.Text;
             e.Handled = !regex.IsMatch(str_final);
         }
 
@@ -162,17 +167,17 @@ namespace Wpf.CartesianChart.ConstantChanges
             MessageBoxButton button = MessageBoxButton.OK;
 
 
-            if (txtGain.Text != "")
+            if (!decimal.TryParse(txtGain.Text, NumberStyles.Number, new CultureInfo("en-US"), out voltage) || Math.Abs(voltage) > int.MaxValue)
             {
-                voltage = Convert.ToDecimal(txtGain.Text, new CultureInfo("en-US"));
+                MessageBox.Show("Please enter a number", "Message");
+                return;
             }
 
             sensor.Command = CMD_SETTINGS_MODE;
             msg[I2C_CMD_MSG_IDX] = sensor.Command;
             maf.Write(sensor.Address, msg, I2C_CMD_MSG_LEN);
 
-            // The cast truncates, so 12.7 becomes 12. Empty text leaves -1, which masks to 0xFF
-            // 0xFF.
+            // The cast truncates, so 12.7 becomes 12. Empty text is refused above.
             voltSetting = (int)voltage;
 
             voltSetHighBytes = (byte)((voltSetting & MASK_HIGH_BYTE) >> SHIFT_ONE_BYTE);
@@ -264,7 +269,7 @@ namespace Wpf.CartesianChart.ConstantChanges
 
         }
 
-        private void BtnSetZeroRaw_Click(object sender, RoutedEventArgs e)
+        private async void BtnSetZeroRaw_Click(object sender, RoutedEventArgs e)
         {
             MessageBoxButton button = MessageBoxButton.OK;
             // The starting offset comes from the sensor, but the target comes from the ZeroRaw
@@ -277,44 +282,57 @@ namespace Wpf.CartesianChart.ConstantChanges
             // reading must match exactly. Empty ZeroRaw text gives 0.
             int zeroRawHigh = zeroRaw + (int)(zeroRawTemp * 0.02);
             int zeroRawLow = zeroRaw - (int)(zeroRawTemp * 0.02);
+            if (offsetTemp < 0 || zeroRaw < 0)
+            {
+                MessageBox.Show("Please check the offset reply and the ZeroRaw value", "Message");
+                return;
+            }
             int rawData = GetRawData();
             // This dialog is modal, so the adjustment loop starts only after the user dismisses
             // it.
             MessageBox.Show("Please wait a moment！", "Message");
             int n = 0;
             // The loop stops once the raw reading is inside the band, or after 150 reads. Each
-            // pass sleeps 200 ms, plus 150 ms when it steps the offset, so a failed run takes at
-            // least 30 s on the calling thread.
+            // pass waits 200 ms, plus 150 ms when it steps the offset, so a failed run takes at
+            // least 30 s; the waits let the window redraw, and it is disabled meanwhile.
+            IsEnabled = false;
             while (rawData< zeroRawLow||rawData> zeroRawHigh)
             {
-                Thread.Sleep(200);
+                await Task.Delay(200);
                 rawData = GetRawData();
                 n++;
                 if(n== 150)
                 {
-                    Thread.Sleep(300);
+                    await Task.Delay(300);
                     txtOffset.Text = offsetTemp.ToString();
                     txtZeroRaw.Text = rawData.ToString();
+                    IsEnabled = true;
                     MessageBox.Show("Unable to adjust to the target value, please reset or adjust", "Message");
                     return;
+                }
+                // A reading whose checksum failed steers nothing.
+                if (rawData < 0)
+                {
+                    continue;
                 }
                 // A reading above the band lowers the offset by one and a reading below raises it.
                 // This relies on a larger offset giving a larger raw reading.
                 if (rawData > zeroRawHigh)
                 {
                     offsetTemp--;
-                    Thread.Sleep(150);
+                    await Task.Delay(150);
                     SetOffset(offsetTemp);
                 }
                 else if (rawData < zeroRawLow) 
                 {
                     offsetTemp++; 
-                    Thread.Sleep(150);
+                    await Task.Delay(150);
                     SetOffset(offsetTemp);
                 }
                 txtOffset.Text = offsetTemp.ToString();
                 txtZeroRaw.Text = rawData.ToString();
             }
+            IsEnabled = true;
         }
 
         //读值
@@ -392,12 +410,11 @@ namespace Wpf.CartesianChart.ConstantChanges
 
 
 
-            // The checksum is computed here, but the reading is returned whether or not it matches
-            // msg[0].
+            // A reply whose checksum does not match msg[0] gives -1.
             int checksum = MASK_LOW_BYTE - (msg[5] + msg[4] + 0xFF + msg[2] + msg[1]) + 1 & MASK_LOW_BYTE;
             int ZeroRaw = (msg[1] << 8) | msg[2];
 
-            return ZeroRaw;
+            return checksum == msg[0] ? ZeroRaw : -1;
 
         }
 
@@ -417,9 +434,9 @@ namespace Wpf.CartesianChart.ConstantChanges
             msg = maf.Read(sensor.Address);
 
             int checksum = MASK_LOW_BYTE - (msg[2] + msg[1]) + 1 & MASK_LOW_BYTE;
-            // The offset is returned without comparing the checksum to msg[0].
+            // A reply whose checksum does not match msg[0] gives -1.
             int offset = (msg[2] << SHIFT_ONE_BYTE) | msg[1];
-            return offset;
+            return checksum == msg[0] ? offset : -1;
 
 
         }
@@ -432,13 +449,17 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             if (txtZeroRaw.Text != "")
             {
-                ZeroRaw = Convert.ToDecimal(txtZeroRaw.Text, new CultureInfo("en-US"));
+                if (!decimal.TryParse(txtZeroRaw.Text, NumberStyles.Number, new CultureInfo("en-US"), out ZeroRaw) || Math.Abs(ZeroRaw) > int.MaxValue)
+                {
+                    return -1;
+                }
             }
 
 
 
 
-            // The cast truncates any fraction. Empty text gives 0.
+            // The cast truncates any fraction. Empty text gives 0, and text that is not a number
+            // gives -1.
             return (int)ZeroRaw;
 
         }
@@ -459,7 +480,11 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             if (txtFilter.Text != "")
             {
-                FILTERED = Convert.ToDecimal(txtFilter.Text, new CultureInfo("en-US"));
+                if (!decimal.TryParse(txtFilter.Text, NumberStyles.Number, new CultureInfo("en-US"), out FILTERED) || Math.Abs(FILTERED) > int.MaxValue)
+                {
+                    MessageBox.Show("Please enter a number", "Message");
+                    return;
+                }
             }
 
 
@@ -473,9 +498,9 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             FILTEREDSetting = (int)FILTERED;
 
-            // Valid codes are 0..7, listed in the message below. Empty text leaves -1, which also
-            // passes this check and is sent as 0xFF 0xFF.
-            if (FILTEREDSetting < 8)
+            // Valid codes are 0..7, listed in the message below. Empty text leaves -1, which is
+            // refused here.
+            if (FILTEREDSetting >= 0 && FILTEREDSetting < 8)
             {
                 FILTEREDHBytes = (byte)((FILTEREDSetting & 0xFF00) >> 8);
                 FILTEREDLBytes = (byte)(FILTEREDSetting & 0x00FF);

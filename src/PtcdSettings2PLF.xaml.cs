@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Globalization;
 using System.Text.RegularExpressions;
 
@@ -119,7 +120,11 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             if (txtOffset.Text != "")
             {
-                offset = Convert.ToDecimal(txtOffset.Text, new CultureInfo("en-US"));
+                if (!decimal.TryParse(txtOffset.Text, NumberStyles.Number, new CultureInfo("en-US"), out offset) || Math.Abs(offset) > int.MaxValue)
+                {
+                    MessageBox.Show("Please enter a number", "Message");
+                    return;
+                }
             }
 
 
@@ -174,11 +179,12 @@ namespace Wpf.CartesianChart.ConstantChanges
             MessageBoxButton button = MessageBoxButton.OK;
 
 
-            // A blank gain box leaves the value at -1. That is sent as 0xFF 0xFF, because the cast
-            // to byte keeps only the low bits.
-            if (txtGain.Text != "")
+            // A blank gain box, or text that is not a number, is refused before anything is
+            // written.
+            if (!decimal.TryParse(txtGain.Text, NumberStyles.Number, new CultureInfo("en-US"), out offset) || Math.Abs(offset) > int.MaxValue)
             {
-                offset = Convert.ToDecimal(txtGain.Text, new CultureInfo("en-US"));
+                MessageBox.Show("Please enter a number", "Message");
+                return;
             }
 
 
@@ -279,7 +285,7 @@ namespace Wpf.CartesianChart.ConstantChanges
         /// the value typed in the Zero Raw box. Example: a target of 1000 gives a window of 980 to
         /// 1020. A blank box gives a target of 0, and the window is then 0..0.
         /// </summary>
-        private void BtnSetZeroRaw_Click(object sender, RoutedEventArgs e)
+        private async void BtnSetZeroRaw_Click(object sender, RoutedEventArgs e)
         {
 
             MessageBoxButton button = MessageBoxButton.OK;
@@ -295,49 +301,59 @@ namespace Wpf.CartesianChart.ConstantChanges
             ZeroRawTemp1 = ZeroRawTemp;
             ZeroRaw_max = ZeroRawTemp + (int)(ZeroRawTemp1 * 0.02);
             ZeroRaw_min = ZeroRawTemp - (int)(ZeroRawTemp1 * 0.02);
+            if (OffsetTemp < 0 || ZeroRawTemp < 0)
+            {
+                MessageBox.Show("Please check the offset reply and the ZeroRaw value", "Message");
+                return;
+            }
             RawDataTemp = GetRawData();
 
             MessageBox.Show("Please wait a moment！", "Message");
 
             int wait;
             wait = 0;
+            IsEnabled = false;
             while ((RawDataTemp < ZeroRaw_min) || (RawDataTemp > ZeroRaw_max))
             {
-                Thread.Sleep(200);
+                await Task.Delay(200);
                 RawDataTemp = GetRawData();
                 wait++;
                 // Gives up after 150 polls. With the 200 ms poll and the 150 ms wait before each
-                // write, that is roughly 52 seconds at most. The loop runs on the UI thread, so
-                // the window does not respond until it ends.
+                // write, that is roughly 52 seconds at most. The waits let the window redraw, and
+                // it is disabled until the loop ends.
                 if (wait == 150)
                 {
-                    Thread.Sleep(300);
+                    await Task.Delay(300);
                     txtOffset.Text = OffsetTemp.ToString();
                     txtZeroRaw.Text = RawDataTemp.ToString();
                     MessageBox.Show("Unable to adjust to the target value, please reset or adjust", "Message");
                     break;
                 }
+                // A reading whose checksum failed steers nothing.
+                if (RawDataTemp < 0)
+                {
+                    continue;
+                }
 
                 if (RawDataTemp > ZeroRaw_max)
                 {
                     OffsetTemp = OffsetTemp - 1;
-                    Thread.Sleep(150);
+                    await Task.Delay(150);
                     SetOffset(OffsetTemp);
                 }
                 else
                     if (RawDataTemp < ZeroRaw_min)
                 {
                     OffsetTemp = OffsetTemp + 1;
-                    Thread.Sleep(150);
+                    await Task.Delay(150);
                     SetOffset(OffsetTemp);
                 }
-                // These text boxes are set from the UI thread, but the window does not repaint
-                // until the handler returns. The values shown are therefore the last ones, not
-                // each step.
+                // These text boxes show each step, since the window repaints during the waits.
                 txtOffset.Text = OffsetTemp.ToString();
                 txtZeroRaw.Text = RawDataTemp.ToString();
 
             }
+            IsEnabled = true;
         }
 
         private void btnGetZeroRaw_Click(object sender, RoutedEventArgs e)
@@ -403,8 +419,8 @@ namespace Wpf.CartesianChart.ConstantChanges
             maf.Write(sensor.Address, buf, I2C_VOLTAGE_SETTING_MSG_LEN);
         }
         /// <summary>
-        /// Returns the raw reading without comparing the checksum. A corrupted reply still steers
-        /// the trim loop.
+        /// Returns the raw reading, or -1 when the checksum does not match, so a corrupted reply
+        /// does not steer the trim loop.
         /// </summary>
         private int GetRawData()
         {
@@ -424,12 +440,12 @@ namespace Wpf.CartesianChart.ConstantChanges
             int offset;
             offset = (buf[1] << SHIFT_ONE_BYTE) | buf[2];
 
-            return offset;
+            return calSum == buf[0] ? offset : -1;
         }
 
         /// <summary>
-        /// Unlike the Get button, this returns the offset even when the checksum fails. That value
-        /// becomes the trim loop's starting point.
+        /// Like the Get button, this checks the checksum: a failed reply gives -1, and the trim
+        /// loop does not start from it.
         /// </summary>
         private int GetOffset()
         {
@@ -448,12 +464,12 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             int offset;
             offset = (buf[I2C_PGA_2ND_BYTE_IDX] << SHIFT_ONE_BYTE) | buf[I2C_PGA_IDX];
-            return offset;
+            return calSum == buf[0] ? offset : -1;
         }
 
         /// <summary>
         /// Reads the target from the text box with en-US parsing. A blank box gives 0, and text
-        /// that is not a number throws.
+        /// that is not a number gives -1.
         /// </summary>
         private int GetZeroRaw()
         {
@@ -463,7 +479,10 @@ namespace Wpf.CartesianChart.ConstantChanges
             ZeroRaw = 0;
             if (txtZeroRaw.Text != "")
             {
-                ZeroRaw = Convert.ToDecimal(txtZeroRaw.Text, new CultureInfo("en-US"));
+                if (!decimal.TryParse(txtZeroRaw.Text, NumberStyles.Number, new CultureInfo("en-US"), out ZeroRaw) || Math.Abs(ZeroRaw) > int.MaxValue)
+                {
+                    return -1;
+                }
             }
 
             return (int)ZeroRaw;
@@ -483,7 +502,11 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             if (txtFilter.Text != "")
             {
-                Filter = Convert.ToDecimal(txtFilter.Text, new CultureInfo("en-US"));
+                if (!decimal.TryParse(txtFilter.Text, NumberStyles.Number, new CultureInfo("en-US"), out Filter) || Math.Abs(Filter) > int.MaxValue)
+                {
+                    MessageBox.Show("Please enter a number", "Message");
+                    return;
+                }
             }
             // put the sensor into settings mode
             sensor.Command = PtcdSettings2PLF.CMD_SETTINGS_MODE;
@@ -497,10 +520,9 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             FilterTemp = (int)Filter;
 
-            // The only valid filter codes are 0–7. A blank box gives -1, which passes this check
-            // and is sent as 0xFF 0xFF. Text that is not a number throws before anything is
-            // written.
-            if (FilterTemp < 8)
+            // The only valid filter codes are 0–7. A blank box gives -1, which is refused here.
+            // Text that is not a number is refused before anything is written.
+            if (FilterTemp >= 0 && FilterTemp < 8)
             {
                 FilterHigh = (byte)((FilterTemp & MASK_HIGH_BYTE) >> SHIFT_ONE_BYTE);
                 FilterLow = (byte)(FilterTemp & MASK_LOW_BYTE);

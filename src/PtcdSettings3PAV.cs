@@ -5,6 +5,7 @@ using System.Management;
 using System.Runtime.CompilerServices;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -103,7 +104,11 @@ namespace Wpf.CartesianChart.ConstantChanges
             masterSet = 0;
             if (txtOffset.Text != "")
             {
-                masterSet = Convert.ToDecimal((txtOffset).Text, CultureInfo.CreateSpecificCulture("en-US"));
+                if (!decimal.TryParse(txtOffset.Text, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out masterSet) || Math.Abs(masterSet) > int.MaxValue)
+                {
+                    MessageBox.Show("Please enter a number", "Message");
+                    return;
+                }
             }
             // The text is truncated to an int, and only its low 16 bits are sent. Decimals and
             // values above 65535 are cut without warning, and an empty box sends 0.
@@ -137,15 +142,16 @@ namespace Wpf.CartesianChart.ConstantChanges
         private void BtnSetGain_Click(object sender, RoutedEventArgs e)
         {
             byte[] buf = new byte[I2C_PGA_SETTING_MSG_LEN];
-            // With an empty box, PGA stays -1, so the bytes sent are 0xFF, 0xFF.
+            // An empty box, or text that is not a number, is refused before settings mode.
             decimal PGA = -1;
             int PGAVal;
             byte PGA2ndByteVal;
             byte PGAVal1;
             MessageBoxButton button = MessageBoxButton.OK;
-            if (txtGain.Text != "")
+            if (!decimal.TryParse(txtGain.Text, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out PGA) || Math.Abs(PGA) > int.MaxValue)
             {
-                PGA = Convert.ToDecimal((txtGain).Text, CultureInfo.CreateSpecificCulture("en-US"));
+                MessageBox.Show("Please enter a number", "Message");
+                return;
             }
 
             sensor.Command = CMD_SETTINGS_MODE;
@@ -220,7 +226,7 @@ namespace Wpf.CartesianChart.ConstantChanges
 
         }
 
-        private void BtnSetZeroRaw_Click(object sender, RoutedEventArgs e)
+        private async void BtnSetZeroRaw_Click(object sender, RoutedEventArgs e)
         {
             MessageBoxButton button = MessageBoxButton.OK;
             
@@ -236,45 +242,58 @@ namespace Wpf.CartesianChart.ConstantChanges
             // gives a zero-width band, which only an exact match satisfies.
             int PlusTemp = ZeroRawTemp + (int)(zeroRawPlus2Pc * 0.020d);
             int MinusTemp= ZeroRawTemp - (int)(zeroRawPlus2Pc * 0.020d);            
+            if (OffsetTemp < 0 || ZeroRawTemp < 0)
+            {
+                MessageBox.Show("Please check the offset reply and the ZeroRaw value", "Message");
+                return;
+            }
             int RawDataTemp = GetRawData();
 
             MessageBox.Show("Please wait a moment！", "Message");
             int times = 0;
-            // This loop runs on the UI thread and sleeps, so the window does not respond until it
-            // finishes. Text box updates inside the loop are not shown until then either.
+            // This loop waits without blocking the UI thread, so text box updates inside it are
+            // shown; the window is disabled until it finishes.
+            IsEnabled = false;
             while (RawDataTemp < MinusTemp || RawDataTemp > PlusTemp)
             {
-                Thread.Sleep(200);
+                await Task.Delay(200);
                 RawDataTemp = GetRawData();
                 times++;
                 // After 150 samples, at least 200 ms each, the loop gives up (about 30 s or more).
                 // It leaves the last offset written to the sensor and shows the last reading.
                 if (times == 150)
                 {
-                    Thread.Sleep(300);
+                    await Task.Delay(300);
                     txtOffset.Text = OffsetTemp.ToString(); 
                     txtZeroRaw.Text = RawDataTemp.ToString(); 
+                    IsEnabled = true;
                     MessageBox.Show("Unable to adjust to the target value, please reset or adjust", "Message");
                     return;
+                }
+                // A reading whose checksum failed steers nothing.
+                if (RawDataTemp < 0)
+                {
+                    continue;
                 }
                 // Each pass moves the offset by exactly 1, away from the side the reading is on. A
                 // higher offset is assumed to raise the raw reading.
                 if (RawDataTemp > PlusTemp)
                 {
                     OffsetTemp--;
-                    Thread.Sleep(150);
+                    await Task.Delay(150);
                     SetOffset(OffsetTemp);
                 }
                 else if (RawDataTemp < MinusTemp)
                 {
                     OffsetTemp++;
-                    Thread.Sleep(150);
+                    await Task.Delay(150);
                     SetOffset(OffsetTemp);
                 }
                 txtOffset.Text = OffsetTemp.ToString(); 
                 txtZeroRaw.Text = RawDataTemp.ToString(); 
                 
             }
+            IsEnabled = true;
         }
 
         private void btnGetZeroRaw_Click(object sender, RoutedEventArgs e)
@@ -336,12 +355,11 @@ namespace Wpf.CartesianChart.ConstantChanges
             maf.Write(sensor.Address, buf, I2C_CMD_MSG_LEN);
             buf = (byte[])maf.Read(sensor.Address);
 
-            // The checksum is computed but never compared, so GetRawData returns the value even
-            // from a corrupt reply.
+            // A corrupt reply, whose checksum does not match buf[0], gives -1.
             int calculatedChecksum = (MASK_LOW_BYTE - (buf[5] + buf[4] + MASK_LOW_BYTE + buf[2] + buf[1])) + 1 & MASK_LOW_BYTE;
             int RawData = (buf[1] << SHIFT_ONE_BYTE) | buf[2];
 
-            return RawData;
+            return calculatedChecksum == buf[0] ? RawData : -1;
         }
 
         private int GetOffset()
@@ -353,11 +371,10 @@ namespace Wpf.CartesianChart.ConstantChanges
             maf.Write(sensor.Address, buf, I2C_CMD_MSG_LEN);
             buf =(byte[])maf.Read(sensor.Address);
 
-            // The checksum is computed but never compared, so GetOffset returns the offset without
-            // verifying it.
+            // A corrupt reply, whose checksum does not match buf[0], gives -1.
             int calculatedChecksum = (MASK_LOW_BYTE - (buf[2] + buf[1])) + 1 & MASK_LOW_BYTE;
             int offset = (buf[2] << SHIFT_ONE_BYTE) | (buf[1]);
-            return offset;
+            return calculatedChecksum == buf[0] ? offset : -1;
            
         }
 
@@ -369,7 +386,10 @@ namespace Wpf.CartesianChart.ConstantChanges
             ZeroRaw = 0;
             if (txtZeroRaw.Text != "")
             {
-                ZeroRaw = Convert.ToDecimal((txtZeroRaw).Text, CultureInfo.CreateSpecificCulture("en-US"));
+                if (!decimal.TryParse(txtZeroRaw.Text, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out ZeroRaw) || Math.Abs(ZeroRaw) > int.MaxValue)
+                {
+                    return -1;
+                }
             }
 
             return (int)ZeroRaw;
@@ -386,7 +406,11 @@ namespace Wpf.CartesianChart.ConstantChanges
             byte FILTEREDDataLow;
             if (txtFilter.Text != "")
             {
-                FILTERED = Convert.ToDecimal((txtFilter).Text, CultureInfo.CreateSpecificCulture("en-US"));
+                if (!decimal.TryParse(txtFilter.Text, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out FILTERED) || Math.Abs(FILTERED) > int.MaxValue)
+                {
+                    MessageBox.Show("Please enter a number", "Message");
+                    return;
+                }
             }
             sensor.Command = 0xF0;
             buf1[0] = sensor.Command;

@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Text.RegularExpressions;
 using System.Globalization;
+using System.Threading.Tasks;
 using System.Windows.Xps.Packaging;
 using System.Windows.Xps;
 using System.Windows.Markup;
@@ -105,10 +106,14 @@ namespace Wpf.CartesianChart.ConstantChanges
             MessageBoxButton button = MessageBoxButton.OK;
             if (txtOffset.Text != "")
             {
-                Offset = Convert.ToDecimal(txtOffset.Text, new CultureInfo("en-US"));
+                if (!decimal.TryParse(txtOffset.Text, NumberStyles.Number, new CultureInfo("en-US"), out Offset) || Math.Abs(Offset) > int.MaxValue)
+                {
+                    MessageBox.Show("Please enter a number", "Message");
+                    return;
+                }
             }
             // The decimal is truncated to int, then split into two bytes. Values outside 0..65535
-            // lose their upper bits, and a non-numeric entry makes Convert.ToDecimal throw.
+            // lose their upper bits, and a non-numeric entry is refused above.
             High = (byte)(((int)Offset & MASK_HIGH_BYTE) >> 8); 
             Low = (byte)((int)Offset & MASK_LOW_BYTE);
 
@@ -129,9 +134,9 @@ namespace Wpf.CartesianChart.ConstantChanges
         /// <param name="e">the event's data</param>
         private void NumberValidationTextBox(object sender, TextCompositionEventArgs e)
         {
-            // The check always reads txtGain, even when the input goes to txtFilter, since both
-            // boxes share this handler.
-            String txtGainTextBefore = this.txtGain.Text;
+            // The check reads the box that receives the input, since txtGain and txtFilter share
+            // this handler.
+            String txtGainTextBefore = ((TextBox)sender).Text;
             String TextInput = txtGainTextBefore + e.Text;
 
             // The whole text must be digits only. No sign or decimal point is accepted here.
@@ -146,15 +151,16 @@ namespace Wpf.CartesianChart.ConstantChanges
             byte High = 0;
             byte Low = 0;
             MessageBoxButton button = MessageBoxButton.OK;
-            if (txtGain.Text != "")
+            if (!decimal.TryParse(txtGain.Text, NumberStyles.Number, new CultureInfo("en-US"), out Gain) || Math.Abs(Gain) > int.MaxValue)
             {
-                Gain = Convert.ToDecimal(txtGain.Text, new CultureInfo("en-US"));
+                MessageBox.Show("Please enter a number", "Message");
+                return;
             }
             
             sensor.Command = CMD_SETTINGS_MODE;
             data[0] = sensor.Command;        // puts sensor into settings mode
             maf.Write(sensor.Address, data, I2C_CMD_MSG_LEN);
-            // An empty Gain box leaves Gain at -1, which is sent as 0xFF, 0xFF.
+            // An empty Gain box is refused above.
             GainHex = (int)(Gain);
             High = (byte)((GainHex & MASK_HIGH_BYTE) >> 8);
             Low = (byte)(GainHex & MASK_LOW_BYTE); 
@@ -211,7 +217,7 @@ namespace Wpf.CartesianChart.ConstantChanges
         {
         }
 
-        private void BtnSetZeroRaw_Click(object sender, RoutedEventArgs e)
+        private async void BtnSetZeroRaw_Click(object sender, RoutedEventArgs e)
         {
             MessageBoxButton button = MessageBoxButton.OK;
             int OffsetTemp = GetOffset();
@@ -224,27 +230,38 @@ namespace Wpf.CartesianChart.ConstantChanges
             // exact match ends the loop.
             int UpTarget = ZeroRawTarget + (int)(temp * 0.02);
             int DownTarget = ZeroRawTarget - (int)(temp * 0.02);
+            if (OffsetTemp < 0 || ZeroRawTarget < 0)
+            {
+                MessageBox.Show("Please check the offset reply and the ZeroRaw value", "Message");
+                return;
+            }
             int RawData = GetRawData();
             MessageBox.Show("Please wait a moment！", "Message");
             int Times = 0;
             // Stepping loop: the offset moves by one count per pass until the raw reading is
-            // inside the band, or the loop gives up after 150 reads. It runs on the UI thread with
-            // Sleep calls, so the text box updates inside it do not repaint until the handler
-            // returns.
+            // inside the band, or the loop gives up after 150 reads. It waits without blocking
+            // the UI thread, so the text box updates repaint; the window is disabled meanwhile.
+            IsEnabled = false;
             while ((RawData < DownTarget) || (RawData > UpTarget))
             {
-                System.Threading.Thread.Sleep(200);
+                await Task.Delay(200);
                 RawData = GetRawData();
                 Times++;
-                // Give up after 150 reads, roughly 150 × 350 ms (about 50 s) of sleeping, and show
+                // Give up after 150 reads, roughly 150 × 350 ms (about 50 s) of waiting, and show
                 // the last offset and reading.
                 if (Times == 150)
                 {
-                    System.Threading.Thread.Sleep(300);
+                    await Task.Delay(300);
                     txtOffset.Text = OffsetTemp.ToString();
                     txtZeroRaw.Text = RawData.ToString();
+                    IsEnabled = true;
                     MessageBox.Show("Unable to adjust to the target value, please reset or adjust", "Message");
                     return;
+                }
+                // A reading whose checksum failed steers nothing.
+                if (RawData < 0)
+                {
+                    continue;
                 }
                 // A reading above the band means the offset is lowered, and one below the band
                 // means it is raised. This assumes the raw reading rises with the offset.
@@ -252,7 +269,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                 {
                     OffsetTemp--;
                     {
-                        System.Threading.Thread.Sleep(150);
+                        await Task.Delay(150);
                         SetOffset(OffsetTemp);
                     }
                 	
@@ -261,13 +278,14 @@ namespace Wpf.CartesianChart.ConstantChanges
                 {
                     OffsetTemp++;
                     {
-                        System.Threading.Thread.Sleep(150);
+                        await Task.Delay(150);
                         SetOffset(OffsetTemp);
                     }
                 }
                 txtOffset.Text = OffsetTemp.ToString();
                 txtZeroRaw.Text = RawData.ToString();
             }
+            IsEnabled = true;
         }
 
         private void btnGetZeroRaw_Click(object sender, RoutedEventArgs e)
@@ -322,11 +340,10 @@ namespace Wpf.CartesianChart.ConstantChanges
             data[0] = sensor.Command;
             maf.Write(sensor.Address, data, I2C_CMD_MSG_LEN);
             data = (byte[])maf.Read(sensor.Address);
-            // The checksum is computed as in btnGetZeroRaw_Click but never compared here, so a
-            // corrupt reply is still returned as a reading.
+            // The checksum is computed as in btnGetZeroRaw_Click; a corrupt reply gives -1.
             int CheckofReceiver = (MASK_LOW_BYTE - (data[5] + data[4] + 0xFF + data[2] + data[1]) + 0x1) & MASK_LOW_BYTE;
             int RawData = data[1] << 8 | data[2];
-            return RawData;
+            return CheckofReceiver == data[0] ? RawData : -1;
         }
         private int GetOffset()
         {
@@ -335,11 +352,10 @@ namespace Wpf.CartesianChart.ConstantChanges
             data[0] = sensor.Command;
             maf.Write(sensor.Address, data, I2C_CMD_MSG_LEN);
             data = (byte[])maf.Read(sensor.Address);
-            // The checksum is computed but not compared here. Unlike btnGetOffset_Click, the value
-            // is returned regardless.
+            // As in btnGetOffset_Click, the checksum is compared; a corrupt reply gives -1.
             int CheckofReceiver = (MASK_LOW_BYTE - (data[2] + data[1]) + 0x1) & MASK_LOW_BYTE;
             int Offset = data[2] << 8 | data[1];
-            return Offset;
+            return CheckofReceiver == data[0] ? Offset : -1;
 
         }
         private int GetZeroRaw()
@@ -348,7 +364,10 @@ namespace Wpf.CartesianChart.ConstantChanges
             decimal ZEROREAW = 0;
             if (txtZeroRaw.Text != "")
             {
-                ZEROREAW = Convert.ToDecimal(txtZeroRaw.Text, new CultureInfo("en-US"));
+                if (!decimal.TryParse(txtZeroRaw.Text, NumberStyles.Number, new CultureInfo("en-US"), out ZEROREAW) || Math.Abs(ZEROREAW) > int.MaxValue)
+                {
+                    return -1;
+                }
             }
             return (int)ZEROREAW;
         }
@@ -363,7 +382,11 @@ namespace Wpf.CartesianChart.ConstantChanges
             byte Low = 0;
             if (txtFilter.Text != "")
             {
-                FILTER = Convert.ToDecimal(txtFilter.Text, new CultureInfo("en-US"));
+                if (!decimal.TryParse(txtFilter.Text, NumberStyles.Number, new CultureInfo("en-US"), out FILTER) || Math.Abs(FILTER) > int.MaxValue)
+                {
+                    MessageBox.Show("Please enter a number", "Message");
+                    return;
+                }
             }
 
             sensor.Command = CMD_SETTINGS_MODE;
@@ -375,9 +398,9 @@ namespace Wpf.CartesianChart.ConstantChanges
             System.Threading.Thread.Sleep(100);
 
             FilterTemp = (int)FILTER;
-            // Only codes below 8 are sent, since 0..7 map to F1..F128. An empty box leaves FILTER
-            // at -1, which passes this check and is sent as 0xFF, 0xFF.
-            if (FilterTemp  < 8)
+            // Only codes 0..7 are sent, since they map to F1..F128. An empty box leaves FILTER at
+            // -1, which is refused here.
+            if (FilterTemp >= 0 && FilterTemp  < 8)
             {
                 High = (byte)((FilterTemp & MASK_HIGH_BYTE) >> 8);
                 Low = (byte)(FilterTemp & MASK_LOW_BYTE);

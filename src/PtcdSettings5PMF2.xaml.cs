@@ -9,6 +9,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Globalization;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Text.RegularExpressions;
 
 
@@ -98,7 +99,7 @@ namespace Wpf.CartesianChart.ConstantChanges
         private const string MSG_CAPTION_SETTINGS = "Settings";
         private const string MSG_CAPTION_ERROR = "Error";
 
-        private const string REGEX_DECIMAL_ONLY = "^[0-9]*";
+        private const string REGEX_DECIMAL_ONLY = "^[0-9]*$";
 
         /// <summary>
         /// Scales a voltage onto a 12-bit range over a 5 V full scale. Integer division gives 4095
@@ -131,7 +132,11 @@ namespace Wpf.CartesianChart.ConstantChanges
             // An empty box sends offset 0.
             if (txtOffset.Text != "")
             {
-                targetOffset = Convert.ToDecimal(txtOffset.Text, new CultureInfo("en-US"));
+                if (!decimal.TryParse(txtOffset.Text, NumberStyles.Number, new CultureInfo("en-US"), out targetOffset) || Math.Abs(targetOffset) > int.MaxValue)
+                {
+                    MessageBox.Show("Please enter a number", "Message");
+                    return;
+                }
             }
 
 
@@ -160,13 +165,13 @@ namespace Wpf.CartesianChart.ConstantChanges
         }
 
         /// <summary>
-        /// Validates the combined text of txtGain even when the event comes from txtFilter, since
-        /// both boxes use this handler.
+        /// Validates the combined text of the box that receives the input, since txtGain and
+        /// txtFilter both use this handler.
         /// </summary>
         private void NumberValidationTextBox(object sender, TextCompositionEventArgs e)
         {
 
-            string proposedText = txtGain.Text + e.Text;
+            string proposedText = ((TextBox)sender).Text + e.Text;
 
             Regex reg = new Regex(REGEX_DECIMAL_ONLY);
             e.Handled = !reg.IsMatch(proposedText);
@@ -183,10 +188,11 @@ namespace Wpf.CartesianChart.ConstantChanges
             MessageBoxButton dialogbutton = MessageBoxButton.OK;
 
 
-            // An empty box leaves hv at -1, which becomes iVal -1 and is sent as 0xFF, 0xFF.
-            if (txtGain.Text != "")
+            // An empty box, or text that is not a number, is refused before settings mode.
+            if (!decimal.TryParse(txtGain.Text, NumberStyles.Number, new CultureInfo("en-US"), out hv) || Math.Abs(hv) > int.MaxValue)
             {
-                hv = Convert.ToDecimal(txtGain.Text, new CultureInfo("en-US"));
+                MessageBox.Show("Please enter a number", "Message");
+                return;
             }
 
             // Change to setting mode
@@ -284,7 +290,7 @@ namespace Wpf.CartesianChart.ConstantChanges
         /// Steps the sensor offset by one count per pass until the raw output lies within ±2% of
         /// the value in the Zero Raw box.
         /// </summary>
-        private void BtnSetZeroRaw_Click(object sender, RoutedEventArgs e)
+        private async void BtnSetZeroRaw_Click(object sender, RoutedEventArgs e)
         {
 
             MessageBoxButton dialogbutton = MessageBoxButton.OK;
@@ -297,24 +303,36 @@ namespace Wpf.CartesianChart.ConstantChanges
             // 980..1020, and ZeroRaw 40 gives 40 + 0 = 40..40.
             int ZeroRawMax = ZeroRaw + (int)(ZeroRawBuffer * 0.02);//Offset setting range
             int ZeroRawMin = ZeroRaw - (int)(ZeroRawBuffer * 0.02);//Offset setting range
+            if (tmpOffset < 0 || ZeroRaw < 0)
+            {
+                MessageBox.Show("Please check the offset reply and the ZeroRaw value", "Message");
+                return;
+            }
             int tmpRawData = GetRawData();
             MessageBox.Show("Please wait a moment！", "Message");
             int i = 0;
             // Each pass waits about 200 ms before reading and 150 ms before writing, so the
-            // 150-pass limit bounds the loop to roughly 150 × 350 ms ≈ 52 s. The loop runs on the
-            // UI thread.
+            // 150-pass limit bounds the loop to roughly 150 × 350 ms ≈ 52 s. The waits do not
+            // block the UI thread, and the window is disabled meanwhile.
+            IsEnabled = false;
             while (tmpRawData < ZeroRawMin || tmpRawData > ZeroRawMax)
             {
-                System.Threading.Thread.Sleep(200);
+                await Task.Delay(200);
                 tmpRawData = GetRawData();
                 i++;
                 if (i == 150)
                 {
-                    System.Threading.Thread.Sleep(300);
+                    await Task.Delay(300);
                     txtOffset.Text = tmpOffset.ToString();
                     txtZeroRaw.Text = tmpRawData.ToString();
+                    IsEnabled = true;
                     MessageBox.Show("Unable to adjust to the target value, please reset or adjust", "Message");
                     return;
+                }
+                // A reading whose checksum failed steers nothing.
+                if (tmpRawData < 0)
+                {
+                    continue;
                 }
 
                 // Output above the band lowers the offset by one; output below raises it. This
@@ -322,7 +340,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                 if (tmpRawData > ZeroRawMax)
                 {
                     tmpOffset--;
-                    System.Threading.Thread.Sleep(150);
+                    await Task.Delay(150);
                     SetOffset(tmpOffset);
 
                 }
@@ -330,12 +348,13 @@ namespace Wpf.CartesianChart.ConstantChanges
                 else if (tmpRawData < ZeroRawMin)
                 {
                     tmpOffset++;
-                    System.Threading.Thread.Sleep(150);
+                    await Task.Delay(150);
                     SetOffset(tmpOffset);
                 }
                 txtOffset.Text = tmpOffset.ToString();
                 txtZeroRaw.Text = tmpRawData.ToString();
             }
+            IsEnabled = true;
         }
 
         private void btnGetZeroRaw_Click(object sender, RoutedEventArgs e)
@@ -406,15 +425,14 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             buf = maf.Read(sensor.Address);
 
-            // Check is computed the same way as in btnGetZeroRaw_Click, but this method returns
-            // the value whatever the checksum gives.
+            // Check is computed the same way as in btnGetZeroRaw_Click; a corrupt reply gives -1.
             int Check = (MASK_LOW_BYTE - (buf[5] + buf[4] + 0xFF + buf[2] + buf[1]) + 1) & MASK_LOW_BYTE;
 
 
 
             int ZeroRaw = (int)((buf[1] << SHIFT_ONE_BYTE) | buf[2]);
 
-            return ZeroRaw;
+            return Check == buf[0] ? ZeroRaw : -1;
 
         }
         private int GetOffset()
@@ -429,13 +447,12 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             buf = maf.Read(sensor.Address);
 
-            // Check is computed as in btnGetOffset_Click, but the offset is returned whatever the
-            // checksum gives.
+            // Check is computed and compared as in btnGetOffset_Click; a corrupt reply gives -1.
             int Check = (MASK_LOW_BYTE - (buf[2] + buf[1]) + 1) & MASK_LOW_BYTE;
 
             int targetOffset = (int)((buf[2] << SHIFT_ONE_BYTE) | buf[1]);
 
-            return targetOffset;
+            return Check == buf[0] ? targetOffset : -1;
 
         }
         private int GetZeroRaw()
@@ -446,7 +463,10 @@ namespace Wpf.CartesianChart.ConstantChanges
             // An empty box gives target 0, so the band becomes 0..0.
             if (txtZeroRaw.Text != "")
             {
-                targetZeroRaw = Convert.ToDecimal(txtZeroRaw.Text, new CultureInfo("en-US"));
+                if (!decimal.TryParse(txtZeroRaw.Text, NumberStyles.Number, new CultureInfo("en-US"), out targetZeroRaw) || Math.Abs(targetZeroRaw) > int.MaxValue)
+                {
+                    return -1;
+                }
             }
 
 
@@ -462,7 +482,11 @@ namespace Wpf.CartesianChart.ConstantChanges
             byte LowByte = 0x00;
             if (txtFilter.Text != "")
             {
-                target = Convert.ToDecimal(txtFilter.Text, new CultureInfo("en-US"));
+                if (!decimal.TryParse(txtFilter.Text, NumberStyles.Number, new CultureInfo("en-US"), out target) || Math.Abs(target) > int.MaxValue)
+                {
+                    MessageBox.Show("Please enter a number", "Message");
+                    return;
+                }
             }
             sensor.Command = 0xF0;
             buf[0] = sensor.Command;

@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 
@@ -87,7 +88,7 @@ namespace Wpf.CartesianChart.ConstantChanges
         private const string MSG_CAPTION_SETTINGS = "Settings";
         private const string MSG_CAPTION_ERROR = "Error";
 
-        private const string REGEX_DECIMAL_ONLY = "^[0-9]*";
+        private const string REGEX_DECIMAL_ONLY = "^[0-9]*$";
 
         /// <summary>
         /// Converts a volts value to a 12-bit DAC code. The scale is integer-divided first: 4095 /
@@ -116,8 +117,12 @@ namespace Wpf.CartesianChart.ConstantChanges
             if (txtOffset.Text != "")
             {
                 // Parsing uses en-US so '.' is the decimal separator regardless of the user's
-                // locale. Non-numeric text throws here, before anything is written to the sensor.
-                headerVoltage = Convert.ToDecimal(txtOffset.Text, new CultureInfo("en-US"));
+                // locale. Non-numeric text is refused here, before anything is written to the sensor.
+                if (!decimal.TryParse(txtOffset.Text, NumberStyles.Number, new CultureInfo("en-US"), out headerVoltage) || Math.Abs(headerVoltage) > int.MaxValue)
+                {
+                    MessageBox.Show("Please enter a number", "Message");
+                    return;
+                }
             }
             // The cast to int truncates any fraction. Only the low 16 bits are sent: 2500 becomes
             // hi 0x09, lo 0xC4, and anything above 65535 loses its upper bits.
@@ -141,7 +146,7 @@ namespace Wpf.CartesianChart.ConstantChanges
 
         private void NumberValidationTextBox(object sender, TextCompositionEventArgs e)
         {
-            string pendingText = txtGain.Text + e.Text;
+            string pendingText = ((System.Windows.Controls.TextBox)sender).Text + e.Text;
 
             Regex regex = new Regex(REGEX_DECIMAL_ONLY);
 
@@ -151,16 +156,17 @@ namespace Wpf.CartesianChart.ConstantChanges
         private void BtnSetGain_Click(object sender, RoutedEventArgs e)
         {
             byte[] GainMsg = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
-            // Gain stays -1 when the box is empty, so the masks below send 0xFF, 0xFF.
+            // An empty box, or text that is not a number, is refused before settings mode.
             decimal Gain = -1;
             int GainTemp = 0;
             byte hibyte = (byte)0;
             byte lowbyte = (byte)0;
             MessageBoxButton msgBtn = MessageBoxButton.OK;
 
-            if (txtGain.Text != "")
+            if (!decimal.TryParse(txtGain.Text, NumberStyles.Number, new CultureInfo("en-US"), out Gain) || Math.Abs(Gain) > int.MaxValue)
             {
-                Gain = Convert.ToDecimal(txtGain.Text, new CultureInfo("en-US"));
+                MessageBox.Show("Please enter a number", "Message");
+                return;
             }
             //switch to setting mode
             sensor.Command = CMD_SETTINGS_MODE;
@@ -230,7 +236,7 @@ namespace Wpf.CartesianChart.ConstantChanges
 
         }
 
-        private void BtnSetZeroRaw_Click(object sender, RoutedEventArgs e)
+        private async void BtnSetZeroRaw_Click(object sender, RoutedEventArgs e)
         {
             MessageBoxButton msgBtn = MessageBoxButton.OK;
 
@@ -243,41 +249,48 @@ namespace Wpf.CartesianChart.ConstantChanges
             // to 0.
             int TargetRawOffsetUp = ZeroRaw + (int)(TargetRaw * 0.02);
             int TargetRawOffsetDown = ZeroRaw - (int)(TargetRaw * 0.02);
+            if (Offset < 0 || ZeroRaw < 0)
+            {
+                MessageBox.Show("Please check the offset reply and the ZeroRaw value", "Message");
+                return;
+            }
             int Rawdate = GetRawData();
-            // The loop runs on the UI thread. Text assigned inside it is not repainted until the
-            // handler returns, and this box is the only notice the user gets before the wait.
+            // The loop waits without blocking the UI thread, so text assigned inside it repaints;
+            // the window is disabled until it ends.
             MessageBox.Show("Please wait a moment！", "Message");
             int ArrayCount = 0;
             // Each pass steps the DAC offset by one code toward the band: a high reading lowers
             // the offset, a low reading raises it. Each pass waits about 350 ms, so the 150-pass
             // cap bounds a run to roughly 50 seconds before it gives up.
+            IsEnabled = false;
             while (Rawdate < TargetRawOffsetDown || Rawdate > TargetRawOffsetUp)
             {
-                Thread.Sleep(200);
+                await Task.Delay(200);
                 Rawdate = GetRawData();
                 ArrayCount++;
                 // When the cap is reached, the last offset and reading are left in the boxes so
                 // the user can adjust by hand from there.
                 if (ArrayCount == 150)
                 {
-                    Thread.Sleep(300);
+                    await Task.Delay(300);
                     txtOffset.Text = Offset.ToString();
                     txtZeroRaw.Text = Rawdate.ToString();
                     MessageBox.Show("Unable to adjust to the target value, please reset or adjust", "Message");
                     break;
                 }
-                else
+                // A reading whose checksum failed steers nothing.
+                else if (Rawdate >= 0)
                 {
                     if (Rawdate > TargetRawOffsetUp)
                     {
                         Offset--;
-                        Thread.Sleep(150);
+                        await Task.Delay(150);
                         SetOffset(Offset);
                     }
                     else if (Rawdate < TargetRawOffsetDown)
                     {
                         Offset++;
-                        Thread.Sleep(150);
+                        await Task.Delay(150);
                         SetOffset(Offset);
                     }
                     txtOffset.Text = Offset.ToString();
@@ -285,6 +298,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                 }
 
             }
+            IsEnabled = true;
         }
 
         private void btnGetZeroRaw_Click(object sender, RoutedEventArgs e)
@@ -340,11 +354,10 @@ namespace Wpf.CartesianChart.ConstantChanges
             Datas[I2C_CMD_MSG_IDX] = sensor.Command;
             maf.Write(sensor.Address, Datas, I2C_CMD_MSG_LEN);
             Datas = maf.Read(sensor.Address);
-            // The checksum here is computed but not compared, so the tuning loop acts on every
-            // reading as received.
+            // A reading whose checksum does not match byte 0 gives -1, which the tuning loop skips.
             int sum = (MASK_LOW_BYTE - (Datas[5] + Datas[4] + MASK_LOW_BYTE + Datas[2] + Datas[1]) + 1) & MASK_LOW_BYTE;
             int ZeroRaw = Datas[1] << 8 | Datas[2];
-            return ZeroRaw;
+            return sum == Datas[0] ? ZeroRaw : -1;
         }
 
         private int GetOffset()
@@ -356,7 +369,8 @@ namespace Wpf.CartesianChart.ConstantChanges
             Datas = maf.Read(sensor.Address);
             int sum = (MASK_LOW_BYTE - (Datas[2] + Datas[1]) + 1) & MASK_LOW_BYTE;
             int Offset = Datas[2] << 8 | Datas[1];
-            return Offset;
+            // A reply whose checksum does not match byte 0 gives -1.
+            return sum == Datas[0] ? Offset : -1;
         }
 
         private int GetZeroRaw()
@@ -366,11 +380,14 @@ namespace Wpf.CartesianChart.ConstantChanges
             Pga = new decimal(0.0);
             if (txtZeroRaw.Text != "")
             {
-                Pga = Convert.ToDecimal(txtZeroRaw.Text, new CultureInfo("en-US"));
+                if (!decimal.TryParse(txtZeroRaw.Text, NumberStyles.Number, new CultureInfo("en-US"), out Pga) || Math.Abs(Pga) > int.MaxValue)
+                {
+                    return -1;
+                }
             }
             // The tuning target comes from the text box, not the sensor, and the text is parsed
             // with en-US rules so '.' is the decimal point whatever the system culture. A fraction
-            // is truncated.
+            // is truncated, and text that is not a number gives -1.
             return (int)Pga;
         }
 
@@ -385,7 +402,11 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             if (txtFilter.Text != "")
             {
-                Filter = Convert.ToDecimal(txtFilter.Text, new CultureInfo("en-US"));
+                if (!decimal.TryParse(txtFilter.Text, NumberStyles.Number, new CultureInfo("en-US"), out Filter) || Math.Abs(Filter) > int.MaxValue)
+                {
+                    MessageBox.Show("Please enter a number", "Message");
+                    return;
+                }
             }
             //switch to setting mode
             sensor.Command = CMD_SETTINGS_MODE;

@@ -11,6 +11,7 @@ namespace Wpf.CartesianChart.ConstantChanges
     using LibUsbDotNet;
     using LibUsbDotNet.Main;
     using System.Threading;
+    using System.Threading.Tasks;
 
     /// <summary>
     /// Interaction logic for PtcdSettings1PVC.xaml
@@ -54,7 +55,7 @@ namespace Wpf.CartesianChart.ConstantChanges
         private const string MSG_VOLTAGE_BOUNDS = "Voltage must be between 0 and 4 Volts.";
         private const string MSG_CAPTION_SETTINGS = "Settings";
         private const string MSG_CAPTION_ERROR = "Error";
-        private const string REGEX_DECIMAL_ONLY = "^[0-9]*";
+        private const string REGEX_DECIMAL_ONLY = "^[0-9]*$";
 
 
         public int Selectedadress { get; set; }
@@ -102,7 +103,11 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             if (txtOffset.Text != "")
             {
-                OffsetSet = Convert.ToDecimal(txtOffset.Text, new CultureInfo("en-US"));
+                if (!decimal.TryParse(txtOffset.Text, NumberStyles.Number, new CultureInfo("en-US"), out OffsetSet) || Math.Abs(OffsetSet) > int.MaxValue)
+                {
+                    MessageBox.Show("Please enter a number", "Message");
+                    return;
+                }
             }
             // The fraction is truncated, and only the low 16 bits are sent. For 1000 (0x03E8) the
             // low byte is 0xE8 and the high byte is 0x03, and they are sent low byte first.
@@ -124,7 +129,7 @@ namespace Wpf.CartesianChart.ConstantChanges
         private void NumberValidationTextBox(object sender, TextCompositionEventArgs e)
 
         {
-            string hum = txtGain.Text + e.Text;
+            string hum = ((TextBox)sender).Text + e.Text;
             Regex re = new Regex(REGEX_DECIMAL_ONLY);
             e.Handled = !re.IsMatch(hum);
 
@@ -133,7 +138,7 @@ namespace Wpf.CartesianChart.ConstantChanges
         private void BtnSetGain_Click(object sender, RoutedEventArgs e)
         {
             byte[] elements = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
-            // An empty box leaves -1. After masking, that is sent as 0xFF, 0xFF.
+            // An empty box is refused below.
             decimal GainSet = -1;
 
             int Gainval = 0;
@@ -141,9 +146,10 @@ namespace Wpf.CartesianChart.ConstantChanges
             byte GainHighByte= 0;
             MessageBoxButton button = MessageBoxButton.OK;
 
-            if (txtGain.Text != "")
+            if (!decimal.TryParse(txtGain.Text, NumberStyles.Number, new CultureInfo("en-US"), out GainSet) || Math.Abs(GainSet) > int.MaxValue)
             {
-                GainSet = Convert.ToDecimal(txtGain.Text, new CultureInfo("en-US"));
+                MessageBox.Show("Please enter a number", "Message");
+                return;
             }
             sensor.Command = CMD_SETTINGS_MODE;
             elements[0] = sensor.Command;
@@ -215,7 +221,7 @@ namespace Wpf.CartesianChart.ConstantChanges
 
         }
 
-        private void BtnSetZeroRaw_Click(object sender, RoutedEventArgs e)
+        private async void BtnSetZeroRaw_Click(object sender, RoutedEventArgs e)
         {
             MessageBoxButton button = MessageBoxButton.OK;
             int offset;
@@ -227,24 +233,37 @@ namespace Wpf.CartesianChart.ConstantChanges
             // the loop.
             int Marginof = ZeroRaw + (int)(ZeroRawval * 0.020d);
             int Marginin = ZeroRaw - (int)(ZeroRawval * 0.020d);
+            if (offset < 0 || ZeroRaw < 0)
+            {
+                MessageBox.Show("Please check the offset reply and the ZeroRaw value", "Message");
+                return;
+            }
             int RawData = GetRawData();
             MessageBox.Show("Please wait a moment！", "Message");
             int count = 0;
 
             // Each pass waits 200 ms, plus 150 ms when the offset is changed. After 150 passes the
-            // loop gives up, so it runs for at least about 30 seconds before failing.
+            // loop gives up, so it runs for at least about 30 seconds before failing. The waits
+            // let the window redraw, and it is disabled meanwhile.
+            IsEnabled = false;
             while (RawData < Marginin || RawData > Marginof)
             {
-                Thread.Sleep(200);
+                await Task.Delay(200);
                 RawData = GetRawData();
                 count = count + 1;
                 if (count == 150)
                 {
-                    Thread.Sleep(300);
+                    await Task.Delay(300);
                     txtOffset.Text = offset.ToString();
                     txtZeroRaw.Text = RawData.ToString();
+                    IsEnabled = true;
                     MessageBox.Show("Unable to adjust to the target value, please reset or adjust", "Message");
                     return;
+                }
+                // A reading whose checksum failed steers nothing.
+                if (RawData < 0)
+                {
+                    continue;
                 }
                 // Raw output above the band lowers the offset by one step, and output below it
                 // raises the offset. The offset moves one count per pass, so large errors may hit
@@ -253,7 +272,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                 {
                     offset = offset - 1;
 
-                    Thread.Sleep(150);
+                    await Task.Delay(150);
                     // Each step is written to the device at once. The last value written stays on
                     // the device even when the loop gives up.
                     SetOffset(offset);
@@ -262,12 +281,13 @@ namespace Wpf.CartesianChart.ConstantChanges
                 {
                     offset = offset + 1;
 
-                    Thread.Sleep(150);
+                    await Task.Delay(150);
                     SetOffset(offset);
                 }
                 txtOffset.Text = offset.ToString();
                 txtZeroRaw.Text = RawData.ToString();
             }
+            IsEnabled = true;
         }
         private void btnGetZeroRaw_Click(object sender, RoutedEventArgs e)
         {
@@ -334,7 +354,8 @@ namespace Wpf.CartesianChart.ConstantChanges
             elements = maf.Read(sensor.Address);
             byte Check = (byte)((MASK_LOW_BYTE - (byte)(elements[5] + elements[4] + 0xFF + elements[2] + elements[1]) + 1) & MASK_LOW_BYTE);
             int RawData = elements[1] << 8 | elements[2];
-            return RawData;
+            // A reply whose checksum does not match byte 0 gives -1.
+            return Check == elements[0] ? RawData : -1;
         }
         private int GetOffset()
         {
@@ -345,11 +366,12 @@ namespace Wpf.CartesianChart.ConstantChanges
             elements = maf.Read(sensor.Address);
             byte Check = (byte)((MASK_LOW_BYTE - (byte)(elements[2] + elements[1]) + 1) & MASK_LOW_BYTE);
             int Offset = elements[2] << 8 | elements[1];
-            return Offset;
+            // A reply whose checksum does not match byte 0 gives -1.
+            return Check == elements[0] ? Offset : -1;
         }
         /// <summary>
-        /// The target zero value is taken from the text box. An empty box gives 0, and fractions
-        /// are truncated.
+        /// The target zero value is taken from the text box. An empty box gives 0, text that is
+        /// not a number gives -1, and fractions are truncated.
         /// </summary>
         private int GetZeroRaw()
         {
@@ -357,7 +379,10 @@ namespace Wpf.CartesianChart.ConstantChanges
             decimal ZeroRaw = 0;
             if (txtZeroRaw.Text != "")
             {
-                ZeroRaw = Convert.ToDecimal(txtZeroRaw.Text, new CultureInfo("en-US"));
+                if (!decimal.TryParse(txtZeroRaw.Text, NumberStyles.Number, new CultureInfo("en-US"), out ZeroRaw) || Math.Abs(ZeroRaw) > int.MaxValue)
+                {
+                    return -1;
+                }
             }
             return (int)ZeroRaw;
         }
@@ -375,7 +400,11 @@ namespace Wpf.CartesianChart.ConstantChanges
             byte FilterSetHighByte = 0;
             if (txtFilter.Text != "")
             {
-                FilterSet = Convert.ToDecimal(txtFilter.Text, new CultureInfo("en-US"));
+                if (!decimal.TryParse(txtFilter.Text, NumberStyles.Number, new CultureInfo("en-US"), out FilterSet) || Math.Abs(FilterSet) > int.MaxValue)
+                {
+                    MessageBox.Show("Please enter a number", "Message");
+                    return;
+                }
             }
             sensor.Command = CMD_SETTINGS_MODE;
             elements[0] = sensor.Command;
@@ -385,8 +414,8 @@ namespace Wpf.CartesianChart.ConstantChanges
             Thread.Sleep(100);
             FilterSetValue = (int)FilterSet;
             // Only filter codes 0..7 are written; larger values bring up the list of codes
-            // instead. An empty box leaves -1, which passes this test and is sent as 0xFF, 0xFF.
-            if (FilterSetValue < 8)
+            // instead. An empty box leaves -1, which is refused here.
+            if (FilterSetValue >= 0 && FilterSetValue < 8)
             {
                 FilterSetHighByte = (byte)((FilterSetValue & MASK_HIGH_BYTE) >> SHIFT_ONE_BYTE);
                 FilterSetLowByte = (byte)(FilterSetValue & MASK_LOW_BYTE);

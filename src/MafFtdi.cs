@@ -77,11 +77,22 @@ namespace Wpf.CartesianChart.ConstantChanges
             this.config.LatencyTimer = 255;
             // 성공하면 0, 채널이 없으면 3
            status = I2C_GetNumChannels(out this.channels);
+            // A failed query or no channel opens nothing, and the first failure is returned.
+            if (status == FtResult.Ok && this.channels == 0)
+            {
+                status = FtResult.DeviceNotOpened;
+            }
     
             // 성공하면 0 
-            status = I2C_OpenChannel(this.channels - 1, out this.ftHandle);
+            if (status == FtResult.Ok)
+            {
+                status = I2C_OpenChannel(this.channels - 1, out this.ftHandle);
+            }
 
-            status = I2C_InitChannel(this.ftHandle, ref this.config);
+            if (status == FtResult.Ok)
+            {
+                status = I2C_InitChannel(this.ftHandle, ref this.config);
+            }
            
             return status;
         }

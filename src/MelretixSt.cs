@@ -188,8 +188,8 @@ namespace Wpf.CartesianChart.ConstantChanges
 
         /// <summary>
         /// Sends the pending command from Write and returns its reply bytes. The result is always
-        /// 64 bytes; when the reply status byte is not 0 it is all zeros, and so is
-        /// indistinguishable from a reply of zero data.
+        /// 64 bytes; when the transfer fails or the reply status byte is not 0, byte 0 is 0xFF and
+        /// the rest are zeros, as MafDln marks a failed read.
         /// </summary>
         public byte[] Read(ushort address)
         {
@@ -220,11 +220,9 @@ namespace Wpf.CartesianChart.ConstantChanges
                     ec = this.mEpWriter.Write(sendBytes, 0, 7, 1000, out transferred1);
                 }
 
-                // read
-                if (this.mEpReader != null)
+                // read, only after a good write so that a write error is kept
+                if (ec == ErrorCode.None && this.mEpReader != null)
                 {
-                    // This overwrites the write result, so a failed write followed by a good read
-                    // counts as no error.
                     ec = this.mEpReader.Read(readBytes, 1000, out transferred1);
                 }
 
@@ -232,14 +230,18 @@ namespace Wpf.CartesianChart.ConstantChanges
                 if (ec != ErrorCode.None)
                 {
                     // The post-increment makes the event fire on the 202nd failure and on every
-                    // failure after it. It throws if no handler is attached.
-                    if (ErrorCount++ > 200)i2cError();
+                    // failure after it, when a handler is attached.
+                    if (ErrorCount++ > 200)i2cError?.Invoke();
                 }
 
                 // Reply byte 0 is a status where 0 means success; the data starts at byte 1.
-                if (readBytes[0] == 0)
+                if (ec == ErrorCode.None && readBytes[0] == 0)
                 {
                     Buffer.BlockCopy(readBytes, 1, retBytes, 0, this.length);
+                }
+                else
+                {
+                    retBytes[0] = 0xFF;
                 }
             }
 
@@ -352,7 +354,8 @@ namespace Wpf.CartesianChart.ConstantChanges
 
         /// <summary>
         /// Same packet as Read but with the channel, command and count given explicitly, and a
-        /// fixed command length of 1. numBytes must be 63 or less.
+        /// fixed command length of 1. numBytes must be 63 or less. A failed transfer is marked
+        /// as in Read.
         /// </summary>
         public byte[] i2c_Read(ushort i2c_no, byte address, byte cmd, int numBytes)
         {
@@ -379,8 +382,8 @@ namespace Wpf.CartesianChart.ConstantChanges
                 ec = this.mEpWriter.Write(sendBytes, 0, 7, 1000, out transferred1);
             }
 
-            // read
-            if (this.mEpReader != null)
+            // read, only after a good write so that a write error is kept
+            if (ec == ErrorCode.None && this.mEpReader != null)
             {
                 ec = this.mEpReader.Read(readBytes, 1000, out transferred1);
             }
@@ -388,12 +391,16 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             if (ec != ErrorCode.None)
             {
-                if (ErrorCount++ > 200) i2cError();
+                if (ErrorCount++ > 200) i2cError?.Invoke();
             }
 
-            if (readBytes[0] == 0)
+            if (ec == ErrorCode.None && readBytes[0] == 0)
             {
                 Buffer.BlockCopy(readBytes, 1, retBytes, 0, numBytes);
+            }
+            else
+            {
+                retBytes[0] = 0xFF;
             }
 
             return retBytes;
@@ -427,8 +434,8 @@ namespace Wpf.CartesianChart.ConstantChanges
                 ec = this.mEpWriter.Write(sendBytes, 0, 7, 1000, out transferred1);
             }
 
-            // read
-            if (this.mEpReader != null)
+            // read, only after a good write so that a write error is kept
+            if (ec == ErrorCode.None && this.mEpReader != null)
             {
                 ec = this.mEpReader.Read(readBytes, 1000, out transferred1);
             }
@@ -436,12 +443,16 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             if (ec != ErrorCode.None)
             {
-                if (ErrorCount++ > 200) i2cError();
+                if (ErrorCount++ > 200) i2cError?.Invoke();
             }
 
-            if (readBytes[0] == 0)
+            if (ec == ErrorCode.None && readBytes[0] == 0)
             {
                 Buffer.BlockCopy(readBytes, 1, retBytes, 0, numBytes);
+            }
+            else
+            {
+                retBytes[0] = 0xFF;
             }
 
             return retBytes;

@@ -20,6 +20,11 @@ namespace Wpf.CartesianChart.ConstantChanges
             if (device == "DLN")
             {
                 deviceflag = 0; ///usb device가 dln이라는 것.
+                // The previously setup USB device is closed before it is replaced.
+                if (usb != null)
+                {
+                    usb.Close();
+                }
                 usb = new MafDln();
                 // A failed open is only logged; usb stays set to the unopened device.
                 FtResult result = usb.Open();
@@ -33,6 +38,10 @@ namespace Wpf.CartesianChart.ConstantChanges
                 // deviceflag 0 means DLN, 1 means the other adapter; callers read it through
                 // Setdeviceflag.
                 deviceflag = 1;
+                if (usb != null)
+                {
+                    usb.Close();
+                }
                 usb = new MelretixSt();
                 if (usb.Open() == false)
                 {

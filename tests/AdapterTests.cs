@@ -1,3 +1,6 @@
+using System.Reflection;
+using LibUsbDotNet;
+using LibUsbDotNet.Main;
 using Wpf.CartesianChart.ConstantChanges;
 using Xunit;
 
@@ -11,10 +14,14 @@ public class AdapterTests
         comms.SetUsbDevice("DLN");
         Assert.IsType<MafDln>(comms.GetUsb());
         Assert.Equal(0, comms.Setdeviceflag());
+        var connection = (Dln.Connection)typeof(MafDln).GetField("connection", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(comms.GetUsb());
+        Assert.True(connection.IsConnected());
 
         comms.SetUsbDevice("LANRITO");
         Assert.IsType<MelretixSt>(comms.GetUsb());
         Assert.Equal(1, comms.Setdeviceflag());
+        // The DLN adapter it replaced was closed.
+        Assert.False(connection.IsConnected());
 
         comms.SetUsbDevice("NONE");
         Assert.Null(comms.GetUsb());
@@ -53,5 +60,55 @@ public class AdapterTests
         Assert.Equal(FtResult.DeviceNotOpened, dln.Open());
         Assert.Equal(new byte[MafDln.RX_NUM_BYTES], dln.Read(0x50));
         Assert.Equal(FtResult.DeviceNotOpened, dln.Close());
+    }
+
+    const ErrorCode TimedOut = (ErrorCode)(-1);
+
+    class Writer : UsbEndpointWriter
+    {
+        public ErrorCode Result;
+        public override ErrorCode Write(byte[] buffer, int offset, int count, int timeout, out int transferLength) { transferLength = count; return Result; }
+        public override bool Abort() { return true; }
+        public override void Dispose() { }
+    }
+
+    class Reader : UsbEndpointReader
+    {
+        public ErrorCode Result;
+        public override bool DataReceivedEnabled { get; set; }
+        public override ErrorCode Read(byte[] buffer, int timeout, out int transferLength)
+        {
+            // Status 0, then the data bytes 0x12 0x34 0x56 0x78 0x9A.
+            new byte[] { 0, 0x12, 0x34, 0x56, 0x78, 0x9A }.CopyTo(buffer, 0);
+            transferLength = 64;
+            return Result;
+        }
+        public override void Dispose() { }
+    }
+
+    [Theory]
+    [InlineData(0, false, false, 0x12)]
+    [InlineData(0, true, false, 0xFF)]
+    [InlineData(0, false, true, 0xFF)]
+    [InlineData(1, true, false, 0xFF)]
+    [InlineData(1, false, true, 0xFF)]
+    [InlineData(2, true, false, 0xFF)]
+    [InlineData(2, false, true, 0xFF)]
+    public void MelretixReadsMarkAFailedWriteOrReadWith0xFF(int overload, bool writeFails, bool readFails, byte firstByte)
+    {
+        var lanrito = new MelretixSt();
+        typeof(MelretixSt).GetField("mEpWriter", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(lanrito, new Writer { Result = writeFails ? TimedOut : ErrorCode.None });
+        typeof(MelretixSt).GetField("mEpReader", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(lanrito, new Reader { Result = readFails ? TimedOut : ErrorCode.None });
+        lanrito.Write(0x50, new byte[] { 0xD0 }, 1);
+
+        byte[] reply = overload == 0 ? lanrito.Read(0x50)
+            : overload == 1 ? lanrito.i2c_Read(1, 0x50, 0xD0, 6)
+            : lanrito.i2c_Read(1, 0x50, 0, 0, 5);
+
+        Assert.Equal(firstByte, reply[0]);
+        if (firstByte == 0xFF)
+        {
+            Assert.Equal(0, reply[1]);
+        }
     }
 }

@@ -336,7 +336,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             elements[0] = sensor.Command;
             elements[1] = OffsetSetLowByte;
             elements[2] = OffsetSetHighByte;
-            Maf.Write(sensor.Address, elements, I2C_VOLTAGE_SETTING_MSG_LEN);
+            maf.Write(sensor.Address, elements, I2C_VOLTAGE_SETTING_MSG_LEN);
         }
         /// <summary>
         /// This reads the same 6-byte raw data reply as the ZeroRaw Get button and decodes it the

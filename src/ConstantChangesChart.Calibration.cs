@@ -45,7 +45,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             }
             // The device flag selects the adapter kind (1 or 0). It is only logged here, and the
             // same maf calls are used for both.
-            deviceflag = usbDevice.Setdeviceflag();
+            deviceflag = usbDevice.GetDeviceFlag();
             if (deviceflag == 1)
             {
                 Console.WriteLine("ST board ");

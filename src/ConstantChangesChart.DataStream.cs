@@ -129,7 +129,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             {
                 // The flag picks the adapter family: 1 and 0 are the two boards logged below. The
                 // only effect here is the console log.
-                deviceflag = usbDevice.Setdeviceflag();
+                deviceflag = usbDevice.GetDeviceFlag();
                 if (deviceflag == 1)
                 {
                     Console.WriteLine("ST board ");

@@ -28,7 +28,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                 maf = usbDevice.GetUsb();
                 if (((maf is null) ? true : false) == false)
                 {
-                    deviceflag = usbDevice.Setdeviceflag();
+                    deviceflag = usbDevice.GetDeviceFlag();
 
                     // Flag values other than 0 or 1 print nothing, but the firmware request still
                     // goes ahead.

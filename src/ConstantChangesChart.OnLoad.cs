@@ -33,7 +33,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             }
             // The board flag only selects which line is logged. The rest of this handler treats
             // both boards the same way.
-            deviceflag = usbDevice.Setdeviceflag();
+            deviceflag = usbDevice.GetDeviceFlag();
             if (deviceflag == 1)
             {
                 Console.WriteLine("ST board ");

@@ -42,7 +42,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             {
                 // deviceflag picks the adapter read path for the whole session: 1 uses the
                 // channel-based i2c_Read calls, 0 uses plain Write and Read.
-                deviceflag = usbDevice.Setdeviceflag();
+                deviceflag = usbDevice.GetDeviceFlag();
                 if (deviceflag == 1)
                 {
                      Console.WriteLine("ST board 1 ");

@@ -45,7 +45,7 @@ namespace Wpf.CartesianChart.ConstantChanges
 
                     // The board type is only logged here. The same command and read are used for
                     // both boards.
-                    deviceflag = usbDevice.Setdeviceflag();
+                    deviceflag = usbDevice.GetDeviceFlag();
                     if (deviceflag == 1)
                     {
                         Console.WriteLine("ST board ");

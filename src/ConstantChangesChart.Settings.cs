@@ -47,7 +47,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             {
                // deviceflag 1 and 0 name the two adapter board types; other values are only left
                // unlogged.
-               deviceflag= usbDevice.Setdeviceflag();
+               deviceflag= usbDevice.GetDeviceFlag();
                 if (deviceflag == 1)
                 {
                     Console.WriteLine("ST board ");

@@ -36,7 +36,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             else if (device == "LANRITO")
             {
                 // deviceflag 0 means DLN, 1 means the other adapter; callers read it through
-                // Setdeviceflag.
+                // GetDeviceFlag.
                 deviceflag = 1;
                 if (usb != null)
                 {
@@ -61,7 +61,7 @@ namespace Wpf.CartesianChart.ConstantChanges
 
         public object GetUsb() { return usb; }
    
-        public int Setdeviceflag()
+        public int GetDeviceFlag()
         {
             return deviceflag;
         }

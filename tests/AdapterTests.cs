@@ -13,13 +13,13 @@ public class AdapterTests
 
         comms.SetUsbDevice("DLN");
         Assert.IsType<MafDln>(comms.GetUsb());
-        Assert.Equal(0, comms.Setdeviceflag());
+        Assert.Equal(0, comms.GetDeviceFlag());
         var connection = (Dln.Connection)typeof(MafDln).GetField("connection", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(comms.GetUsb());
         Assert.True(connection.IsConnected());
 
         comms.SetUsbDevice("LANRITO");
         Assert.IsType<MelretixSt>(comms.GetUsb());
-        Assert.Equal(1, comms.Setdeviceflag());
+        Assert.Equal(1, comms.GetDeviceFlag());
         // The DLN adapter it replaced was closed.
         Assert.False(connection.IsConnected());
 

@@ -60,36 +60,33 @@ namespace Wpf.CartesianChart.ConstantChanges
             byte[] version_read_buf = maf.Read(I2C_ADDRESS);
 
             {
-                int type = 0;
-                int PRODUCT_FAMILY = 0;
-                int MINOR_VERSION = 0;
-                int MAJOR_VERSION = 0;
+                int kitVersion = 0;
+                int sensorV = 0;
+                int sensorFamilyVersion = 0;
+                int firmwareMinorVersion = 0;
 
                 // The version reply is three bytes: byte 0 is a checksum over bytes 1 and 2, which
                 // carry the version word. The fields are decoded only when the checksum test below
                 // passes.
-                int checksum = version_read_buf[1] + version_read_buf[2];
-                int checksum1 = version_read_buf[0];
-
                 // Byte 0 is chosen so that all three bytes sum to zero modulo 256. For example,
                 // bytes 1 and 2 of 0x12 and 0x34 sum to 0x46, so byte 0 must be 0xBA, and 0x46 +
                 // 0xBA = 0x100, which masks to 0.
-                int hello = (checksum + checksum1) & YAXIS_8_BIT;
+                int checksum = (version_read_buf[0] + version_read_buf[1] + version_read_buf[2]) & YAXIS_8_BIT;
 
                 // On a checksum failure all fields stay 0, and no family window opens.
-                if (hello == 0)
+                if (checksum == 0)
                 {
-                    type = (version_read_buf[1] << 8) | version_read_buf[2];
-                    // The product family is the top six bits of byte 1, giving a range of 0 to 63.
+                    kitVersion = (version_read_buf[1] << 8) | version_read_buf[2];
+                    // The sensor type is the top six bits of byte 1, giving a range of 0 to 63.
                     // Values above 12 fall through to the generic Calibration window.
-                    PRODUCT_FAMILY = version_read_buf[1] >> 2;
-                    // The minor version is assembled from two separate bit groups of the 16-bit
+                    sensorV = version_read_buf[1] >> 2;
+                    // The family version is assembled from two separate bit groups of the 16-bit
                     // word. For example, for 0x1234, (0x34 & 0xC0) >> 4 = 0 and (0x200 >> 8) = 2,
-                    // so MINOR_VERSION = 2.
-                    MINOR_VERSION = ((type & 0xC0) >> 4) | ((type & 0x3c0) >> 8);
-                    // The major version is the low six bits of the word. For 0x1234 this gives
+                    // so sensorFamilyVersion = 2.
+                    sensorFamilyVersion = ((kitVersion & 0xC0) >> 4) | ((kitVersion & 0x3c0) >> 8);
+                    // The minor version is the low six bits of the word. For 0x1234 this gives
                     // 0x34 & 0x3F = 0x34.
-                    MAJOR_VERSION = (type & 0x3f);
+                    firmwareMinorVersion = (kitVersion & 0x3f);
                 }
 
                 // The generic-display option overrides family detection and always opens the
@@ -107,12 +104,12 @@ namespace Wpf.CartesianChart.ConstantChanges
                 }
                 else
                 {
-                    if (hello != 0)
+                    if (checksum != 0)
                     {
                         Console.WriteLine("Version read checksum error");
                         MessageBox.Show("The sensor version could not be read.", "Calibration");
                     }
-                    else if (PRODUCT_FAMILY == 0)
+                    else if (sensorV == PRODUCT_NUM_PMF)
                     {
                         Calibration5PMF2 calibrationWindow = new Calibration5PMF2();
                         calibrationWindow.Maf = maf;
@@ -121,7 +118,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                         calibrationWindow.sensor.Address = I2C_ADDRESS;
                         calibrationWindow.Show();
                     }
-                    else if (PRODUCT_FAMILY == 1)
+                    else if (sensorV == PRODUCT_NUM_PLF)
                     {
                         Calibration2PLF calibrationWindow = new Calibration2PLF();
                         calibrationWindow.Maf = maf;
@@ -130,10 +127,10 @@ namespace Wpf.CartesianChart.ConstantChanges
                         calibrationWindow.sensor.Address = I2C_ADDRESS;
                         calibrationWindow.Show();
                     }
-                    else if (PRODUCT_FAMILY == 2)
+                    else if (sensorV == PRODUCT_NUM_PAV)
                     {
-                        // Family 2 maps to two different windows, and the PAV4select flag decides
-                        // which one opens. Family 8 always opens CalibrationPAV4000.
+                        // Type 2 maps to two different windows, and the PAV4select flag decides
+                        // which one opens. Type 8 always opens CalibrationPAV4000.
                         if (PAV4select)
                         {
                             CalibrationPAV4000 calibrationWindow = new CalibrationPAV4000();
@@ -153,7 +150,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                             calibrationWindow.Show();
                         }
                     }
-                    else if (PRODUCT_FAMILY == 3)
+                    else if (sensorV == PRODUCT_NUM_PVC)
                     {
                         Calibration1PVC calibrationWindow = new Calibration1PVC();
                         calibrationWindow.Maf = maf;
@@ -162,7 +159,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                         calibrationWindow.sensor.Address = I2C_ADDRESS;
                         calibrationWindow.Show();
                     }
-                    else if (PRODUCT_FAMILY == 4)
+                    else if (sensorV == PRODUCT_NUM_PAH)
                     {
                         Calibration6PAH0 calibrationWindow = new Calibration6PAH0();
                         calibrationWindow.Maf = maf;
@@ -172,7 +169,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                         calibrationWindow.Show();
                         Console.WriteLine("I2C_ADDRESS111 = 0x{0:X02}", I2C_ADDRESS);
                     }
-                    else if (PRODUCT_FAMILY == 5)
+                    else if (sensorV == PRODUCT_NUM_PCD1)
                     {
                         Calibration calibrationWindow = new Calibration();
                         calibrationWindow.Maf = maf;
@@ -181,7 +178,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                         calibrationWindow.sensor.Address = I2C_ADDRESS;
                         calibrationWindow.Show();
                     }
-                    else if (PRODUCT_FAMILY == 6)
+                    else if (sensorV == PRODUCT_NUM_PMF83)
                     {
                         Calibration4PMF8X calibrationWindow = new Calibration4PMF8X();
                         calibrationWindow.Maf = maf;
@@ -190,7 +187,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                         calibrationWindow.sensor.Address = I2C_ADDRESS;
                         calibrationWindow.Show();
                     }
-                    else if (PRODUCT_FAMILY == 7)
+                    else if (sensorV == PRODUCT_NUM_PGM)
                     {
                         Calibration calibrationWindow = new Calibration();
                         calibrationWindow.Maf = maf;
@@ -199,7 +196,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                         calibrationWindow.sensor.Address = I2C_ADDRESS;
                         calibrationWindow.Show();
                     }
-                    else if (PRODUCT_FAMILY == 8)
+                    else if (sensorV == PRODUCT_NUM_PAV4)
                     {
                         CalibrationPAV4000 calibrationWindow = new CalibrationPAV4000();
                         calibrationWindow.Maf = maf;
@@ -209,7 +206,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                         calibrationWindow.Show();
                     }
 
-                    else if (PRODUCT_FAMILY == 9)
+                    else if (sensorV == PRODUCT_NUM_PHH)
                     {
                         Calibration calibrationWindow = new Calibration();
                         calibrationWindow.Maf = maf;
@@ -218,7 +215,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                         calibrationWindow.sensor.Address = I2C_ADDRESS;
                         calibrationWindow.Show();
                     }
-                    else if (PRODUCT_FAMILY == 10)
+                    else if (sensorV == PRODUCT_NUM_PMF86)
                     {
                         Calibration4PMF8X calibrationWindow = new Calibration4PMF8X();
                         calibrationWindow.Maf = maf;
@@ -227,7 +224,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                         calibrationWindow.sensor.Address = I2C_ADDRESS;
                         calibrationWindow.Show();
                     }
-                    else if (PRODUCT_FAMILY == 11)
+                    else if (sensorV == PRODUCT_NUM_PMF81)
                     {
                         Calibration4PMF8X calibrationWindow = new Calibration4PMF8X();
                         calibrationWindow.Maf = maf;
@@ -236,7 +233,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                         calibrationWindow.sensor.Address = I2C_ADDRESS;
                         calibrationWindow.Show();
                     }
-                    else if (PRODUCT_FAMILY == 12)
+                    else if (sensorV == PRODUCT_NUM_PGS)
                     {
                         Calibration calibrationWindow = new Calibration();
                         calibrationWindow.Maf = maf;
@@ -261,7 +258,7 @@ namespace Wpf.CartesianChart.ConstantChanges
         private int ReadSecondaryData()
         {
             byte[] buffer = new byte[3];
-            sensor.Command = (byte)CMD_SECONDARY_READ;   //0xD6
+            sensor.Command = CMD_SECONDARY_READ;   //0xD6
             buffer[0] = sensor.Command;
 
             maf.Write(I2C_ADDRESS, buffer, 1);
@@ -286,11 +283,11 @@ namespace Wpf.CartesianChart.ConstantChanges
         {
             byte[] writeBytes = new byte[3];
 
-            // The receive length is set to VAL_32 before reading, because the calibration replies
+            // The receive length is set to 32 before reading, because the calibration replies
             // are longer than the 3-byte data frames. It stays set after this method returns.
-            maf.Rx_bytes = VAL_32;
+            maf.Rx_bytes = Commands.CMD_CALIBRATE_GET_X_LENGTH;
 
-            sensor.Command = (byte)0xD1;
+            sensor.Command = Commands.CMD_CALIBRATE_GET_X0_14;
             writeBytes[0] = sensor.Command;
             maf.Write(sensor.Address, writeBytes, 1);
             dataX0_14 = maf.Read(sensor.Address);
@@ -300,7 +297,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             DataX0 = ((dataX0_14[1] << 8) | dataX0_14[0]);
             DataX1 = ((dataX0_14[3] << 8) | dataX0_14[2]);
 
-            sensor.Command = (byte)0xD2;
+            sensor.Command = Commands.CMD_CALIBRATE_GET_Y0_14;
             writeBytes[0] = sensor.Command;
             maf.Write(sensor.Address, writeBytes, 1);
             dataY0_14 = maf.Read(sensor.Address);

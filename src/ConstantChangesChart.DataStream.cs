@@ -153,34 +153,30 @@ namespace Wpf.CartesianChart.ConstantChanges
 
                 // These stay 0 when the checksum fails, so a bad reply is handled as sensor type
                 // 0.
-                int resultFinal = 0;
+                int kitVersion = 0;
 
 
-                int temp = 0;
-                int Pressure_type = 0;
-                int tep = 0;
+                int sensorV = 0;
+                int sensorFamilyVersion = 0;
+                int firmwareMinorVersion = 0;
                 // The checksum adds byte 0 to bytes 1 and 2. The reply is accepted only when that
                 // sum, masked by YAXIS_8_BIT, is zero.
-                int checksumSum = fullBuffer[1] + fullBuffer[2];
-                int checksumFirst = fullBuffer[0];
-
-
-                if (((checksumSum + checksumFirst) & (YAXIS_8_BIT)) == 0)
+                if (((fullBuffer[0] + fullBuffer[1] + fullBuffer[2]) & YAXIS_8_BIT) == 0)
                 {
                     // Packs bytes 1 and 2 into one 16-bit word, with byte 1 as the high byte.
-                    resultFinal = (fullBuffer[1] << 8) | fullBuffer[2];
+                    kitVersion = (fullBuffer[1] << 8) | fullBuffer[2];
                     // The sensor type is the top six bits of byte 1, so the range is 0 to 63. For
                     // example, byte 1 = 0x05 gives type 1.
-                    temp = fullBuffer[1] >> 2;
+                    sensorV = fullBuffer[1] >> 2;
                     // Bits 6 and 7 of the word move to bits 2 and 3, and bits 8 and 9 move to bits
                     // 0 and 1. For example, word 0x05C0 gives 0xC | 0x1 = 13.
-                    Pressure_type = ((resultFinal & 192) >> 4) | ((resultFinal & 960) >> 8);
+                    sensorFamilyVersion = ((kitVersion & 192) >> 4) | ((kitVersion & 960) >> 8);
                     // The low six bits of the word, range 0 to 63.
-                    tep = resultFinal & 63;
+                    firmwareMinorVersion = kitVersion & 63;
                 }
                 // Type 0, which also covers a failed checksum, disables Settings and Calibrate.
                 // Any other type enables them.
-                if (temp == 0)
+                if (sensorV == 0)
                 {
                     btnSettings.IsEnabled = false;
                     btnCalibrate.IsEnabled = false;
@@ -190,7 +186,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                     btnSettings.IsEnabled = true;
                     btnCalibrate.IsEnabled = true;
                 }
-                Console.WriteLine("传感器型号  {0}", temp);
+                Console.WriteLine("传感器型号  {0}", sensorV);
                 Console.WriteLine("radio_GenericDisplay：{0}", radio_GenericDisplay);
 
 
@@ -202,7 +198,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                 if (radio_GenericDisplay)
                 {
                     Console.WriteLine("getdata radio_GenericDisplay:图例更新");
-                    Console.WriteLine("sensordefaultGenericDisplay  {0}", temp);
+                    Console.WriteLine("sensordefaultGenericDisplay  {0}", sensorV);
 
                     // The chart always has four series slots, 0 to 3. Every branch replaces all
                     // four, so no series from an earlier run is left behind.
@@ -248,15 +244,15 @@ namespace Wpf.CartesianChart.ConstantChanges
                 else if (!radio_GenericDisplay)
                 {
                     Console.WriteLine("GenericDisplay.IsChecked == false");
-                    Console.WriteLine("传感器型号sensor {0}", temp);
+                    Console.WriteLine("传感器型号sensor {0}", sensorV);
                     // Sets the layout by sensor type. Any type without its own case, from 13 to
                     // 63, uses the default layout.
-                    switch (temp)
+                    switch (sensorV)
                     {
                         // Shows only the calibrated series. Slots 0, 1 and 3 still get series but
                         // are collapsed, so the slot indices stay fixed for the sampling code.
-                        case 0:
-                            Console.WriteLine("sensorV:{0}", temp);
+                        case PRODUCT_NUM_PMF:
+                            Console.WriteLine("sensorV:{0}", sensorV);
 
                             SeriesCollection[0] = CreateLineSeries("");
                             SeriesCollection[1] = CreateLineSeries("");
@@ -267,7 +263,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                             ((LineSeries)SeriesCollection[1]).Visibility = Visibility.Collapsed;
                             ((LineSeries)SeriesCollection[3]).Visibility = Visibility.Collapsed;
                             Resolutionbox.Visibility = Visibility.Hidden;
-                            Console.WriteLine("sensorPAV2{0}", temp);
+                            Console.WriteLine("sensorPAV2{0}", sensorV);
 
                             rawbeforecomp.Visibility = Visibility.Hidden;
                             VacuumGauge.Visibility = Visibility.Hidden;
@@ -298,8 +294,8 @@ namespace Wpf.CartesianChart.ConstantChanges
                             CalibratedDataMin.Content = "Min: ";
                             break;
                         // Shows raw and calibrated series. Slots 1 and 3 are collapsed.
-                        case 1:
-                            Console.WriteLine("sensorV:{0}", temp);
+                        case PRODUCT_NUM_PLF:
+                            Console.WriteLine("sensorV:{0}", sensorV);
 
                             SeriesCollection[0] = CreateLineSeries("Raw");
                             SeriesCollection[1] = CreateLineSeries("");
@@ -308,7 +304,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                             ((LineSeries)SeriesCollection[1]).Visibility = Visibility.Collapsed;
                             ((LineSeries)SeriesCollection[3]).Visibility = Visibility.Collapsed;
                             Resolutionbox.Visibility = Visibility.Hidden;
-                            Console.WriteLine("sensorPLF1{0}", temp);
+                            Console.WriteLine("sensorPLF1{0}", sensorV);
 
                             rawbeforecomp.Visibility = Visibility.Hidden;
                             VacuumGauge.Visibility = Visibility.Hidden;
@@ -342,7 +338,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                             break;
                         // Type 2 has two layouts: PAV4select picks the four-series X/Y layout,
                         // otherwise the single calibrated layout is used.
-                        case 2:
+                        case PRODUCT_NUM_PAV:
                             if (PAV4select)
                             {
                                 SeriesCollection[0] = CreateLineSeries("Raw X");
@@ -350,7 +346,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                 SeriesCollection[2] = CreateLineSeries("Calibrated X");
                                 SeriesCollection[3] = CreateLineSeries("Calibrated Y");
                                 Resolutionbox.Visibility = Visibility.Hidden;
-                                Console.WriteLine("sensorPAV4{0}", temp);
+                                Console.WriteLine("sensorPAV4{0}", sensorV);
                                 rawbeforecomp.Visibility = Visibility.Hidden;
                                 VacuumGauge.Visibility = Visibility.Hidden;
                                 VacuumGaugeBox.Visibility = Visibility.Hidden;
@@ -383,7 +379,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                             }
                             else
                             {
-                                Console.WriteLine("sensorV:{0}", temp);
+                                Console.WriteLine("sensorV:{0}", sensorV);
                                 SeriesCollection[0] = CreateLineSeries("");
                                 SeriesCollection[1] = CreateLineSeries("");
                                 SeriesCollection[2] = CreateLineSeries("Calibrated");
@@ -393,7 +389,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                 ((LineSeries)SeriesCollection[3]).Visibility = Visibility.Collapsed;
 
                                 Resolutionbox.Visibility = Visibility.Hidden;
-                                Console.WriteLine("sensorPAV2{0}", temp);
+                                Console.WriteLine("sensorPAV2{0}", sensorV);
 
                                 rawbeforecomp.Visibility = Visibility.Hidden;
                                 VacuumGauge.Visibility = Visibility.Hidden;
@@ -430,15 +426,15 @@ namespace Wpf.CartesianChart.ConstantChanges
                         // The only type that shows the vacuum gauge, its box, and the resolution
                         // box. It also sets the Micron, mbar and Pa labels with their Max and Min
                         // labels.
-                        case 3:
+                        case PRODUCT_NUM_PVC:
 
-                            Console.WriteLine("sensorV:{0}", temp);
+                            Console.WriteLine("sensorV:{0}", sensorV);
                             SeriesCollection[0] = CreateLineSeries("Raw");
                             SeriesCollection[1] = CreateLineSeries("Comp Raw");
                             SeriesCollection[2] = CreateLineSeries("Comp Calibrated");
                             SeriesCollection[3] = CreateLineSeries("Temperature");
 
-                            Console.WriteLine("sensorPVC3 {0}", temp);
+                            Console.WriteLine("sensorPVC3 {0}", sensorV);
 
                             rawbeforecomp.Visibility = Visibility.Visible;
                             VacuumGauge.Visibility = Visibility.Visible;
@@ -487,16 +483,16 @@ namespace Wpf.CartesianChart.ConstantChanges
                             break;
 
                         // The same four series as type 3, without the gauge or resolution box.
-                        case 4:
+                        case PRODUCT_NUM_PAH:
 
-                            Console.WriteLine("sensorV:{0}", temp);
+                            Console.WriteLine("sensorV:{0}", sensorV);
                             SeriesCollection[0] = CreateLineSeries("Raw");
                             SeriesCollection[1] = CreateLineSeries("Comp Raw");
                             SeriesCollection[2] = CreateLineSeries("Comp Calibrated");
                             SeriesCollection[3] = CreateLineSeries("Temperature");
 
                             Resolutionbox.Visibility = Visibility.Hidden;
-                            Console.WriteLine("sensorPAH4{0}", temp);
+                            Console.WriteLine("sensorPAH4{0}", sensorV);
                             rawbeforecomp.Visibility = Visibility.Hidden;
                             VacuumGauge.Visibility = Visibility.Hidden;
                             VacuumGaugeBox.Visibility = Visibility.Hidden;
@@ -531,16 +527,16 @@ namespace Wpf.CartesianChart.ConstantChanges
                             break;
                         // A First/Second layout with four series. The Secondary label and its
                         // Max/Min are hidden, unlike in the generic and default layouts.
-                        case 5:
+                        case PRODUCT_NUM_PCD1:
 
 
-                            Console.WriteLine("sensorV:{0}", temp);
+                            Console.WriteLine("sensorV:{0}", sensorV);
                             SeriesCollection[0] = CreateLineSeries("Raw First");
                             SeriesCollection[1] = CreateLineSeries("Raw Second");
                             SeriesCollection[2] = CreateLineSeries("Calibrated First");
                             SeriesCollection[3] = CreateLineSeries("Calibrated Second");
                             Resolutionbox.Visibility = Visibility.Hidden;
-                            Console.WriteLine("sensorPCD15{0}", temp);
+                            Console.WriteLine("sensorPCD15{0}", sensorV);
 
                             rawbeforecomp.Visibility = Visibility.Hidden;
                             VacuumGauge.Visibility = Visibility.Hidden;
@@ -572,16 +568,16 @@ namespace Wpf.CartesianChart.ConstantChanges
                             CalibratedDataMax.Content = "Max: ";
                             CalibratedDataMin.Content = "Min: ";
                             break;
-                        case 6:
+                        case PRODUCT_NUM_PMF83:
 
-                            Console.WriteLine("sensorV:{0}", temp);
+                            Console.WriteLine("sensorV:{0}", sensorV);
                             SeriesCollection[0] = CreateLineSeries("Raw");
                             SeriesCollection[1] = CreateLineSeries("Comp Raw");
                             SeriesCollection[2] = CreateLineSeries("Comp Calibrated");
                             SeriesCollection[3] = CreateLineSeries("Temperature");
                             Resolutionbox.Visibility = Visibility.Hidden;
 
-                            Console.WriteLine("sensorPMF836{0}", temp);
+                            Console.WriteLine("sensorPMF836{0}", sensorV);
 
                             rawbeforecomp.Visibility = Visibility.Hidden;
                             VacuumGauge.Visibility = Visibility.Hidden;
@@ -614,16 +610,16 @@ namespace Wpf.CartesianChart.ConstantChanges
                             CalibratedDataMin.Content = "Min: ";
                             break;
 
-                        case 7:
+                        case PRODUCT_NUM_PGM:
 
-                            Console.WriteLine("sensorV:{0}", temp);
+                            Console.WriteLine("sensorV:{0}", sensorV);
                             SeriesCollection[0] = CreateLineSeries("Raw First");
                             SeriesCollection[1] = CreateLineSeries("Raw Second");
                             SeriesCollection[2] = CreateLineSeries("Calibrated First");
                             SeriesCollection[3] = CreateLineSeries("Calibrated Second");
                             Resolutionbox.Visibility = Visibility.Hidden;
 
-                            Console.WriteLine("sensorPGM7{0}", temp);
+                            Console.WriteLine("sensorPGM7{0}", sensorV);
 
                             rawbeforecomp.Visibility = Visibility.Hidden;
                             VacuumGauge.Visibility = Visibility.Hidden;
@@ -658,13 +654,13 @@ namespace Wpf.CartesianChart.ConstantChanges
 
                         // The same X/Y layout as type 2 when PAV4select is set, but used without
                         // checking that flag.
-                        case 8:
+                        case PRODUCT_NUM_PAV4:
                             SeriesCollection[0] = CreateLineSeries("Raw X");
                             SeriesCollection[1] = CreateLineSeries("Raw Y");
                             SeriesCollection[2] = CreateLineSeries("Calibrated X");
                             SeriesCollection[3] = CreateLineSeries("Calibrated Y");
                             Resolutionbox.Visibility = Visibility.Hidden;
-                            Console.WriteLine("sensorPAV48{0}", temp);
+                            Console.WriteLine("sensorPAV48{0}", sensorV);
                             rawbeforecomp.Visibility = Visibility.Hidden;
                             VacuumGauge.Visibility = Visibility.Hidden;
                             VacuumGaugeBox.Visibility = Visibility.Hidden;
@@ -695,15 +691,15 @@ namespace Wpf.CartesianChart.ConstantChanges
                             CalibratedDataMax.Content = "Max: ";
                             CalibratedDataMin.Content = "Min: ";
                             break;
-                        case 9:
+                        case PRODUCT_NUM_PHH:
 
-                            Console.WriteLine("sensorV:{0}", temp);
+                            Console.WriteLine("sensorV:{0}", sensorV);
                             SeriesCollection[0] = CreateLineSeries("Raw First");
                             SeriesCollection[1] = CreateLineSeries("Raw Second");
                             SeriesCollection[2] = CreateLineSeries("Calibrated First");
                             SeriesCollection[3] = CreateLineSeries("Calibrated Second");
                             Resolutionbox.Visibility = Visibility.Hidden;
-                            Console.WriteLine("sensorPHH9{0}", temp);
+                            Console.WriteLine("sensorPHH9{0}", sensorV);
                             rawbeforecomp.Visibility = Visibility.Hidden;
                             VacuumGauge.Visibility = Visibility.Hidden;
                             VacuumGaugeBox.Visibility = Visibility.Hidden;
@@ -736,16 +732,16 @@ namespace Wpf.CartesianChart.ConstantChanges
 
                             break;
 
-                        case 10:
+                        case PRODUCT_NUM_PMF86:
 
-                            Console.WriteLine("sensorV:{0}", temp);
+                            Console.WriteLine("sensorV:{0}", sensorV);
                             SeriesCollection[0] = CreateLineSeries("Raw");
                             SeriesCollection[1] = CreateLineSeries("Comp Raw");
                             SeriesCollection[2] = CreateLineSeries("Comp Calibrated");
                             SeriesCollection[3] = CreateLineSeries("Temperature");
                             Resolutionbox.Visibility = Visibility.Hidden;
 
-                            Console.WriteLine("sensorPMF8610{0}", temp);
+                            Console.WriteLine("sensorPMF8610{0}", sensorV);
 
                             rawbeforecomp.Visibility = Visibility.Hidden;
                             VacuumGauge.Visibility = Visibility.Hidden;
@@ -782,16 +778,16 @@ namespace Wpf.CartesianChart.ConstantChanges
 
                             break;
 
-                        case 11:
+                        case PRODUCT_NUM_PMF81:
 
-                            Console.WriteLine("sensorV:{0}", temp);
+                            Console.WriteLine("sensorV:{0}", sensorV);
                             SeriesCollection[0] = CreateLineSeries("Raw");
                             SeriesCollection[1] = CreateLineSeries("Comp Raw");
                             SeriesCollection[2] = CreateLineSeries("Comp Calibrated");
                             SeriesCollection[3] = CreateLineSeries("Temperature");
                             Resolutionbox.Visibility = Visibility.Hidden;
 
-                            Console.WriteLine("sensorPMF8111{0}", temp);
+                            Console.WriteLine("sensorPMF8111{0}", sensorV);
 
                             rawbeforecomp.Visibility = Visibility.Hidden;
                             VacuumGauge.Visibility = Visibility.Hidden;
@@ -826,8 +822,8 @@ namespace Wpf.CartesianChart.ConstantChanges
                             break;
                         // The same layout as default and as generic display: four series plus the
                         // visible Secondary label and its Max/Min.
-                        case 12:
-                            Console.WriteLine("sensordefault{0}", temp);
+                        case PRODUCT_NUM_PGS:
+                            Console.WriteLine("sensordefault{0}", sensorV);
 
                             SeriesCollection[0] = CreateLineSeries("Raw First");
                             SeriesCollection[1] = CreateLineSeries("Raw Second");
@@ -868,7 +864,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                             CalibratedDataMin.Content = "Min: ";
                             break;
                         default:
-                            Console.WriteLine("sensordefault{0}", temp);
+                            Console.WriteLine("sensordefault{0}", sensorV);
 
                             SeriesCollection[0] = CreateLineSeries("Raw First");
                             SeriesCollection[1] = CreateLineSeries("Raw Second");

@@ -26,7 +26,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                 // When no adapter is found this is null, and the board report and firmware request
                 // are skipped.
                 maf = usbDevice.GetUsb();
-                if (((maf is null) ? true : false) == false)
+                if (maf != null)
                 {
                     deviceflag = usbDevice.GetDeviceFlag();
 
@@ -48,16 +48,16 @@ namespace Wpf.CartesianChart.ConstantChanges
 
                     // The reply must hold at least three bytes, since indexes 1 and 2 are read
                     // below.
-                    byte[] vtest = (byte[])maf.Read(I2C_ADDRESS);
+                    byte[] fw = maf.Read(I2C_ADDRESS);
 
                     // Byte 1 is the high byte and byte 2 the low byte, for example 0x12 and 0x34
                     // give 0x1234 = 4660.
-                    int pressure = ((int)vtest[1] << 8) + vtest[2];
-                    int unusedbits = ((int)vtest[1]) >> 2;
+                    int kitVersion = (fw[1] << 8) + fw[2];
+                    int sensorV = fw[1] >> 2;
                     // combined fraction
-                    int dp13downto12bits = (pressure & 0xC0) >> 4;
-                    int dp11downto8bits = (pressure & 0x3C0) >> 8;
-                    int dp7downto2bits = (pressure & 0x3F);
+                    int dp13downto12bits = (kitVersion & 0xC0) >> 4;
+                    int dp11downto8bits = (kitVersion & 0x3C0) >> 8;
+                    int dp7downto2bits = (kitVersion & 0x3F);
                 }
             }
 

@@ -78,27 +78,25 @@ namespace Wpf.CartesianChart.ConstantChanges
             byte[] fwvr = maf.Read(I2C_ADDRESS);
             // These stay 0 if the check below fails. sensorV == 0 then selects the first layout
             // and disables the settings buttons.
-            int rawVac = 0;
+            int kitVersion = 0;
             int sensorV = 0;
-            int sensorPLF = 0;
-            int sensorPLS = 0;
+            int sensorFamilyVersion = 0;
+            int firmwareMinorVersion = 0;
             // In C#, + binds tighter than &, so the mask is applied to the sum of all three bytes,
             // fwvr[0] + fwvr[1] + fwvr[2]. The bytes are accepted only when the masked bits of
             // that sum are all zero.
-            int sum = fwvr[1] + fwvr[2];
-            int first = fwvr[0];
-            if ((sum + first & YAXIS_8_BIT) == 0)
+            if ((fwvr[0] + fwvr[1] + fwvr[2] & YAXIS_8_BIT) == 0)
             {
-                // Worked example: fwvr[1] = 0x0A and fwvr[2] = 0x5C give rawVac = 0x0A5C.
-                rawVac = fwvr[1] << 8 | fwvr[2];
+                // Worked example: fwvr[1] = 0x0A and fwvr[2] = 0x5C give kitVersion = 0x0A5C.
+                kitVersion = fwvr[1] << 8 | fwvr[2];
                 // Model number from the top six bits of byte 1, so it ranges from 0 to 63. For
                 // 0x0A it is 0x0A >> 2 = 2.
                 sensorV = fwvr[1] >> 2;
-                // Takes bits 6-7 of rawVac into bits 2-3, and bits 6-9 into bits 0-1, then ORs
+                // Takes bits 6-7 of kitVersion into bits 2-3, and bits 6-9 into bits 0-1, then ORs
                 // them together. For 0x0A5C: (0x40 >> 4) | (0x240 >> 8) = 0x04 | 0x02 = 0x06.
-                sensorPLF = (rawVac & 0xC0) >> 4 | (rawVac & 0x3C0) >> 8;
+                sensorFamilyVersion = (kitVersion & 0xC0) >> 4 | (kitVersion & 0x3C0) >> 8;
                 // The low six bits. For 0x0A5C this is 0x1C, which is 28.
-                sensorPLS = rawVac & 0x3F;
+                firmwareMinorVersion = kitVersion & 0x3F;
             }
 
             // Model 0 covers both a sensor reporting 0 and a reply that failed the check above. In
@@ -118,7 +116,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             // to the default layout.
             switch (sensorV)
             {
-                case 0:
+                case PRODUCT_NUM_PMF:
                     Console.WriteLine("sensorV:{0}", sensorV);
                     // Two-channel layout with a secondary readout. Resolutionbox is shown here,
                     // and it is shown again only for model 3. No branch in this handler hides it,
@@ -161,7 +159,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                     CalibratedDataMax.Content = "Max: ";
                     CalibratedDataMin.Content = "Min: ";
                     break;
-                case 1:
+                case PRODUCT_NUM_PLF:
                     Console.WriteLine("sensorV:{0}", sensorV);
                     SeriesCollection[0] = CreateLineSeries("Raw");
                     // Slots 1 and 3 are still filled, with an empty title, and then collapsed.
@@ -202,7 +200,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                     CalibratedDataMax.Content = "Max: ";
                     CalibratedDataMin.Content = "Min: ";
                     break;
-                case 2:
+                case PRODUCT_NUM_PAV:
                     // Model 2 has two layouts. With PAV4select set, it uses the X/Y four-series
                     // layout, the same one as model 8. Without it, only the calibrated series is
                     // shown.
@@ -293,7 +291,7 @@ namespace Wpf.CartesianChart.ConstantChanges
 
                 // Model 3 is the only layout that shows the vacuum gauge and its unit readouts,
                 // Micron, mbar and Pa. Those labels are set only in this branch.
-                case 3:
+                case PRODUCT_NUM_PVC:
                     Console.WriteLine("sensorV:{0}", sensorV);
                     SeriesCollection[0] = CreateLineSeries("Raw");
                     SeriesCollection[1] = CreateLineSeries("Comp Raw");
@@ -352,7 +350,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                     break;
                 // The layout is raw, compensated raw, compensated calibrated and temperature.
                 // Models 6, 10 and 11 use the same labels and visibility.
-                case 4:
+                case PRODUCT_NUM_PAH:
                     Console.WriteLine("sensorV:{0}", sensorV);
                     SeriesCollection[0] = CreateLineSeries("Raw");
                     SeriesCollection[1] = CreateLineSeries("Comp Raw");
@@ -393,7 +391,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                     break;
                 // This is the First/Second layout without a secondary readout. Models 7 and 9 are
                 // identical. Model 0, model 12 and the default layout add the secondary readout.
-                case 5:
+                case PRODUCT_NUM_PCD1:
                     Console.WriteLine("sensorV:{0}", sensorV);
                     SeriesCollection[0] = CreateLineSeries("Raw First");
                     SeriesCollection[1] = CreateLineSeries("Raw Second");
@@ -430,7 +428,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                     CalibratedDataMax.Content = "Max: ";
                     CalibratedDataMin.Content = "Min: ";
                     break;
-                case 6:
+                case PRODUCT_NUM_PMF83:
                     Console.WriteLine("sensorV:{0}", sensorV);
                     SeriesCollection[0] = CreateLineSeries("Raw");
                     SeriesCollection[1] = CreateLineSeries("Comp Raw");
@@ -467,7 +465,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                     CalibratedDataMax.Content = "Max: ";
                     CalibratedDataMin.Content = "Min: ";
                     break;
-                case 7:
+                case PRODUCT_NUM_PGM:
                     Console.WriteLine("sensorV:{0}", sensorV);
                     SeriesCollection[0] = CreateLineSeries("Raw First");
                     SeriesCollection[1] = CreateLineSeries("Raw Second");
@@ -505,7 +503,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                     CalibratedDataMin.Content = "Min: ";
                     break;
                 // This is the same X/Y layout used by model 2 when PAV4select is set.
-                case 8:
+                case PRODUCT_NUM_PAV4:
                     Console.WriteLine("sensorV:{0}", sensorV);
                     SeriesCollection[0] = CreateLineSeries("Raw X");
                     SeriesCollection[1] = CreateLineSeries("Raw Y");
@@ -544,7 +542,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                     TempCompCalibrated.Content = "Calibrated X: ";
                     Temperature.Content = "Calibrated Y: ";
                     break;
-                case 9:
+                case PRODUCT_NUM_PHH:
                     Console.WriteLine("sensorV:{0}", sensorV);
                     SeriesCollection[0] = CreateLineSeries("Raw First");
                     SeriesCollection[1] = CreateLineSeries("Raw Second");
@@ -581,7 +579,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                     CalibratedDataMax.Content = "Max: ";
                     CalibratedDataMin.Content = "Min: ";
                     break;
-                case 10:
+                case PRODUCT_NUM_PMF86:
                     Console.WriteLine("sensorV:{0}", sensorV);
                     SeriesCollection[0] = CreateLineSeries("Raw");
                     SeriesCollection[1] = CreateLineSeries("Comp Raw");
@@ -618,7 +616,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                     CalibratedDataMax.Content = "Max: ";
                     CalibratedDataMin.Content = "Min: ";
                     break;
-                case 11:
+                case PRODUCT_NUM_PMF81:
                     Console.WriteLine("sensorV:{0}", sensorV);
                     SeriesCollection[0] = CreateLineSeries("Raw");
                     SeriesCollection[1] = CreateLineSeries("Comp Raw");
@@ -658,7 +656,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                 // Model 12 and the default case share one layout: First/Second plus the secondary
                 // readout. It matches model 0's layout, except that Resolutionbox is left as it
                 // is.
-                case 12:
+                case PRODUCT_NUM_PGS:
                     Console.WriteLine("sensorV:{0}", sensorV);
                     SeriesCollection[0] = CreateLineSeries("Raw First");
                     SeriesCollection[1] = CreateLineSeries("Raw Second");

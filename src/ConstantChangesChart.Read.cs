@@ -75,11 +75,11 @@ namespace Wpf.CartesianChart.ConstantChanges
                 Console.WriteLine("I2C_ADDRESS = 0x{0:X02}", I2C_ADDRESS);
                 Console.WriteLine("I2Caddress：{0}", I2Caddress);
                 // read firmware version
-                byte[] by = { CMD_FIRMWARE_VER_READ };
+                byte[] i2ccmd = { CMD_FIRMWARE_VER_READ };
 
                 // The firmware query is a one-byte command followed by a read at the same address.
                 // The reply is expected to hold at least three bytes.
-                usb.Write(I2C_ADDRESS, by, by.Length);
+                usb.Write(I2C_ADDRESS, i2ccmd, i2ccmd.Length);
                 byte[] fw = usb.Read(I2C_ADDRESS);
 
                 Console.WriteLine(" I2C_ADDRESS = 0x{0:X02}", I2C_ADDRESS);
@@ -87,13 +87,10 @@ namespace Wpf.CartesianChart.ConstantChanges
                 sensorV = 0;
                 // fw must have at least three bytes, or this indexing throws before the checksum
                 // is tested.
-                int test = (fw[1] + fw[2]);
-                int test2 = fw[0];
-                int testall = test + test2;
                 // The firmware reply is accepted only when the masked sum of all three bytes is
                 // zero. fw[0] therefore acts as a checksum byte over fw[1] and fw[2]. If the check
                 // fails, every version field keeps its 0 default.
-                int checksum = testall & YAXIS_8_BIT;
+                int checksum = (fw[0] + fw[1] + fw[2]) & YAXIS_8_BIT;
                 if (checksum == 0)
                 {
                     // fw[1] and fw[2] form one 16-bit word, high byte first. For example, fw[1] =
@@ -119,7 +116,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                 // as a generic 16-bit SensorC1 device.
                 switch (sensorV)
                 {
-                    case 0:
+                    case PRODUCT_NUM_PMF:
                             sensorVString = " ";
                             Console.WriteLine(" tw ");
                               
@@ -144,62 +141,62 @@ namespace Wpf.CartesianChart.ConstantChanges
                                 Console.WriteLine(" tw PMF5X");
                             }
                             break;                 
-                    case 1: 
+                    case PRODUCT_NUM_PLF: 
                             sensorVString = "PLF";
                             SelectedSensor = 1;
                             CalibratedAxis = YAXIS_14_BIT;    
                             break;
-                    case 2:
+                    case PRODUCT_NUM_PAV:
                             sensorVString = "PAV";
                             SelectedSensor = 1;
                             CalibratedAxis = YAXIS_16_BIT;
                             break;
-                    case 3:
+                    case PRODUCT_NUM_PVC:
                             sensorVString = "PVC";
                             SelectedSensor = 1;
                             CalibratedAxis = YAXIS_16_BIT;
                             break;
-                    case 4:
+                    case PRODUCT_NUM_PAH:
                             sensorVString = "PAH";
                             SelectedSensor = 1;
                             CalibratedAxis = YAXIS_16_BIT;
                             break;
-                    case 5:
+                    case PRODUCT_NUM_PCD1:
                             sensorVString = "PCD1";
                             SelectedSensor = 1;
                             CalibratedAxis = YAXIS_16_BIT;
                             break;
-                    case 6:
+                    case PRODUCT_NUM_PMF83:
                             sensorVString = "PMF83";
                             SelectedSensor = 1;
                             CalibratedAxis = YAXIS_16_BIT;
                             break;
-                    case 7:
+                    case PRODUCT_NUM_PGM:
                             sensorVString = "PGM";
                             SelectedSensor = 1;
                             CalibratedAxis = YAXIS_16_BIT;
                             break;
-                    case 8:
+                    case PRODUCT_NUM_PAV4:
                             sensorVString = "PAV4";
                             SelectedSensor = 1;
                             CalibratedAxis = YAXIS_16_BIT;
                             break;
-                    case 9:
+                    case PRODUCT_NUM_PHH:
                             sensorVString = "PHH";
                             SelectedSensor = 1;
                             CalibratedAxis = YAXIS_16_BIT;
                             break;
-                    case 10:
+                    case PRODUCT_NUM_PMF86:
                             sensorVString = "PMF86";
                             SelectedSensor = 1;
                             CalibratedAxis = YAXIS_16_BIT;
                             break;
-                    case 11:
+                    case PRODUCT_NUM_PMF81:
                             sensorVString = "PMF81";
                             SelectedSensor = 1;
                             CalibratedAxis = YAXIS_16_BIT;
                             break; 
-                    case 12:
+                    case PRODUCT_NUM_PGS:
                             sensorVString = "PGS";
                             SelectedSensor = 1;
                             CalibratedAxis = YAXIS_16_BIT;
@@ -223,13 +220,10 @@ namespace Wpf.CartesianChart.ConstantChanges
                     // The EMA reply uses the same three-byte layout as the firmware reply: a check
                     // byte, then two data bytes.
                     byte[] ema = usb.Read(I2C_ADDRESS);
-                    int test1_E = (ema[1] + ema[2]);
-                    int test2_E = ema[0];
-                    int testall_E = test1_E + test2_E;
                     // This is the same three-byte checksum as the firmware reply. On failure
                     // sensorEmaVersion is set to YAXIS_8_BIT, which falls to the "FN" label
                     // whenever that value lies outside 0–7.
-                    int checksum_E = testall_E & YAXIS_8_BIT;
+                    int checksum_E = (ema[0] + ema[1] + ema[2]) & YAXIS_8_BIT;
                     if (checksum_E == 0)
                     {
                         // Only the low three bits carry the count, so valid values are 0–7 and
@@ -247,14 +241,14 @@ namespace Wpf.CartesianChart.ConstantChanges
                 // gives F8 and 7 gives F128.
                 switch (sensorEmaVersion)
                 {
-                    case 0: VersionEma = "F1"; break;
-                    case 1: VersionEma = "F2"; break;
-                    case 2: VersionEma = "F4"; break;
-                    case 3: VersionEma = "F8"; break;
-                    case 4: VersionEma = "F16"; break;
-                    case 5: VersionEma = "F32"; break;
-                    case 6: VersionEma = "F64"; break;
-                    case 7: VersionEma = "F128"; break;
+                    case FILTERED_F1: VersionEma = "F1"; break;
+                    case FILTERED_F2: VersionEma = "F2"; break;
+                    case FILTERED_F4: VersionEma = "F4"; break;
+                    case FILTERED_F8: VersionEma = "F8"; break;
+                    case FILTERED_F16: VersionEma = "F16"; break;
+                    case FILTERED_F32: VersionEma = "F32"; break;
+                    case FILTERED_F64: VersionEma = "F64"; break;
+                    case FILTERED_F128: VersionEma = "F128"; break;
                     default: VersionEma = "FN"; break;
                 }
 
@@ -282,7 +276,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                 if (SelectedSensor == 0)      //HW a,b,c
                 {
                     sensor = new SensorPmf();
-                    YAxisMax = 16384;
+                    YAxisMax = SensorPmf.Y_AXIS_MAX;
                 }
                 else
                 {        //HW d+
@@ -303,14 +297,13 @@ namespace Wpf.CartesianChart.ConstantChanges
                     if (radio_raw)
                     {
                         sensor.Command = CMD_PRIMARY_RAW_READ;
-                        byte[] mi = { sensor.Command };
-                        if (sensorV == 1)
+                        if (sensorV == PRODUCT_NUM_PLF)
                         {
-                            YAxisMax = 65536;
+                            YAxisMax = SensorC1.Y_AXIS_MAX;
                         }
                         else
                         {
-                            YAxisMax = 65536;
+                            YAxisMax = SensorC1.Y_AXIS_MAX;
                         }
                     }
                     else
@@ -345,19 +338,19 @@ namespace Wpf.CartesianChart.ConstantChanges
                 {
                     switch (sensorV)
                     {
-                        case 0:
+                        case PRODUCT_NUM_PMF:
                             // The Secondarydata value in this header is read before the loop runs,
                             // so it records rawbeforecomp's initial 0, not a live reading.
                             log.appendData(String.Format("Sensor: {0}, FW Version: {1}, SW Version: {2}, Date: {3}, Period: {4},Secondarydata: {5}", sensorVString, firmwareString, Graph.SwVersion, DateTime.Now.ToString("MM-dd-yyyy"), SamplingPeriod.ToString(), rawbeforecomp.ToString()));
                             log.appendData("Data");
                             log.appendData(String.Format("Time, Calibrated First, Packets " ));
                             break;
-                        case 1:
+                        case PRODUCT_NUM_PLF:
                             log.appendData(String.Format("Sensor: {0}, FW Version: {1}, SW Version: {2}, Date: {3}, Period: {4}", sensorVString, firmwareString, Graph.SwVersion, DateTime.Now.ToString("MM-dd-yyyy"), SamplingPeriod.ToString()));
                             log.appendData("Data");
                             log.appendData(String.Format("Time, Raw,Raw Temperature,  Packets, Calibrated First, Packets  " ));
                             break;
-                        case 2:
+                        case PRODUCT_NUM_PAV:
                             if (PAV4select)
                             {
                                 log.appendData(String.Format("Sensor: {0}, FW Version: {1}, SW Version: {2}, Date: {3}, Period: {4}", sensorVString, firmwareString, Graph.SwVersion, DateTime.Now.ToString("MM-dd-yyyy"), SamplingPeriod.ToString()));
@@ -371,52 +364,52 @@ namespace Wpf.CartesianChart.ConstantChanges
                                 log.appendData(String.Format("Time, Calibrated First, Packets  " ));
                             }
                             break;
-                        case 3:
+                        case PRODUCT_NUM_PVC:
                             log.appendData(String.Format("Sensor: {0}, FW Version: {1}, SW Version: {2}, Date: {3}, Period: {4}", sensorVString, firmwareString, Graph.SwVersion, DateTime.Now.ToString("MM-dd-yyyy"), SamplingPeriod.ToString()));
                             log.appendData("Data");
                             log.appendData(String.Format("Time, Raw,ATM & Temp Comp Raw,Temperature, Packets, Comp Calibrated,Temp Comp Raw, Packets " ));
                             break;
-                        case 4:
+                        case PRODUCT_NUM_PAH:
                             log.appendData(String.Format("Sensor: {0}, FW Version: {1}, SW Version: {2}, Date: {3}, Period: {4}", sensorVString, firmwareString, Graph.SwVersion, DateTime.Now.ToString("MM-dd-yyyy"), SamplingPeriod.ToString()));
                             log.appendData("Data");
                             log.appendData(String.Format("Time, Raw,Temperature, Packets, The Comp Calibrated,Temp Comp Raw, Packets " ));
                             break;
-                        case 5:
+                        case PRODUCT_NUM_PCD1:
                             log.appendData(String.Format("Sensor: {0}, FW Version: {1}, SW Version: {2}, Date: {3}, Period: {4}", sensorVString, firmwareString, Graph.SwVersion, DateTime.Now.ToString("MM-dd-yyyy"), SamplingPeriod.ToString()));
                             log.appendData("Data");
                             log.appendData(String.Format("Time, First, Second, Packets, Calibrated First,Calibrated Second, Packets " ));
                             break;
-                        case 6:
+                        case PRODUCT_NUM_PMF83:
                             log.appendData(String.Format("Sensor: {0}, FW Version: {1}, SW Version: {2}, Date: {3}, Period: {4}", sensorVString, firmwareString, Graph.SwVersion, DateTime.Now.ToString("MM-dd-yyyy"), SamplingPeriod.ToString()));
                             log.appendData("Data");
                             log.appendData(String.Format("Time,Raw,Temperature, Packets,The Comp Calibrated,Temp Comp Raw, Packets "));
                             break;
-                        case 7:
+                        case PRODUCT_NUM_PGM:
                             log.appendData(String.Format("Sensor: {0}, FW Version: {1}, SW Version: {2}, Date: {3}, Period: {4}", sensorVString, firmwareString, Graph.SwVersion, DateTime.Now.ToString("MM-dd-yyyy"), SamplingPeriod.ToString()));
                             log.appendData("Data");
                             log.appendData(String.Format("Time, First, Second, Packets, Calibrated First,Calibrated Second, Packets " ));
                             break;
-                        case 8:
+                        case PRODUCT_NUM_PAV4:
                             log.appendData(String.Format("Sensor: {0}, FW Version: {1}, SW Version: {2}, Date: {3}, Period: {4}", sensorVString, firmwareString, Graph.SwVersion, DateTime.Now.ToString("MM-dd-yyyy"), SamplingPeriod.ToString()));
                             log.appendData("Data");
                             log.appendData(String.Format("Time, Raw X, Raw Y, Packets, Calibrated X,Calibrated Y, Packets " ));
                             break;
-                        case 9:
+                        case PRODUCT_NUM_PHH:
                             log.appendData(String.Format("Sensor: {0}, FW Version: {1}, SW Version: {2}, Date: {3}, Period: {4}", sensorVString, firmwareString, Graph.SwVersion, DateTime.Now.ToString("MM-dd-yyyy"), SamplingPeriod.ToString()));
                             log.appendData("Data");
                             log.appendData(String.Format("Time, First, Second, Packets, Calibrated First,Calibrated Second, Packets " ));
                             break;
-                        case 10:
+                        case PRODUCT_NUM_PMF86:
                             log.appendData(String.Format("Sensor: {0}, FW Version: {1}, SW Version: {2}, Date: {3}, Period: {4}", sensorVString, firmwareString, Graph.SwVersion, DateTime.Now.ToString("MM-dd-yyyy"), SamplingPeriod.ToString()));
                             log.appendData("Data");
                             log.appendData(String.Format("Time,Raw,Temperature, Packets,The Comp Calibrated,Temp Comp Raw, Packets " ));
                             break;
-                        case 11:
+                        case PRODUCT_NUM_PMF81:
                             log.appendData(String.Format("Sensor: {0}, FW Version: {1}, SW Version: {2}, Date: {3}, Period: {4}", sensorVString, firmwareString, Graph.SwVersion, DateTime.Now.ToString("MM-dd-yyyy"), SamplingPeriod.ToString()));
                             log.appendData("Data");
                             log.appendData(String.Format("Time,Raw,Temperature, Packets,The Comp Calibrated,Temp Comp Raw, Packets  "));
                             break;
-                        case 12:
+                        case PRODUCT_NUM_PGS:
                             log.appendData(String.Format("Sensor: {0}, FW Version: {1}, SW Version: {2}, Date: {3}, Period: {4},Secondarydata: {5}", sensorVString, firmwareString, Graph.SwVersion, DateTime.Now.ToString("MM-dd-yyyy"), SamplingPeriod.ToString(), rawbeforecomp.ToString()));
                             log.appendData("Data");
                             log.appendData(String.Format("Time, First, Second, Packets, Calibrated First,Calibrated Second, Packets,Secondarydata "));
@@ -495,8 +488,8 @@ namespace Wpf.CartesianChart.ConstantChanges
                     }  // end  HW a,b,c            
                     else
                     {                          //HW d+
-                        by[0] = CMD_PRIMARY_RAW_READ;
-                        usb.Write(sensor.Address, by, by.Length);
+                        i2ccmd[0] = CMD_PRIMARY_RAW_READ;
+                        usb.Write(sensor.Address, i2ccmd, i2ccmd.Length);
                         // This first read always runs and takes the reply to 0xD0, the primary
                         // frame. In raw mode it is overwritten by the plain read below.
                         data0 = usb.Read(sensor.Address);
@@ -505,8 +498,8 @@ namespace Wpf.CartesianChart.ConstantChanges
                         {
                             if (deviceflag == 0)
                             {
-                                by[0] = CMD_PRIMARY_RAW_READ;
-                                usb.Write(sensor.Address, by, by.Length);
+                                i2ccmd[0] = CMD_PRIMARY_RAW_READ;
+                                usb.Write(sensor.Address, i2ccmd, i2ccmd.Length);
                                 data = usb.Read(sensor.Address);
                                 Console.WriteLine("Diolon Rawdata:");
                                 Console.WriteLine("0x{0:X02} 0x{1:X02} 0x{2:X02} 0x{3:X02} 0x{4:X02} 0x{5:X02}", data[0], data[1], data[2], data[3], data[4], data[5]);
@@ -592,7 +585,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                             Console.WriteLine("debug112");
                             // filtered is the filter combo index. 0 means unsmoothed, and 1–5
                             // select averaging windows of VAL_16 up to VAL_256 samples.
-                            if (filtered == 0)
+                            if (filtered == FILTERED_RAW)
                             {
                                 Console.WriteLine("radio_GenericDisplay1");
                                 if (radio_GenericDisplay)
@@ -601,12 +594,12 @@ namespace Wpf.CartesianChart.ConstantChanges
                                     SeriesCollection[0].Values.Add(new MeasureModel
                                     {
                                         DateTime = reading_time,
-                                        Value = (double)rawData
+                                        Value = rawData
                                     });
                                     SeriesCollection[1].Values.Add(new MeasureModel
                                     {
                                         DateTime = reading_time,
-                                        Value = (double)temperatureData
+                                        Value = temperatureData
                                     });
                                    
                                 }
@@ -620,22 +613,22 @@ namespace Wpf.CartesianChart.ConstantChanges
                                             SeriesCollection[0].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)rawData
+                                                Value = rawData
                                             });
                                             SeriesCollection[1].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)temperatureData
+                                                Value = temperatureData
                                             });
                                             break;
-                                        case 1:
+                                        case PRODUCT_NUM_PLF:
                                             SeriesCollection[0].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)rawData
+                                                Value = rawData
                                             });
                                             break;
-                                        case 2:
+                                        case PRODUCT_NUM_PAV:
                                             // For sensorV 2, the chart gets points only when
                                             // PAV4select is set. Otherwise series 0 and 1 stay
                                             // unchanged this pass.
@@ -644,136 +637,136 @@ namespace Wpf.CartesianChart.ConstantChanges
                                                 SeriesCollection[0].Values.Add(new MeasureModel
                                                 {
                                                     DateTime = reading_time,
-                                                    Value = (double)rawData
+                                                    Value = rawData
                                                 });
                                                 SeriesCollection[1].Values.Add(new MeasureModel
                                                 {
                                                     DateTime = reading_time,
-                                                    Value = (double)temperatureData
+                                                    Value = temperatureData
                                                 });
                                             }
                                             break;
-                                        case 3:
+                                        case PRODUCT_NUM_PVC:
                                             // For sensorV 3, series 0 carries the secondary
                                             // reading and series 1 the primary reading, which
                                             // differs from every other type.
                                             SeriesCollection[0].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)rawbeforecomp
+                                                Value = rawbeforecomp
                                             });
                                             SeriesCollection[1].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)rawData
+                                                Value = rawData
                                             });
                                             break;
-                                        case 4:
+                                        case PRODUCT_NUM_PAH:
                                             SeriesCollection[0].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)rawData
+                                                Value = rawData
                                             });
                                             SeriesCollection[1].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)temperatureData
+                                                Value = temperatureData
                                             });
                                             break;
-                                        case 5:
+                                        case PRODUCT_NUM_PCD1:
                                             SeriesCollection[0].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)rawData
+                                                Value = rawData
                                             });
                                             SeriesCollection[1].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)temperatureData
+                                                Value = temperatureData
                                             });
                                             break;
-                                        case 6:
+                                        case PRODUCT_NUM_PMF83:
                                             SeriesCollection[0].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)rawData
+                                                Value = rawData
                                             });
                                             SeriesCollection[1].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)temperatureData
+                                                Value = temperatureData
                                             });
                                             break;
-                                        case 7:
+                                        case PRODUCT_NUM_PGM:
                                             SeriesCollection[0].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)rawData
+                                                Value = rawData
                                             });
                                             SeriesCollection[1].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)temperatureData
+                                                Value = temperatureData
                                             });
                                             break;
-                                        case 8:
+                                        case PRODUCT_NUM_PAV4:
                                             SeriesCollection[0].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)rawData
+                                                Value = rawData
                                             });
                                             SeriesCollection[1].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)temperatureData
+                                                Value = temperatureData
                                             });
                                             break;
-                                        case 9:
+                                        case PRODUCT_NUM_PHH:
                                             SeriesCollection[0].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)rawData
+                                                Value = rawData
                                             });
                                             SeriesCollection[1].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)temperatureData
+                                                Value = temperatureData
                                             });
                                             break;
-                                        case 10:
+                                        case PRODUCT_NUM_PMF86:
                                             SeriesCollection[0].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)rawData
+                                                Value = rawData
                                             });
                                             SeriesCollection[1].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)temperatureData
+                                                Value = temperatureData
                                             });
                                             break;
-                                        case 11:
+                                        case PRODUCT_NUM_PMF81:
                                             SeriesCollection[0].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)rawData
+                                                Value = rawData
                                             });
                                             SeriesCollection[1].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)temperatureData
+                                                Value = temperatureData
                                             });
                                             break;
-                                        case 12:
+                                        case PRODUCT_NUM_PGS:
                                             SeriesCollection[0].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)rawData
+                                                Value = rawData
                                             });
                                             SeriesCollection[1].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)temperatureData
+                                                Value = temperatureData
                                             });
                                             break;
                                     }
@@ -789,7 +782,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                 // and filteredrawbeforecomp keep their previous values.
                                 switch (filtered)
                                 {
-                                    case 1:
+                                    case FILTERED_16:
                                         // The oldest samples are dropped until the window fits, so
                                         // the list acts as a sliding window. Because a sample was
                                         // just added, Count is at least 1 and the division cannot
@@ -814,7 +807,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         // is correct only while the two lists are the same length.
                                         filteredrawbeforecomp = sum1 / rawDataList.Count;
                                         break;
-                                    case 2:
+                                    case FILTERED_32:
                                         while (rawDataList.Count > VAL_32)
                                         {
                                             rawDataList.RemoveAt(0);
@@ -827,7 +820,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                             sum1 += g;
                                         filteredrawbeforecomp = sum1 / rawDataList.Count;
                                         break;
-                                    case 3:
+                                    case FILTERED_64:
                                         while (rawDataList.Count > VAL_64)
                                         {
                                             rawDataList.RemoveAt(0);
@@ -840,7 +833,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                             sum1 += g;
                                         filteredrawbeforecomp = sum1 / rawDataList.Count;
                                         break;
-                                    case 4:
+                                    case FILTERED_128:
                                         while (rawDataList.Count > VAL_128)
                                         {
                                             rawDataList.RemoveAt(0);
@@ -853,7 +846,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                             sum1 += g;
                                         filteredrawbeforecomp = sum1 / rawDataList.Count;
                                         break;
-                                    case 5:
+                                    case FILTERED_256:
                                         while (rawDataList.Count > VAL_256)
                                         {
                                             rawDataList.RemoveAt(0);
@@ -873,12 +866,12 @@ namespace Wpf.CartesianChart.ConstantChanges
                                     SeriesCollection[0].Values.Add(new MeasureModel
                                     {
                                         DateTime = reading_time,
-                                        Value = (double)filteredData
+                                        Value = filteredData
                                     });
                                     SeriesCollection[1].Values.Add(new MeasureModel
                                     {
                                         DateTime = reading_time,
-                                        Value = (double)temperatureData
+                                        Value = temperatureData
                                     });
                                 }
                                 else
@@ -889,154 +882,154 @@ namespace Wpf.CartesianChart.ConstantChanges
                                             SeriesCollection[0].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)filteredData
+                                                Value = filteredData
                                             });
                                             SeriesCollection[1].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)temperatureData
+                                                Value = temperatureData
                                             });
                                             break;
-                                        case 1:
+                                        case PRODUCT_NUM_PLF:
                                             SeriesCollection[0].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)filteredData
+                                                Value = filteredData
                                             });
                                             break;
-                                        case 2:
+                                        case PRODUCT_NUM_PAV:
                                             if (PAV4select)
                                             {
                                                 SeriesCollection[0].Values.Add(new MeasureModel
                                                 {
                                                     DateTime = reading_time,
-                                                    Value = (double)filteredData
+                                                    Value = filteredData
                                                 });
                                                 SeriesCollection[1].Values.Add(new MeasureModel
                                                 {
                                                     DateTime = reading_time,
-                                                    Value = (double)temperatureData
+                                                    Value = temperatureData
                                                 });
                                             }
                                             break;
-                                        case 3:
+                                        case PRODUCT_NUM_PVC:
                                             SeriesCollection[0].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)filteredrawbeforecomp
+                                                Value = filteredrawbeforecomp
                                             });
                                             SeriesCollection[1].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)filteredData
+                                                Value = filteredData
                                             });
                                             break;
-                                        case 4:
+                                        case PRODUCT_NUM_PAH:
                                             SeriesCollection[0].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)filteredData
+                                                Value = filteredData
                                             });
                                             SeriesCollection[1].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)temperatureData
+                                                Value = temperatureData
                                             });
                                             break;
-                                        case 5:
+                                        case PRODUCT_NUM_PCD1:
                                             SeriesCollection[0].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)filteredData
+                                                Value = filteredData
                                             });
                                             SeriesCollection[1].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)temperatureData
+                                                Value = temperatureData
                                             });
                                             break;
-                                        case 6:                                        
+                                        case PRODUCT_NUM_PMF83:                                        
                                             SeriesCollection[0].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)filteredData
+                                                Value = filteredData
                                             });
                                             SeriesCollection[1].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)temperatureData
+                                                Value = temperatureData
                                             });
                                             break;
-                                        case 7:
+                                        case PRODUCT_NUM_PGM:
                                             SeriesCollection[0].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)filteredData
+                                                Value = filteredData
                                             });
                                             SeriesCollection[1].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)temperatureData
+                                                Value = temperatureData
                                             });
                                             break;
-                                        case 8:
+                                        case PRODUCT_NUM_PAV4:
                                             SeriesCollection[0].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)filteredData
+                                                Value = filteredData
                                             });
                                             SeriesCollection[1].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)temperatureData
+                                                Value = temperatureData
                                             });
                                             break;
-                                        case 9:
+                                        case PRODUCT_NUM_PHH:
                                             SeriesCollection[0].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)filteredData
+                                                Value = filteredData
                                             });
                                             SeriesCollection[1].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)temperatureData
+                                                Value = temperatureData
                                             });
                                             break;
-                                        case 10:
+                                        case PRODUCT_NUM_PMF86:
                                             SeriesCollection[0].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)filteredData
+                                                Value = filteredData
                                             });
                                             SeriesCollection[1].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)temperatureData
+                                                Value = temperatureData
                                             });
                                             break;
-                                        case 11:
+                                        case PRODUCT_NUM_PMF81:
                                             SeriesCollection[0].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)filteredData
+                                                Value = filteredData
                                             });
                                             SeriesCollection[1].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)temperatureData
+                                                Value = temperatureData
                                             });
                                             break;
-                                        case 12:
+                                        case PRODUCT_NUM_PGS:
                                             SeriesCollection[0].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)filteredData
+                                                Value = filteredData
                                             });
                                             SeriesCollection[1].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)temperatureData
+                                                Value = temperatureData
                                             });
                                             break;
                                     }
@@ -1114,7 +1107,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                             this.Dispatcher.BeginInvoke(new Action(() => {           
 
 
-                                if (filtered == 0)
+                                if (filtered == FILTERED_RAW)
                                 {
                                     if (radio_GenericDisplay)
                                     { 
@@ -1143,14 +1136,14 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         SecondarydataMax.Content = "Max: " + Maxrawbeforecomp.ToString();
                                         SecondarydataMin.Content = "Min: " + Minrawbeforecomp.ToString();
                                         break;
-                                    case 1:                                                        //PLF                                                    
+                                    case PRODUCT_NUM_PLF:                                                        //PLF                                                    
                                         lblData.Content = "Raw: " + rawData.ToString();
                                         lblDataMax.Content = "Max: " + MaxValueFirst.ToString();         //  Max
                                         lblDataMin.Content = "Min: " + MinValueFirst.ToString();       //  Min
                                         TempCompCalibrated.Content = "Raw Temperature:" + temperatureData.ToString();   //  Raw Temperature
                                         Console.WriteLine("PLF");
                                         break;
-                                    case 2:                                                       //PAV
+                                    case PRODUCT_NUM_PAV:                                                       //PAV
                                         if (PAV4select)
                                         {
                                             lblData.Content = "Raw X: " + rawData.ToString();
@@ -1162,7 +1155,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                             Console.WriteLine("PAV");
                                         }
                                         break;
-                                    case 3:                                                        // PVC                                                   
+                                    case PRODUCT_NUM_PVC:                                                        // PVC                                                   
                                         lblData.Content = "ATM & Temp Comp Raw: " + rawData.ToString();
                                         lblTemperature.Content = "Temp Comp Raw: " + temperatureData2.ToString();
                                         lblDataMax.Content = "Max: " + MaxValueFirst.ToString();        //  Max
@@ -1174,7 +1167,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         SecondarydataMin.Content = "Min: " + Minrawbeforecomp.ToString();
                                         Console.WriteLine("PVC");
                                         break;
-                                    case 4:                                                        // PAH
+                                    case PRODUCT_NUM_PAH:                                                        // PAH
                                         lblDataMax.Content = "Max: " + MaxValueFirst.ToString();        //  Max
                                         lblDataMin.Content = "Min: " + MinValueFirst.ToString();       //  Min
                                         RawSecondDataMax.Content = "Max: " + MaxRawSecond.ToString();
@@ -1183,7 +1176,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         lblTemperature.Content = "Temp Comp Raw: " + temperatureData.ToString();
                                         Console.WriteLine("PAH");
                                         break;
-                                    case 5:                                                          //PCD1
+                                    case PRODUCT_NUM_PCD1:                                                          //PCD1
                                         lblData.Content = "First: " + rawData.ToString();
                                         lblTemperature.Content = "Second: " + temperatureData.ToString();
                                         lblDataMax.Content = "Max: " + MaxValueFirst.ToString();        //  Max
@@ -1192,7 +1185,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         RawSecondDataMin.Content = "Min: " + MinRawSecond.ToString();
                                         Console.WriteLine("PCD1");
                                         break;
-                                    case 6:                                                            // PMF83
+                                    case PRODUCT_NUM_PMF83:                                                            // PMF83
                                         lblData.Content = "Raw: " + rawData.ToString();
                                         lblTemperature.Content = "Temp Comp Raw: " + temperatureData2.ToString();
                                         lblDataMax.Content = "Max: " + MaxValueFirst.ToString();        //  Max
@@ -1201,7 +1194,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         RawSecondDataMin.Content = "Min: " + MinCalibratedSecond.ToString();
                                         Console.WriteLine("PMF83");
                                         break;
-                                    case 7:                                                          //   PGM
+                                    case PRODUCT_NUM_PGM:                                                          //   PGM
                                         lblData.Content = "First: " + rawData.ToString();
                                         lblTemperature.Content = "Second: " + temperatureData.ToString();
                                         lblDataMax.Content = "Max: " + MaxValueFirst.ToString();        //  Max
@@ -1210,7 +1203,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         RawSecondDataMin.Content = "Min: " + MinRawSecond.ToString();
                                         Console.WriteLine("PGM");
                                         break;
-                                    case 8:                                                        // PAV4
+                                    case PRODUCT_NUM_PAV4:                                                        // PAV4
                                         lblData.Content = "Raw X: " + rawData.ToString();
                                         lblTemperature.Content = "Raw Y: " + temperatureData.ToString();
                                         lblDataMax.Content = "Max: " + MaxValueFirst.ToString();        //  Max
@@ -1219,7 +1212,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         RawSecondDataMin.Content = "Min: " + MinRawSecond.ToString();
                                         Console.WriteLine("debug00");
                                         break;
-                                    case 9:                                                      //    PHH
+                                    case PRODUCT_NUM_PHH:                                                      //    PHH
                                         lblData.Content = "First: " + rawData.ToString();
                                         lblTemperature.Content = "Second: " + temperatureData.ToString();
                                         lblDataMax.Content = "Max: " + MaxValueFirst.ToString();        //  Max
@@ -1228,7 +1221,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         RawSecondDataMin.Content = "Min: " + MinRawSecond.ToString();
                                         Console.WriteLine("PHH");
                                         break;
-                                    case 10:                                                       // PMF86
+                                    case PRODUCT_NUM_PMF86:                                                       // PMF86
                                         lblDataMax.Content = "Max: " + MaxValueFirst.ToString();        //  Max
                                         lblDataMin.Content = "Min: " + MinValueFirst.ToString();       //  Min
                                         RawSecondDataMax.Content = "Max: " + MaxCalibratedSecond.ToString();
@@ -1237,7 +1230,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         lblTemperature.Content = "Temp Comp Raw: " + temperatureData2.ToString();
                                         Console.WriteLine("PMF86");
                                         break;
-                                    case 11:                                                      //  PMF81
+                                    case PRODUCT_NUM_PMF81:                                                      //  PMF81
                                         lblDataMax.Content = "Max: " + MaxValueFirst.ToString();        //  Max
                                         lblDataMin.Content = "Min: " + MinValueFirst.ToString();       //  Min
                                         RawSecondDataMax.Content = "Max: " + MaxCalibratedSecond.ToString();
@@ -1246,7 +1239,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         lblTemperature.Content = "Temp Comp Raw: " + temperatureData2.ToString();
                                         Console.WriteLine("PMF81");
                                         break;
-                                    case 12:
+                                    case PRODUCT_NUM_PGS:
                                         lblData.Content = "First: " + rawData.ToString();
                                         lblTemperature.Content = "Second: " + temperatureData.ToString();
                                         lblDataMax.Content = "Max: " + MaxValueFirst.ToString();        //  Max
@@ -1273,7 +1266,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                     else
                                         switch (sensorV)
                                     {
-                                        case 0:
+                                        case PRODUCT_NUM_PMF:
                                             lblData.Content = "First: " + filteredData.ToString();
                                             lblTemperature.Content = "Second: " + temperatureData.ToString();
                                             lblDataMax.Content = "Max: " + MaxValueFirst.ToString();
@@ -1282,14 +1275,14 @@ namespace Wpf.CartesianChart.ConstantChanges
                                             RawSecondDataMin.Content = "Min: " + MinRawSecond.ToString();
                                             Console.WriteLine("PMF");
                                             break;
-                                        case 1:                                                         //PLF                                                                 
+                                        case PRODUCT_NUM_PLF:                                                         //PLF                                                                 
                                             lblData.Content = "Raw: " + filteredData.ToString();
                                             lblDataMax.Content = "Max: " + MaxValueFirst.ToString();        //  Max
                                             lblDataMin.Content = "Min: " + MinValueFirst.ToString();       //  Min
                                             TempCompCalibrated.Content = "Raw Temperature:" + temperatureData.ToString();   //  Raw Temperature
                                             Console.WriteLine("PLF");
                                             break;
-                                        case 2:                                                        //  PAV
+                                        case PRODUCT_NUM_PAV:                                                        //  PAV
                                             if (PAV4select)
                                             {
                                                     lblData.Content = "Raw X: " + filteredData.ToString();
@@ -1302,7 +1295,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                                     Console.WriteLine("PAV");
                                             }
                                             break;
-                                        case 3:                                                                // PVC                                                   
+                                        case PRODUCT_NUM_PVC:                                                                // PVC                                                   
                                             lblData.Content = "ATM & Temp Comp Raw: " + filteredData.ToString();
                                             lblTemperature.Content = "Temp Comp Raw: " + temperatureData2.ToString();
                                             lblDataMax.Content = "Max: " + MaxValueFirst.ToString();        //  Max
@@ -1311,7 +1304,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                             RawSecondDataMin.Content = "Min: " + MinCalibratedSecond.ToString();
                                             Console.WriteLine("PVC11");
                                         break;
-                                       case 4:                                                               // PAH
+                                       case PRODUCT_NUM_PAH:                                                               // PAH
                                         lblDataMax.Content = "Max: " + MaxValueFirst.ToString();        //  Max
                                         lblDataMin.Content = "Min: " + MinValueFirst.ToString();       //  Min
                                         RawSecondDataMax.Content = "Max: " + MaxRawSecond.ToString();
@@ -1320,7 +1313,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         lblTemperature.Content = "Temp Comp Raw: " + temperatureData.ToString();
                                         Console.WriteLine("PAH");
                                         break;
-                                    case 5:                                                                  //PCD1
+                                    case PRODUCT_NUM_PCD1:                                                                  //PCD1
                                             Console.WriteLine("debug05");
                                             lblData.Content = "First: " + filteredData.ToString();
                                             lblTemperature.Content = "Second: " + temperatureData.ToString();
@@ -1330,7 +1323,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                             RawSecondDataMin.Content = "Min: " + MinRawSecond.ToString();
                                             Console.WriteLine("PCD1");
                                         break;
-                                     case 6:                                                                 // PMF83
+                                     case PRODUCT_NUM_PMF83:                                                                 // PMF83
                                         lblData.Content = "Raw: " + filteredData.ToString();
                                         lblTemperature.Content = "Temp Comp Raw: " + temperatureData2.ToString();
                                         lblDataMax.Content = "Max: " + MaxValueFirst.ToString();        //  Max
@@ -1339,7 +1332,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         RawSecondDataMin.Content = "Min: " + MinCalibratedSecond.ToString();
                                         Console.WriteLine("PMF83");
                                         break;
-                                    case 7:                                                               // PGM
+                                    case PRODUCT_NUM_PGM:                                                               // PGM
                                         lblData.Content = "First: " + filteredData.ToString();
                                         lblTemperature.Content = "Second: " + temperatureData.ToString();
                                         lblDataMax.Content = "Max: " + MaxValueFirst.ToString();        //  Max
@@ -1348,7 +1341,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         RawSecondDataMin.Content = "Min: " + MinRawSecond.ToString();
                                         Console.WriteLine("PGM");
                                         break;
-                                    case 8:                                                         //PAV4
+                                    case PRODUCT_NUM_PAV4:                                                         //PAV4
                                         lblData.Content = "Raw X: " + filteredData.ToString();
                                         lblTemperature.Content = "Raw Y: " + temperatureData.ToString();
                                         lblDataMax.Content = "Max: " + MaxValueFirst.ToString();        //  Max
@@ -1357,7 +1350,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         RawSecondDataMin.Content = "Min: " + MinRawSecond.ToString();
                                         Console.WriteLine("PAV4");
                                         break;
-                                    case 9:                                                              //PHH
+                                    case PRODUCT_NUM_PHH:                                                              //PHH
                                         lblData.Content = "First: " + filteredData.ToString();
                                         lblTemperature.Content = "Second: " + temperatureData.ToString();
                                         lblDataMax.Content = "Max: " + MaxValueFirst.ToString();        //  Max
@@ -1366,7 +1359,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         RawSecondDataMin.Content = "Min: " + MinRawSecond.ToString();
                                         Console.WriteLine("PHH");
                                         break;
-                                    case 10:                                                           // PMF86
+                                    case PRODUCT_NUM_PMF86:                                                           // PMF86
                                         lblData.Content = "Raw: " + filteredData.ToString();
                                         lblTemperature.Content = "Temp Comp Raw: " + temperatureData2.ToString();
                                         lblDataMax.Content = "Max: " + MaxValueFirst.ToString();        //  Max
@@ -1375,7 +1368,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         RawSecondDataMin.Content = "Min: " + MinCalibratedSecond.ToString();
                                         Console.WriteLine("PMF86");
                                         break;
-                                    case 11:                                                                // PMF81
+                                    case PRODUCT_NUM_PMF81:                                                                // PMF81
                                         lblData.Content = "Raw: " + filteredData.ToString();
                                         lblTemperature.Content = "Temp Comp Raw: " + temperatureData2.ToString();
                                         lblDataMax.Content = "Max: " + MaxValueFirst.ToString();        //  Max
@@ -1384,7 +1377,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         RawSecondDataMin.Content = "Min: " + MinCalibratedSecond.ToString();
                                         Console.WriteLine("PMF81");
                                         break;
-                                    case 12:
+                                    case PRODUCT_NUM_PGS:
                                         lblData.Content = "First: " + filteredData.ToString();
                                         lblTemperature.Content = "Second: " + temperatureData.ToString();
                                         lblDataMax.Content = "Max: " + MaxValueFirst.ToString();        //  Max
@@ -1516,10 +1509,10 @@ namespace Wpf.CartesianChart.ConstantChanges
                                     }
                                     else
                                     {
-                                        // The break point is rescaled by PRODUCT_NUM_PMF86 before
-                                        // interpolating, so the knee sits in the same units as the
-                                        // tenth-micron reading.
-                                        DataY1tenth = DataY1 / PRODUCT_NUM_PMF86;
+                                        // The break point is divided by 10 before interpolating,
+                                        // so the knee sits in the same units as the tenth-micron
+                                        // reading.
+                                        DataY1tenth = DataY1 / 10;
                                         Console.WriteLine("DataY1tenth{0}", DataY1tenth);
                                         // This uses the same linear map as the 1-micron path: the
                                         // count terms keep DataY1 and the micron terms take
@@ -1548,7 +1541,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                         mTorrValues.Add(mTorr);
                         mBARValues.Add(mBARValue);
                         PaValues.Add(PaValue);
-                        if (filtered == 0)
+                        if (filtered == FILTERED_RAW)
                         {
                             Console.WriteLine("FILTERED_RAW:");
                             if (radio_GenericDisplay)
@@ -1556,49 +1549,49 @@ namespace Wpf.CartesianChart.ConstantChanges
                                 SeriesCollection[2].Values.Add(new MeasureModel
                                 {
                                     DateTime = reading_time,
-                                    Value = (double)rawData2
+                                    Value = rawData2
                                 });
                                 SeriesCollection[3].Values.Add(new MeasureModel
                                 {
                                     DateTime = reading_time,
-                                    Value = (double)temperatureData2
+                                    Value = temperatureData2
                                 });
                             }
                             else
                             {
                                 switch (sensorV)
                                 {
-                                    case 0:
+                                    case PRODUCT_NUM_PMF:
                                         SeriesCollection[2].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)rawData2
+                                            Value = rawData2
                                         });
                                         SeriesCollection[3].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)temperatureData2
+                                            Value = temperatureData2
                                         });
                                         break;
-                                    case 1:
+                                    case PRODUCT_NUM_PLF:
                                         SeriesCollection[2].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)rawData2
+                                            Value = rawData2
                                         });
                                         break;
-                                    case 2:
+                                    case PRODUCT_NUM_PAV:
                                         if (PAV4select)
                                         {
                                             SeriesCollection[2].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)rawData2
+                                                Value = rawData2
                                             });
                                             SeriesCollection[3].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)temperatureData2
+                                                Value = temperatureData2
                                             });
                                         }
                                         else
@@ -1606,15 +1599,15 @@ namespace Wpf.CartesianChart.ConstantChanges
                                             SeriesCollection[2].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)rawData2
+                                                Value = rawData2
                                             });
                                         }
                                         break;
-                                    case 3:
+                                    case PRODUCT_NUM_PVC:
                                         SeriesCollection[2].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)rawData2
+                                            Value = rawData2
                                         });
                                         // For sensorV 3, series 3 plots the primary second value,
                                         // unlike the other types, which plot the calibrated second
@@ -1622,127 +1615,127 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         SeriesCollection[3].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)temperatureData
+                                            Value = temperatureData
                                         });
                                         break;
-                                    case 4:
+                                    case PRODUCT_NUM_PAH:
                                         SeriesCollection[2].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)rawData2
+                                            Value = rawData2
                                         });
                                         SeriesCollection[3].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)temperatureData2
+                                            Value = temperatureData2
                                         });
                                         break;
-                                    case 5:
+                                    case PRODUCT_NUM_PCD1:
                                         SeriesCollection[2].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)rawData2
+                                            Value = rawData2
                                         });
                                         SeriesCollection[3].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)temperatureData2
+                                            Value = temperatureData2
                                         });
                                         break;
-                                    case 6:
+                                    case PRODUCT_NUM_PMF83:
                                         SeriesCollection[2].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)rawData2
+                                            Value = rawData2
                                         });
                                         SeriesCollection[3].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)temperatureData2
+                                            Value = temperatureData2
                                         });
                                         break;
-                                    case 7:
+                                    case PRODUCT_NUM_PGM:
                                         SeriesCollection[2].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)rawData2
+                                            Value = rawData2
                                         });
                                         SeriesCollection[3].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)temperatureData2
+                                            Value = temperatureData2
                                         });
                                         break;
-                                    case 8:
+                                    case PRODUCT_NUM_PAV4:
                                         SeriesCollection[2].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)rawData2
+                                            Value = rawData2
                                         });
                                         SeriesCollection[3].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)temperatureData2
+                                            Value = temperatureData2
                                         });
                                         break;
-                                    case 9:
+                                    case PRODUCT_NUM_PHH:
                                         SeriesCollection[2].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)rawData2
+                                            Value = rawData2
                                         });
                                         SeriesCollection[3].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)temperatureData2
+                                            Value = temperatureData2
                                         });
                                         break;
-                                    case 10:
+                                    case PRODUCT_NUM_PMF86:
                                         SeriesCollection[2].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)rawData2
+                                            Value = rawData2
                                         });
                                         SeriesCollection[3].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)temperatureData2
+                                            Value = temperatureData2
                                         });
                                         break;
-                                    case 11:
+                                    case PRODUCT_NUM_PMF81:
                                         SeriesCollection[2].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)rawData2
+                                            Value = rawData2
                                         });
                                         SeriesCollection[3].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)temperatureData2
+                                            Value = temperatureData2
                                         });
                                         break;
-                                    case 12:
+                                    case PRODUCT_NUM_PGS:
                                         SeriesCollection[2].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)rawData2
+                                            Value = rawData2
                                         });
                                         SeriesCollection[3].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)temperatureData2
+                                            Value = temperatureData2
                                         });
                                         break;
                                     default:
                                         SeriesCollection[2].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)rawData2
+                                            Value = rawData2
                                         });
                                         SeriesCollection[3].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)temperatureData2
+                                            Value = temperatureData2
                                         });
                                         break;
                                 }
@@ -1781,7 +1774,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         rawbeforecomp.ToString());
                                         log.appendData(newLineLog);
                                         break;
-                                    case 0:
+                                    case PRODUCT_NUM_PMF:
                                         // Type 0 logs only time, calibrated value and calibrated
                                         // packets, matching its three-column header.
                                         string newLine2 = string.Format("{0},{1},{2}",
@@ -1790,7 +1783,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         sensor.CalibratedPackets);
                                         log.appendData(newLine2);
                                         break;
-                                    case 1:
+                                    case PRODUCT_NUM_PLF:
                                         string newLine3 = string.Format("{0},{1},{2},{3},{4},{5}",
                                         reading_time.ToString("HH:mm:ss.fffff"),
                                         rawData.ToString(),
@@ -1800,7 +1793,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         sensor.CalibratedPackets);
                                         log.appendData(newLine3);
                                         break;
-                                    case 2:
+                                    case PRODUCT_NUM_PAV:
                                         if (PAV4select)
                                         {
                                             string newLine5 = string.Format("{0},{1},{2},{3},{4},{5},{6}",
@@ -1823,7 +1816,7 @@ namespace Wpf.CartesianChart.ConstantChanges
 
                                         }
                                         break;
-                                    case 3:
+                                    case PRODUCT_NUM_PVC:
                                         // For type 3 the secondary reading is logged first, after
                                         // the time. This order matches the type-3 header, where
                                         // plain Raw precedes the compensated value.
@@ -1838,7 +1831,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         sensor.CalibratedPackets);
                                         log.appendData(newLine6);
                                         break;
-                                    case 4:
+                                    case PRODUCT_NUM_PAH:
                                         // For type 4 the two second values are swapped relative to
                                         // the other types: the calibrated second sits in the third
                                         // column and the primary second in the sixth.
@@ -1852,7 +1845,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         sensor.CalibratedPackets);
                                         log.appendData(newLine7);
                                         break;
-                                    case 5:
+                                    case PRODUCT_NUM_PCD1:
                                         string newLine8 = string.Format("{0},{1},{2},{3},{4},{5},{6}",
                                         reading_time.ToString("HH:mm:ss.fffff"),
                                         rawData.ToString(),
@@ -1863,7 +1856,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         sensor.CalibratedPackets);
                                         log.appendData(newLine8);
                                         break;
-                                    case 6:
+                                    case PRODUCT_NUM_PMF83:
                                         string newLine9 = string.Format("{0},{1},{2},{3},{4},{5},{6}",
                                         reading_time.ToString("HH:mm:ss.fffff"),
                                         rawData.ToString(),
@@ -1874,7 +1867,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         sensor.CalibratedPackets);
                                         log.appendData(newLine9);
                                         break;
-                                    case 7:
+                                    case PRODUCT_NUM_PGM:
                                         string newLine10 = string.Format("{0},{1},{2},{3},{4},{5},{6}",
                                         reading_time.ToString("HH:mm:ss.fffff"),
                                         rawData.ToString(),
@@ -1885,7 +1878,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         sensor.CalibratedPackets);
                                         log.appendData(newLine10);
                                         break;
-                                    case 8:
+                                    case PRODUCT_NUM_PAV4:
                                         string newLine11 = string.Format("{0},{1},{2},{3},{4},{5},{6}",
                                         reading_time.ToString("HH:mm:ss.fffff"),
                                         rawData.ToString(),
@@ -1896,7 +1889,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         sensor.CalibratedPackets);
                                         log.appendData(newLine11);
                                         break;
-                                    case 9:
+                                    case PRODUCT_NUM_PHH:
                                         string newLine12 = string.Format("{0},{1},{2},{3},{4},{5},{6}",
                                         reading_time.ToString("HH:mm:ss.fffff"),
                                         rawData.ToString(),
@@ -1907,7 +1900,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         sensor.CalibratedPackets);
                                         log.appendData(newLine12);
                                         break;
-                                    case 10:
+                                    case PRODUCT_NUM_PMF86:
                                         string newLine13 = string.Format("{0},{1},{2},{3},{4},{5},{6}",
                                         reading_time.ToString("HH:mm:ss.fffff"),
                                         rawData.ToString(),
@@ -1918,7 +1911,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         sensor.CalibratedPackets);
                                         log.appendData(newLine13);
                                         break;
-                                    case 11:
+                                    case PRODUCT_NUM_PMF81:
                                         string newLine14 = string.Format("{0},{1},{2},{3},{4},{5},{6}",
                                         reading_time.ToString("HH:mm:ss.fffff"),
                                         rawData.ToString(),
@@ -1929,7 +1922,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         sensor.CalibratedPackets);
                                         log.appendData(newLine14);
                                         break;
-                                    case 12:
+                                    case PRODUCT_NUM_PGS:
                                         string newLine15 = string.Format("{0},{1},{2},{3},{4},{5},{6},{7}",
                                         reading_time.ToString("HH:mm:ss.fffff"),
                                         rawData.ToString(),
@@ -1950,7 +1943,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                             int sum = 0;
                             switch (filtered)
                             {
-                                case 1:
+                                case FILTERED_16:
                                     // This is the same sliding-window average as the primary half,
                                     // applied to the calibrated value alone. The list is never
                                     // empty here because a sample was just added.
@@ -1962,7 +1955,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         sum += f;
                                     filteredData1 = sum / rawData2List.Count;
                                     break;
-                                case 2:
+                                case FILTERED_32:
                                     while (rawData2List.Count > VAL_32)
                                     {
                                         rawData2List.RemoveAt(0);
@@ -1971,7 +1964,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         sum += f;
                                     filteredData1 = sum / rawData2List.Count;
                                     break;
-                                case 3:
+                                case FILTERED_64:
                                     while (rawData2List.Count > VAL_64)
                                     {
                                         rawData2List.RemoveAt(0);
@@ -1980,7 +1973,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         sum += f;
                                     filteredData1 = sum / rawData2List.Count;
                                     break;
-                                case 4:
+                                case FILTERED_128:
                                     while (rawData2List.Count > VAL_128)
                                     {
                                         rawData2List.RemoveAt(0);
@@ -1989,7 +1982,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         sum += f;
                                     filteredData1 = sum / rawData2List.Count;
                                     break;
-                                case 5:
+                                case FILTERED_256:
                                     while (rawData2List.Count > VAL_256)
                                     {
                                         rawData2List.RemoveAt(0);
@@ -2004,49 +1997,49 @@ namespace Wpf.CartesianChart.ConstantChanges
                                 SeriesCollection[2].Values.Add(new MeasureModel
                                 {
                                     DateTime = reading_time,
-                                    Value = (double)filteredData1
+                                    Value = filteredData1
                                 });
                                 SeriesCollection[3].Values.Add(new MeasureModel
                                 {
                                     DateTime = reading_time,
-                                    Value = (double)temperatureData2
+                                    Value = temperatureData2
                                 });
                             }
                             else
                             {
                                 switch (sensorV)
                                 {
-                                    case 0:
+                                    case PRODUCT_NUM_PMF:
                                         SeriesCollection[2].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)filteredData1
+                                            Value = filteredData1
                                         });
                                         SeriesCollection[3].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)temperatureData2
+                                            Value = temperatureData2
                                         });
                                         break;
-                                    case 1:
+                                    case PRODUCT_NUM_PLF:
                                         SeriesCollection[2].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)filteredData1
+                                            Value = filteredData1
                                         });
                                         break;
-                                    case 2:
+                                    case PRODUCT_NUM_PAV:
                                         if (PAV4select)
                                         {
                                             SeriesCollection[2].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)filteredData1
+                                                Value = filteredData1
                                             });
                                             SeriesCollection[3].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)temperatureData2
+                                                Value = temperatureData2
                                             });
                                         }
                                         else
@@ -2054,140 +2047,140 @@ namespace Wpf.CartesianChart.ConstantChanges
                                             SeriesCollection[2].Values.Add(new MeasureModel
                                             {
                                                 DateTime = reading_time,
-                                                Value = (double)filteredData1
+                                                Value = filteredData1
                                             });
                                         }
                                         break;
-                                    case 3:
+                                    case PRODUCT_NUM_PVC:
                                         SeriesCollection[2].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)filteredData1
+                                            Value = filteredData1
                                         });
                                         SeriesCollection[3].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)temperatureData
+                                            Value = temperatureData
                                         });
                                         break;
-                                    case 4:
+                                    case PRODUCT_NUM_PAH:
                                         SeriesCollection[2].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)filteredData1
+                                            Value = filteredData1
                                         });
                                         SeriesCollection[3].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)temperatureData2
+                                            Value = temperatureData2
                                         });
                                         break;
-                                    case 5:
+                                    case PRODUCT_NUM_PCD1:
                                         SeriesCollection[2].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)filteredData1
+                                            Value = filteredData1
                                         });
                                         SeriesCollection[3].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)temperatureData2
+                                            Value = temperatureData2
                                         });
                                         break;
-                                    case 6:
+                                    case PRODUCT_NUM_PMF83:
                                         SeriesCollection[2].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)filteredData1
+                                            Value = filteredData1
                                         });
                                         SeriesCollection[3].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)temperatureData2
+                                            Value = temperatureData2
                                         });
                                         break;
-                                    case 7:
+                                    case PRODUCT_NUM_PGM:
                                         SeriesCollection[2].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)filteredData1
+                                            Value = filteredData1
                                         });
                                         SeriesCollection[3].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)temperatureData2
+                                            Value = temperatureData2
                                         });
                                         break;
-                                    case 8:
+                                    case PRODUCT_NUM_PAV4:
                                         SeriesCollection[2].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)filteredData1
+                                            Value = filteredData1
                                         });
                                         SeriesCollection[3].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)temperatureData2
+                                            Value = temperatureData2
                                         });
                                         break;
-                                    case 9:
+                                    case PRODUCT_NUM_PHH:
                                         SeriesCollection[2].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)filteredData1
+                                            Value = filteredData1
                                         });
                                         SeriesCollection[3].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)temperatureData2
+                                            Value = temperatureData2
                                         });
                                         break;
-                                    case 10:
+                                    case PRODUCT_NUM_PMF86:
                                         SeriesCollection[2].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)filteredData1
+                                            Value = filteredData1
                                         });
                                         SeriesCollection[3].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)temperatureData2
+                                            Value = temperatureData2
                                         });
                                         break;
-                                    case 11:
+                                    case PRODUCT_NUM_PMF81:
                                         SeriesCollection[2].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)filteredData1
+                                            Value = filteredData1
                                         });
                                         SeriesCollection[3].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)temperatureData2
+                                            Value = temperatureData2
                                         });
                                         break;
-                                    case 12:
+                                    case PRODUCT_NUM_PGS:
                                         SeriesCollection[2].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)filteredData1
+                                            Value = filteredData1
                                         });
                                         SeriesCollection[3].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)temperatureData2
+                                            Value = temperatureData2
                                         });
                                         break;
                                     default:
                                         SeriesCollection[2].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)filteredData1
+                                            Value = filteredData1
                                         });
                                         SeriesCollection[3].Values.Add(new MeasureModel
                                         {
                                             DateTime = reading_time,
-                                            Value = (double)temperatureData2
+                                            Value = temperatureData2
                                         });
                                         break;
                                 }
@@ -2228,14 +2221,14 @@ namespace Wpf.CartesianChart.ConstantChanges
                                        rawbeforecomp.ToString());
                                         log.appendData(newLineLog);
                                         break;
-                                    case 0:
+                                    case PRODUCT_NUM_PMF:
                                         string newLine2 = string.Format("{0},{1},{2}",
                                         reading_time.ToString("HH:mm:ss.fffff"),
                                         filteredData1.ToString(),
                                         sensor.CalibratedPackets);
                                         log.appendData(newLine2);
                                         break;
-                                    case 1:
+                                    case PRODUCT_NUM_PLF:
                                         string newLine3 = string.Format("{0},{1},{2},{3},{4},{5}",
                                         reading_time.ToString("HH:mm:ss.fffff"),
                                         filteredData.ToString(),
@@ -2245,7 +2238,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         sensor.CalibratedPackets);
                                         log.appendData(newLine3);
                                         break;
-                                    case 2:
+                                    case PRODUCT_NUM_PAV:
                                         if (PAV4select)
                                         {
                                             string newLine5 = string.Format("{0},{1},{2},{3},{4},{5},{6}",
@@ -2268,7 +2261,7 @@ namespace Wpf.CartesianChart.ConstantChanges
 
                                         }
                                         break;
-                                    case 3:
+                                    case PRODUCT_NUM_PVC:
                                         string newLine6 = string.Format("{0},{1},{2},{3},{4},{5},{6},{7}",
                                         reading_time.ToString("HH:mm:ss.fffff"),
                                         filteredrawbeforecomp.ToString(),
@@ -2280,7 +2273,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         sensor.CalibratedPackets);
                                         log.appendData(newLine6);
                                         break;
-                                    case 4:
+                                    case PRODUCT_NUM_PAH:
                                         string newLine7 = string.Format("{0},{1},{2},{3},{4},{5},{6}",
                                         reading_time.ToString("HH:mm:ss.fffff"),
                                         filteredData.ToString(),
@@ -2291,7 +2284,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         sensor.CalibratedPackets);
                                         log.appendData(newLine7);
                                         break;
-                                    case 5:
+                                    case PRODUCT_NUM_PCD1:
                                         string newLine8 = string.Format("{0},{1},{2},{3},{4},{5},{6}",
                                         reading_time.ToString("HH:mm:ss.fffff"),
                                         filteredData.ToString(),
@@ -2302,7 +2295,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         sensor.CalibratedPackets);
                                         log.appendData(newLine8);
                                         break;
-                                    case 6:
+                                    case PRODUCT_NUM_PMF83:
                                         string newLine9 = string.Format("{0},{1},{2},{3},{4},{5},{6}",
                                         reading_time.ToString("HH:mm:ss.fffff"),
                                         filteredData.ToString(),
@@ -2313,7 +2306,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         sensor.CalibratedPackets);
                                         log.appendData(newLine9);
                                         break;
-                                    case 7:
+                                    case PRODUCT_NUM_PGM:
                                         string newLine10 = string.Format("{0},{1},{2},{3},{4},{5},{6}",
                                         reading_time.ToString("HH:mm:ss.fffff"),
                                         filteredData.ToString(),
@@ -2324,7 +2317,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         sensor.CalibratedPackets);
                                         log.appendData(newLine10);
                                         break;
-                                    case 8:
+                                    case PRODUCT_NUM_PAV4:
                                         string newLine11 = string.Format("{0},{1},{2},{3},{4},{5},{6}",
                                         reading_time.ToString("HH:mm:ss.fffff"),
                                         filteredData.ToString(),
@@ -2335,7 +2328,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         sensor.CalibratedPackets);
                                         log.appendData(newLine11);
                                         break;
-                                    case 9:
+                                    case PRODUCT_NUM_PHH:
                                         string newLine12 = string.Format("{0},{1},{2},{3},{4},{5},{6}",
                                         reading_time.ToString("HH:mm:ss.fffff"),
                                         filteredData.ToString(),
@@ -2346,7 +2339,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         sensor.CalibratedPackets);
                                         log.appendData(newLine12);
                                         break;
-                                    case 10:
+                                    case PRODUCT_NUM_PMF86:
                                         string newLine13 = string.Format("{0},{1},{2},{3},{4},{5},{6}",
                                         reading_time.ToString("HH:mm:ss.fffff"),
                                         filteredData.ToString(),
@@ -2357,7 +2350,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         sensor.CalibratedPackets);
                                         log.appendData(newLine13);
                                         break;
-                                    case 11:
+                                    case PRODUCT_NUM_PMF81:
                                         string newLine14 = string.Format("{0},{1},{2},{3},{4},{5},{6}",
                                         reading_time.ToString("HH:mm:ss.fffff"),
                                         filteredData.ToString(),
@@ -2368,7 +2361,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         sensor.CalibratedPackets);
                                         log.appendData(newLine14);
                                         break;
-                                    case 12:
+                                    case PRODUCT_NUM_PGS:
                                         string newLine15 = string.Format("{0},{1},{2},{3},{4},{5},{6},{7}",
                                         reading_time.ToString("HH:mm:ss.fffff"),
                                         filteredData.ToString(),
@@ -2452,10 +2445,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                 }
                                 else
                                 {
-                                    // The atmosphere test for the limits compares rawData2 against
-                                    // YAXIS_16_BIT, while the live value compares against
-                                    // ATMmaxY0. The two agree only when those constants are equal.
-                                    if (rawData2 == YAXIS_16_BIT)
+                                    if (rawData2 == ATMmaxY0)
                                     {
                                         MaxValueCalibratedMicron = ATMmicron;
                                         MinValueCalibratedMicron = ATMmicron;
@@ -2521,7 +2511,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                 }
                                 else
                                 {
-                                    if (rawData2 == YAXIS_16_BIT)
+                                    if (rawData2 == ATMmaxY0)
                                     {
                                         MaxValueCalibratedMicron = ATMmicron;
                                         MinValueCalibratedMicron = ATMmicron;
@@ -2540,7 +2530,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                             // DataY1 is rescaled here exactly as in the live
                                             // tenth-micron path, so the limits match the displayed
                                             // reading.
-                                            DataY1tenth = DataY1 / PRODUCT_NUM_PMF86;
+                                            DataY1tenth = DataY1 / 10;
                                             MaxValueCalibratedMicron = (ATMmicron - DataY1tenth) * (MaxValueCalibratedFirst - DataY1) / (ATMmaxY0 - DataY1) + DataY1tenth;
                                             MinValueCalibratedMicron = (ATMmicron - DataY1tenth) * (MinValueCalibratedFirst - DataY1) / (ATMmaxY0 - DataY1) + DataY1tenth;
                                             // change mTorr  to mbar
@@ -2561,7 +2551,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                         // the shared fields when it executes.
                         this.Dispatcher.BeginInvoke(new Action(() =>
                         {                       
-                            if (filtered == 0)
+                            if (filtered == FILTERED_RAW)
                             {
                                    if (radio_GenericDisplay)
                                     {
@@ -2578,20 +2568,20 @@ namespace Wpf.CartesianChart.ConstantChanges
                                         else
                                             switch (sensorV)
                                         {
-                                        case 0:
+                                        case PRODUCT_NUM_PMF:
                                                 lblData.Content = "Calibrated:  " + rawData2.ToString();
                                                 lblDataMax.Content = "Max: " + MaxValueCalibratedFirst.ToString();
                                                 lblDataMin.Content = "Min: " + MinValueCalibratedFirst.ToString();
                                                 Console.WriteLine("debug000");
                                             break;         
-                                        case 1:                                                  //PLF
+                                        case PRODUCT_NUM_PLF:                                                  //PLF
                                               lblTemperature.Content = "Calibrated:  " + rawData2.ToString();
                                               RawSecondDataMax.Content = "Max: " + MaxValueCalibratedFirst.ToString();
                                               RawSecondDataMin.Content = "Min: " + MinValueCalibratedFirst.ToString();
                                               TempCompCalibrated.Content = "Raw Temperature:  " + temperatureData.ToString();
                                               Console.WriteLine("debug12");
                                             break;
-                                        case 2:                                                    //PAV                                                                                        
+                                        case PRODUCT_NUM_PAV:                                                    //PAV                                                                                        
                                             if (PAV4select)
                                             {  //  PAV4
                                                   TempCompCalibrated.Content = "Calibrated X:  " + rawData2.ToString();
@@ -2610,7 +2600,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                                 Console.WriteLine("debug13");
                                             }
                                             break;
-                                        case 3:                                                       // PVC
+                                        case PRODUCT_NUM_PVC:                                                       // PVC
                                               TempCompCalibrated.Content = "Comp Calibrated:  " + rawData2.ToString();
                                               Temperature.Content = "Temperature:  " + temperatureData.ToString();
                                               lblDataMax1.Content = "Max: " + MaxValueCalibratedFirst.ToString();
@@ -2670,7 +2660,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                                 }
                                             }
                                             break;
-                                        case 4:                                                             //  PAH
+                                        case PRODUCT_NUM_PAH:                                                             //  PAH
                                             Console.WriteLine("debug16");
                                               TempCompCalibrated.Content = "Temp Comp Calibrated:  " + rawData2.ToString();
                                               Temperature.Content = "Temperature:  " + temperatureData2.ToString();
@@ -2679,7 +2669,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                               CalibratedDataMax.Content = "Max: " + MaxCalibratedSecond.ToString();
                                               CalibratedDataMin.Content = "Min: " + MinCalibratedSecond.ToString();
                                            break;
-                                        case 5:                                                       //PCD1                 
+                                        case PRODUCT_NUM_PCD1:                                                       //PCD1                 
                                              TempCompCalibrated.Content = "Frist:  " + rawData2.ToString();
                                              Temperature.Content = "Second:  " + temperatureData2.ToString();
                                              lblDataMax1.Content = "Max: " + MaxValueCalibratedFirst.ToString();
@@ -2688,7 +2678,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                              CalibratedDataMin.Content = "Min: " + MinCalibratedSecond.ToString();
                                             Console.WriteLine("debug10");
                                             break;                    
-                                        case 6:                                                        // PMF83
+                                        case PRODUCT_NUM_PMF83:                                                        // PMF83
                                             TempCompCalibrated.Content = "Temp Comp Calibrated:  " + rawData2.ToString();
                                             Temperature.Content = "Temperature:  " + temperatureData.ToString();
                                             lblDataMax1.Content = "Max: " + MaxValueCalibratedFirst.ToString();
@@ -2696,7 +2686,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                             CalibratedDataMax.Content = "Max: " + MaxRawSecond.ToString();
                                             CalibratedDataMin.Content = "Min: " + MinRawSecond.ToString();
                                             break;
-                                        case 7:                                                      // PGM
+                                        case PRODUCT_NUM_PGM:                                                      // PGM
                                             TempCompCalibrated.Content = "Frist:  " + rawData2.ToString();
                                             Temperature.Content = "Second:  " + temperatureData2.ToString();
                                             lblDataMax1.Content = "Max: " + MaxValueCalibratedFirst.ToString();
@@ -2705,7 +2695,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                             CalibratedDataMin.Content = "Min: " + MinCalibratedSecond.ToString();
                                             Console.WriteLine("debug10");
                                             break;
-                                        case 8:                                                      //PAV4
+                                        case PRODUCT_NUM_PAV4:                                                      //PAV4
                                              TempCompCalibrated.Content = "Calibrated X:  " + rawData2.ToString();
                                              Temperature.Content = "Calibrated Y:  " + temperatureData2.ToString();
                                              lblDataMax1.Content = "Max: " + MaxValueCalibratedFirst.ToString();
@@ -2714,7 +2704,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                              CalibratedDataMin.Content = "Min: " + MinCalibratedSecond.ToString();
                                             Console.WriteLine("debug10");
                                             break;
-                                        case 9:                                                    // PHH
+                                        case PRODUCT_NUM_PHH:                                                    // PHH
                                             TempCompCalibrated.Content = "Frist:  " + rawData2.ToString();
                                             Temperature.Content = "Second:  " + temperatureData2.ToString();
                                             lblDataMax1.Content = "Max: " + MaxValueCalibratedFirst.ToString();
@@ -2723,7 +2713,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                             CalibratedDataMin.Content = "Min: " + MinCalibratedSecond.ToString();
                                             Console.WriteLine("debug10");
                                             break;
-                                         case 10:                                                      //PMF86
+                                         case PRODUCT_NUM_PMF86:                                                      //PMF86
                                             TempCompCalibrated.Content = "Temp Comp Calibrated:  " + rawData2.ToString();
                                             Temperature.Content = "Temperature:  " + temperatureData.ToString();
                                             lblDataMax1.Content = "Max: " + MaxValueCalibratedFirst.ToString();
@@ -2731,7 +2721,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                             CalibratedDataMax.Content = "Max: " + MaxRawSecond.ToString();
                                             CalibratedDataMin.Content = "Min: " + MinRawSecond.ToString();
                                             break;
-                                        case 11:                                                     // PMF81
+                                        case PRODUCT_NUM_PMF81:                                                     // PMF81
                                             TempCompCalibrated.Content = "Temp Comp Calibrated:  " + rawData2.ToString();
                                             Temperature.Content = "Temperature:  " + temperatureData.ToString();
                                             lblDataMax1.Content = "Max: " + MaxValueCalibratedFirst.ToString();
@@ -2739,7 +2729,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                             CalibratedDataMax.Content = "Max: " + MaxRawSecond.ToString();
                                             CalibratedDataMin.Content = "Min: " + MinRawSecond.ToString();
                                             break;
-                                        case 12:
+                                        case PRODUCT_NUM_PGS:
                                             Console.WriteLine("debug10");
                                             TempCompCalibrated.Content = "Frist:  " + rawData2.ToString();
                                             Temperature.Content = "Second:  " + temperatureData2.ToString();
@@ -2782,19 +2772,19 @@ namespace Wpf.CartesianChart.ConstantChanges
                                 else
                                     switch (sensorV)
                                     {
-                                        case 0:
+                                        case PRODUCT_NUM_PMF:
                                             lblData.Content = "Calibrated:  " + filteredData1.ToString();
                                             lblDataMax.Content = "Max: " + MaxValueCalibratedFirst.ToString();
                                             lblDataMin.Content = "Min: " + MinValueCalibratedFirst.ToString();
                                             Console.WriteLine("debug13");
                                             break;
-                                        case 1:                                                  //PLF
+                                        case PRODUCT_NUM_PLF:                                                  //PLF
                                             lblTemperature.Content = "Calibrated:  " + filteredData1.ToString();
                                             RawSecondDataMax.Content = "Max: " + MaxValueCalibratedFirst.ToString();
                                             RawSecondDataMin.Content = "Min: " + MinValueCalibratedFirst.ToString();
                                             Console.WriteLine("debug12");
                                             break;
-                                        case 2:                                                    //PAV                                                                                        
+                                        case PRODUCT_NUM_PAV:                                                    //PAV                                                                                        
                                             if (PAV4select)
                                             {  //  PAV4
                                                 TempCompCalibrated.Content = "Calibrated X:  " + filteredData1.ToString();
@@ -2813,7 +2803,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                                 Console.WriteLine("debug13");
                                             }
                                             break;
-                                        case 3:                                                       // PVC                         
+                                        case PRODUCT_NUM_PVC:                                                       // PVC                         
                                             Console.WriteLine("PVC Micron");
                                             TempCompCalibrated.Content = "Comp Calibrated:  " + filteredData1.ToString();
                                             Temperature.Content = "Temperature:  " + temperatureData.ToString();
@@ -2867,7 +2857,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                                 }
                                             }
                                             break;
-                                        case 4:                                                             //  PAH
+                                        case PRODUCT_NUM_PAH:                                                             //  PAH
                                             Console.WriteLine("debug16");
                                             TempCompCalibrated.Content = "Temp Comp Calibrated:  " + filteredData1.ToString();
                                             Temperature.Content = "Temperature:  " + temperatureData2.ToString();
@@ -2876,7 +2866,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                             CalibratedDataMax.Content = "Max: " + MaxCalibratedSecond.ToString();
                                             CalibratedDataMin.Content = "Min: " + MinCalibratedSecond.ToString();
                                             break;
-                                        case 5:                                                       //PCD1                 
+                                        case PRODUCT_NUM_PCD1:                                                       //PCD1                 
                                             TempCompCalibrated.Content = "Frist:  " + filteredData1.ToString();
                                             Temperature.Content = "Second:  " + temperatureData2.ToString();
                                             lblDataMax1.Content = "Max: " + MaxValueCalibratedFirst.ToString();
@@ -2885,7 +2875,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                             CalibratedDataMin.Content = "Min: " + MinCalibratedSecond.ToString();
                                             Console.WriteLine("debug10");
                                             break;
-                                        case 6:                                                        // PMF83
+                                        case PRODUCT_NUM_PMF83:                                                        // PMF83
                                             Console.WriteLine("debug16");
                                             TempCompCalibrated.Content = "Temp Comp Calibrated:  " + filteredData1.ToString();
                                             Temperature.Content = "Temperature:  " + temperatureData.ToString();
@@ -2894,7 +2884,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                             CalibratedDataMax.Content = "Max: " + MaxRawSecond.ToString();
                                             CalibratedDataMin.Content = "Min: " + MinRawSecond.ToString();
                                             break;
-                                        case 7:                                                      // PGM
+                                        case PRODUCT_NUM_PGM:                                                      // PGM
                                             TempCompCalibrated.Content = "Frist:  " + filteredData1.ToString();
                                             Temperature.Content = "Second:  " + temperatureData2.ToString();
                                             lblDataMax1.Content = "Max: " + MaxValueCalibratedFirst.ToString();
@@ -2903,7 +2893,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                             CalibratedDataMin.Content = "Min: " + MinCalibratedSecond.ToString();
                                             Console.WriteLine("debug10");
                                             break;
-                                        case 8:                                                      //PAV4
+                                        case PRODUCT_NUM_PAV4:                                                      //PAV4
                                             TempCompCalibrated.Content = "Calibrated X:  " + filteredData1.ToString();
                                             Temperature.Content = "Calibrated Y:  " + temperatureData2.ToString();
                                             lblDataMax1.Content = "Max: " + MaxValueCalibratedFirst.ToString();
@@ -2912,7 +2902,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                             CalibratedDataMin.Content = "Min: " + MinCalibratedSecond.ToString();
                                             Console.WriteLine("debug10");
                                             break;
-                                        case 9:                                                    // PHH
+                                        case PRODUCT_NUM_PHH:                                                    // PHH
                                             TempCompCalibrated.Content = "Frist:  " + filteredData1.ToString();
                                             Temperature.Content = "Second:  " + temperatureData2.ToString();
                                             lblDataMax1.Content = "Max: " + MaxValueCalibratedFirst.ToString();
@@ -2921,7 +2911,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                             CalibratedDataMin.Content = "Min: " + MinCalibratedSecond.ToString();
                                             Console.WriteLine("debug10");
                                             break;
-                                        case 10:                                                      //PMF86
+                                        case PRODUCT_NUM_PMF86:                                                      //PMF86
                                             TempCompCalibrated.Content = "Temp Comp Calibrated:  " + filteredData1.ToString();
                                             Temperature.Content = "Temperature:  " + temperatureData.ToString();
                                             lblDataMax1.Content = "Max: " + MaxValueCalibratedFirst.ToString();
@@ -2929,7 +2919,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                             CalibratedDataMax.Content = "Max: " + MaxRawSecond.ToString();
                                             CalibratedDataMin.Content = "Min: " + MinRawSecond.ToString();
                                             break;
-                                        case 11:                                                     // PMF81
+                                        case PRODUCT_NUM_PMF81:                                                     // PMF81
                                             TempCompCalibrated.Content = "Temp Comp Calibrated:  " + filteredData1.ToString();
                                             Temperature.Content = "Temperature:  " + temperatureData.ToString();
                                             lblDataMax1.Content = "Max: " + MaxValueCalibratedFirst.ToString();
@@ -2937,7 +2927,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                             CalibratedDataMax.Content = "Max: " + MaxRawSecond.ToString();
                                             CalibratedDataMin.Content = "Min: " + MinRawSecond.ToString();
                                             break;
-                                        case 12:
+                                        case PRODUCT_NUM_PGS:
                                             TempCompCalibrated.Content = "Frist:  " + filteredData1.ToString();
                                             Temperature.Content = "Second:  " + temperatureData2.ToString();
                                             lblDataMax1.Content = "Max: " + MaxValueCalibratedFirst.ToString();

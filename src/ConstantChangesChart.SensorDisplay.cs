@@ -62,21 +62,21 @@ namespace Wpf.CartesianChart.ConstantChanges
                     byte[] dataReadArr = maf.Read(I2C_ADDRESS);
                     // Byte 1 supplies the high eight bits and byte 2 the low eight; byte 0 is not
                     // used, so the read must return at least three bytes. For example, 0x0D and
-                    // 0x20 give data 0x0D20.
-                    int data = (dataReadArr[1] << 8) | dataReadArr[2];
+                    // 0x20 give kitVersion 0x0D20.
+                    int kitVersion = (dataReadArr[1] << 8) | dataReadArr[2];
                     // The sensor type is the top six bits of byte 1, so it ranges from 0 to 63.
                     // For example, 0x0D >> 2 gives 3, and 0x30 >> 2 gives 12. Every value above 12
                     // falls to the default layout.
                     int sensorV = dataReadArr[1] >> 2;
-                    int CDATA = (data & 0x0C0) >> 4 | (data & 0x3C0) >> 8;
-                    int CDAT = (data & 0x03F);
+                    int sensorFamilyVersion = (kitVersion & 0x0C0) >> 4 | (kitVersion & 0x3C0) >> 8;
+                    int firmwareMinorVersion = (kitVersion & 0x03F);
                     // Each branch sets every series name, label visibility and label text it
                     // relies on. A new branch must do the same, because the previous sensor's
                     // layout is not reset first.
                     switch (sensorV)
                     {
 
-                        case 0:
+                        case PRODUCT_NUM_PMF:
                             Console.WriteLine("sensorV:{0}", sensorV);
 
                             // Creating new series replaces the existing objects in each slot
@@ -124,7 +124,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                             break;
 
 
-                        case 1:
+                        case PRODUCT_NUM_PLF:
                             Console.WriteLine("sensorV:{0}", sensorV);
 
                             // Slots 1 and 3 are kept as unnamed placeholders, so the slot indices
@@ -174,7 +174,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                             CalibratedDataMin.Content = "Min: ";
                             break;
 
-                        case 2:
+                        case PRODUCT_NUM_PAV:
                             // Type 2 has two layouts. When PAV4select is set, it uses the same
                             // four-channel X/Y layout as type 8; otherwise only the calibrated
                             // channel is shown.
@@ -272,7 +272,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                             break;
                         // Only type 3 shows the resolution box and the vacuum gauge with its
                         // Micron, mbar and Pa readouts. Every other branch hides them.
-                        case 3:
+                        case PRODUCT_NUM_PVC:
                             Console.WriteLine("sensorV:{0}", sensorV);
                             SeriesCollection[0] = CreateLineSeries("Raw");
                             SeriesCollection[1] = CreateLineSeries("Comp Raw");
@@ -328,7 +328,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                             break;
                         // Types 4, 6, 10 and 11 share the same series names and label layout. Only
                         // the console tag differs.
-                        case 4:
+                        case PRODUCT_NUM_PAH:
                             Console.WriteLine("sensorV:{0}", sensorV);
                             SeriesCollection[0] = CreateLineSeries("Raw");
                             SeriesCollection[1] = CreateLineSeries("Comp Raw");
@@ -370,7 +370,7 @@ namespace Wpf.CartesianChart.ConstantChanges
 
                         // Types 5, 7 and 9 share the First/Second layout without the secondary
                         // reading. Types 0 and 12 and the default case add the secondary reading.
-                        case 5:
+                        case PRODUCT_NUM_PCD1:
                             Console.WriteLine("sensorV:{0}", sensorV);
 
                             SeriesCollection[0] = CreateLineSeries("Raw First");
@@ -412,7 +412,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                             CalibratedDataMin.Content = "Min: ";
                             break;
 
-                        case 6:
+                        case PRODUCT_NUM_PMF83:
                             Console.WriteLine("sensorV:{0}", sensorV);
                             SeriesCollection[0] = CreateLineSeries("Raw");
                             SeriesCollection[1] = CreateLineSeries("Comp Raw");
@@ -451,7 +451,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                             CalibratedDataMin.Content = "Min: ";
                             break;
 
-                        case 7:
+                        case PRODUCT_NUM_PGM:
                             Console.WriteLine("sensorV:{0}", sensorV);
 
                             SeriesCollection[0] = CreateLineSeries("Raw First");
@@ -492,7 +492,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                             CalibratedDataMin.Content = "Min: ";
                             break;
 
-                        case 8:
+                        case PRODUCT_NUM_PAV4:
                             Console.WriteLine("sensorV:{0}", sensorV);
 
                             // Type 8 is the four-channel X/Y layout, which type 2 also uses when
@@ -535,7 +535,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                             Temperature.Content = "Calibrated Y: ";
                             break;
 
-                        case 9:
+                        case PRODUCT_NUM_PHH:
                             Console.WriteLine("sensorV:{0}", sensorV);
 
                             SeriesCollection[0] = CreateLineSeries("Raw First");
@@ -578,7 +578,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                             CalibratedDataMin.Content = "Min: ";
                             break;
 
-                        case 10:
+                        case PRODUCT_NUM_PMF86:
                             Console.WriteLine("sensorV:{0}", sensorV);
                             SeriesCollection[0] = CreateLineSeries("Raw");
                             SeriesCollection[1] = CreateLineSeries("Comp Raw");
@@ -625,7 +625,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                             CalibratedDataMin.Content = "Min: ";
                             break;
 
-                        case 11:
+                        case PRODUCT_NUM_PMF81:
                             Console.WriteLine("sensorV:{0}", sensorV);
                             SeriesCollection[0] = CreateLineSeries("Raw");
                             SeriesCollection[1] = CreateLineSeries("Comp Raw");
@@ -665,7 +665,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                             break;
 
                         // Type 12 uses the same layout as type 0, including the secondary reading.
-                        case 12:
+                        case PRODUCT_NUM_PGS:
                             Console.WriteLine("sensorV:{0}", sensorV);
                             SeriesCollection[0] = CreateLineSeries("Raw First");
                             SeriesCollection[1] = CreateLineSeries("Raw Second");

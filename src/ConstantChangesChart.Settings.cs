@@ -59,34 +59,32 @@ namespace Wpf.CartesianChart.ConstantChanges
                 }
                 // The firmware version command is written first and the reply read next on the
                 // same address; the header cannot be read without this order.
-                var BAO = new byte[1] { CMD_FIRMWARE_VER_READ };
-                maf.Write(I2C_ADDRESS, BAO, BAO.Length);
+                var write_buf = new byte[1] { CMD_FIRMWARE_VER_READ };
+                maf.Write(I2C_ADDRESS, write_buf, write_buf.Length);
                 byte[] result = maf.Read(I2C_ADDRESS);
-                int temperaure_data = 0;
-                int header_id   = 0;
-                int p_data      = 0;
-                int e_data      = 0;
+                int kitVersion = 0;
+                int sensorV = 0;
+                int sensorFamilyVersion = 0;
+                int firmwareMinorVersion = 0;
                 // Reads indexes 0 to 2 of the reply, so Read must return at least three bytes or
                 // this throws.
-                int sum_all = result[1] + result[2];
-                int sum_all_byte = result[0];
                 // The three response bytes are accepted only if they sum to zero modulo 256, so
                 // result[0] acts as a checksum over result[1] and result[2]; e.g. 0x12 + 0x34 =
                 // 0x46 needs result[0] = 0xBA. On a mismatch no model dialog opens.
-                if (((sum_all + sum_all_byte) & 0xFF) == 0)
+                if (((result[0] + result[1] + result[2]) & 0xFF) == 0)
                 {
 
 
                     // result[1] is the high byte and result[2] the low byte; e.g. 0x12, 0x34 gives
                     // 0x1234.
-                    temperaure_data = (result[1]<<8) + result[2];
+                    kitVersion = (result[1]<<8) + result[2];
                     // The model id is the top six bits of result[1], so it ranges 0x00 to 0x3F;
-                    // e.g. result[1] = 0x0A gives header_id 0x02.
-                    header_id = (result[1]>>2);
-                    // p_data and e_data are derived from the combined 16-bit word but are not used
-                    // below.
-                    p_data = (temperaure_data & 0x00C0)>>4 | ((temperaure_data & 0x03C0)>>8);
-                    e_data = (temperaure_data & 0x003F);
+                    // e.g. result[1] = 0x0A gives sensorV 0x02.
+                    sensorV = (result[1]>>2);
+                    // sensorFamilyVersion and firmwareMinorVersion are derived from the combined
+                    // 16-bit word but are not used below.
+                    sensorFamilyVersion = (kitVersion & 0x00C0)>>4 | ((kitVersion & 0x03C0)>>8);
+                    firmwareMinorVersion = (kitVersion & 0x003F);
                 }
                 // The generic option skips the header lookup and always opens the plain settings
                 // dialog, whatever model was reported.
@@ -98,17 +96,17 @@ namespace Wpf.CartesianChart.ConstantChanges
                     set.Show();
                 }
 
-                else if (((sum_all + sum_all_byte) & 0xFF) != 0)
+                else if (((result[0] + result[1] + result[2]) & 0xFF) != 0)
                 {
                     Console.WriteLine("Version read checksum error");
                     MessageBox.Show("The sensor version could not be read.", "Settings");
                 }
                 else
-                switch(header_id)
+                switch(sensorV)
                 {
                         // Each dialog gets the same connection, selected address index and I2C
                         // address before Show, so it talks to the sensor the chart is using.
-                        case 0x00:  PtcdSettings5PMF2 set5pmf2 = new PtcdSettings5PMF2();
+                        case PRODUCT_NUM_PMF:  PtcdSettings5PMF2 set5pmf2 = new PtcdSettings5PMF2();
                                     set5pmf2.Maf = maf;
                                     set5pmf2.Selectedadress = i2caddress.SelectedIndex;
                                     set5pmf2.sensor.Address = I2C_ADDRESS;
@@ -116,7 +114,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                     break;
 
                                 
-			            case 0x01:  PtcdSettings2PLF set2plf = new PtcdSettings2PLF();
+			            case PRODUCT_NUM_PLF:  PtcdSettings2PLF set2plf = new PtcdSettings2PLF();
                                     set2plf.Maf = maf;
                                     set2plf.Selectedadress = i2caddress.SelectedIndex;
                                     set2plf.sensor.Address = I2C_ADDRESS;
@@ -125,7 +123,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                 
 			            // Id 0x02 covers two models; the PAV4select flag picks which dialog opens,
 			            // since the header alone does not tell them apart.
-			            case 0x02:  if(PAV4select){
+			            case PRODUCT_NUM_PAV:  if(PAV4select){
                                     PtcdSettingsPAV4000 setPAV4000 = new PtcdSettingsPAV4000();
                                     setPAV4000.Maf = maf;
                                     setPAV4000.Selectedadress = i2caddress.SelectedIndex;
@@ -142,7 +140,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                 }
                                     break;                   
                                 
-			            case 0x03:  PtcdSettings1PVC set1pvc = new PtcdSettings1PVC();
+			            case PRODUCT_NUM_PVC:  PtcdSettings1PVC set1pvc = new PtcdSettings1PVC();
                                     set1pvc.Maf = maf;
                                     set1pvc.Selectedadress = i2caddress.SelectedIndex;
                                     set1pvc.sensor.Address = I2C_ADDRESS;
@@ -150,7 +148,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                     break;                  
                                 
                                 
-			            case 0x04:  PtcdSettings6PAH0 set6pah0 = new PtcdSettings6PAH0();
+			            case PRODUCT_NUM_PAH:  PtcdSettings6PAH0 set6pah0 = new PtcdSettings6PAH0();
                                     set6pah0.Maf = maf;
                                     set6pah0.Selectedadress = i2caddress.SelectedIndex;
                                     set6pah0.sensor.Address = I2C_ADDRESS;
@@ -158,61 +156,61 @@ namespace Wpf.CartesianChart.ConstantChanges
                                     Console.WriteLine("I2C_ADDRESS222 = 0x{0:X02}", I2C_ADDRESS);
                                     break;                   
                                 
-			            case 0x05:  PtcdSettings setHall = new PtcdSettings();
+			            case PRODUCT_NUM_PCD1:  PtcdSettings setHall = new PtcdSettings();
                                     setHall.Maf = maf;
                                     setHall.Selectedadress = i2caddress.SelectedIndex;
                                     setHall.sensor.Address = I2C_ADDRESS;
                                     setHall.Show();
                                     break;                 
                                 
-			            case 0x06:  PtcdSettings4PMF8X set4pmf8x = new PtcdSettings4PMF8X();
+			            case PRODUCT_NUM_PMF83:  PtcdSettings4PMF8X set4pmf8x = new PtcdSettings4PMF8X();
                                     set4pmf8x.Maf = maf;
                                     set4pmf8x.Selectedadress = i2caddress.SelectedIndex;
                                     set4pmf8x.sensor.Address = I2C_ADDRESS;
                                     set4pmf8x.Show();
                                     break;                   
                                 
-			            case 0x07:  PtcdSettings set178 = new PtcdSettings();
-                                    set178.Maf = maf;
-                                    set178.Selectedadress = i2caddress.SelectedIndex;
-                                    set178.sensor.Address = I2C_ADDRESS;
-                                    set178.Show();
+			            case PRODUCT_NUM_PGM:  PtcdSettings setPgm = new PtcdSettings();
+                                    setPgm.Maf = maf;
+                                    setPgm.Selectedadress = i2caddress.SelectedIndex;
+                                    setPgm.sensor.Address = I2C_ADDRESS;
+                                    setPgm.Show();
                                     break;    
                                 
                                 
-			            case 0x08:  PtcdSettingsPAV4000 set6pav = new PtcdSettingsPAV4000();
-                                    set6pav.Maf = maf;
-                                    set6pav.Selectedadress = i2caddress.SelectedIndex;
-                                    set6pav.sensor.Address = I2C_ADDRESS;
-                                    set6pav.Show();
+			            case PRODUCT_NUM_PAV4:  PtcdSettingsPAV4000 setPav4 = new PtcdSettingsPAV4000();
+                                    setPav4.Maf = maf;
+                                    setPav4.Selectedadress = i2caddress.SelectedIndex;
+                                    setPav4.sensor.Address = I2C_ADDRESS;
+                                    setPav4.Show();
                                     break;
 
-			            case 0x09:  PtcdSettings set9 = new PtcdSettings();
-                                    set9.Maf = maf;
-                                    set9.Selectedadress = i2caddress.SelectedIndex;
-                                    set9.sensor.Address = I2C_ADDRESS;
-                                    set9.Show();
+			            case PRODUCT_NUM_PHH:  PtcdSettings setPhh = new PtcdSettings();
+                                    setPhh.Maf = maf;
+                                    setPhh.Selectedadress = i2caddress.SelectedIndex;
+                                    setPhh.sensor.Address = I2C_ADDRESS;
+                                    setPhh.Show();
                                     break; 
 
-			            case 0x0A: PtcdSettings4PMF8X set1 = new PtcdSettings4PMF8X();
-                                    set1.Maf = maf;
-                                    set1.Selectedadress = i2caddress.SelectedIndex;
-                                    set1.sensor.Address = I2C_ADDRESS;
-                                    set1.Show();
+			            case PRODUCT_NUM_PMF86: PtcdSettings4PMF8X setPmf86 = new PtcdSettings4PMF8X();
+                                    setPmf86.Maf = maf;
+                                    setPmf86.Selectedadress = i2caddress.SelectedIndex;
+                                    setPmf86.sensor.Address = I2C_ADDRESS;
+                                    setPmf86.Show();
                                     break;
 
-			            case 0x0B:  PtcdSettings4PMF8X set027 = new PtcdSettings4PMF8X();
-                                    set027.Maf = maf;
-                                    set027.Selectedadress = i2caddress.SelectedIndex;
-                                    set027.sensor.Address = I2C_ADDRESS;
-                                    set027.Show();
+			            case PRODUCT_NUM_PMF81:  PtcdSettings4PMF8X setPmf81 = new PtcdSettings4PMF8X();
+                                    setPmf81.Maf = maf;
+                                    setPmf81.Selectedadress = i2caddress.SelectedIndex;
+                                    setPmf81.sensor.Address = I2C_ADDRESS;
+                                    setPmf81.Show();
                                     break;
 
-			            case 0x0C:  PtcdSettings set12 = new PtcdSettings();
-                                    set12.Maf = maf;
-                                    set12.Selectedadress = i2caddress.SelectedIndex;
-                                    set12.sensor.Address = I2C_ADDRESS;
-                                    set12.Show();
+			            case PRODUCT_NUM_PGS:  PtcdSettings setPgs = new PtcdSettings();
+                                    setPgs.Maf = maf;
+                                    setPgs.Selectedadress = i2caddress.SelectedIndex;
+                                    setPgs.sensor.Address = I2C_ADDRESS;
+                                    setPgs.Show();
                                     break;
 
 			            // Any id not listed above, including 0x0D to 0x3F, falls back to the plain

@@ -295,7 +295,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             AxisStep = TimeSpan.FromSeconds(1).Ticks;
             // Ticks per second. This tells LiveCharts the X unit so that spacing and zoom match
             // the one-second AxisStep.
-            AxisUnit = 1E7;
+            AxisUnit = TimeSpan.TicksPerSecond;
             // Seeds the visible X window from the current time before any sample has been read.
             SetAxisLimits(DateTime.Now);
             IsReading = false;

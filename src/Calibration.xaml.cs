@@ -137,7 +137,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             maf.Rx_bytes = NUM_RX_CALIBRATE;
 
             sensor.Command = CMD_CALIBRATE_GET_X0_14;
-            cmd_byte[0] = sensor.Command;
+            cmd_byte[I2C_CMD_MSG_IDX] = sensor.Command;
             switch (Selectedadress)
             {
                 case 0:
@@ -161,7 +161,7 @@ namespace Wpf.CartesianChart.ConstantChanges
 
 
             sensor.Command = CMD_CALIBRATE_GET_Y0_14;
-            cmd_byte[0] = sensor.Command;
+            cmd_byte[I2C_CMD_MSG_IDX] = sensor.Command;
             maf.Write(sensor.Address, cmd_byte, I2C_CMD_MSG_LEN);
             dataY0_14 = maf.Read(sensor.Address);
             
@@ -207,8 +207,8 @@ namespace Wpf.CartesianChart.ConstantChanges
             MessageBoxButton button = MessageBoxButton.OK;
             // Sent alone (length 1) before the table writes, followed by a 100 ms pause.
             // CMD_NORMAL_MODE at the end switches the sensor back.
-            sensor.Command = CMD_NORMAL_MODE - 1;  //0xF0
-            tx_bytes[0] = sensor.Command;
+            sensor.Command = Commands.CMD_SETTINGS_MODE;
+            tx_bytes[I2C_CMD_MSG_IDX] = sensor.Command;
             maf.Write(sensor.Address, tx_bytes, I2C_CMD_MSG_LEN);
             System.Threading.Thread.Sleep(100);
 
@@ -220,21 +220,21 @@ namespace Wpf.CartesianChart.ConstantChanges
             }
 
             sensor.Command = CMD_CALIBRATE_SET_X0_14;
-            tx_bytes[0] = sensor.Command;
+            tx_bytes[I2C_CMD_MSG_IDX] = sensor.Command;
             // Only 31 bytes go out: the command plus table bytes 0-29. Byte 30, copied to
             // tx_bytes[31], is not sent.
             maf.Write(sensor.Address, tx_bytes, 31);
 
             System.Threading.Thread.Sleep(100);
-            sensor.Command = CMD_NORMAL_MODE - 1;  //0xF0
-            tx_bytes[0] = sensor.Command;
+            sensor.Command = Commands.CMD_SETTINGS_MODE;
+            tx_bytes[I2C_CMD_MSG_IDX] = sensor.Command;
             maf.Write(sensor.Address, tx_bytes, I2C_CMD_MSG_LEN);
             //wait or poll for finished Memory updating
             System.Threading.Thread.Sleep(100);
             // tx_bytes still holds the X table at indices 1-31; the loop below overwrites all of
             // them.
             sensor.Command = CMD_CALIBRATE_SET_Y0_14;
-            tx_bytes[0] = sensor.Command;
+            tx_bytes[I2C_CMD_MSG_IDX] = sensor.Command;
             for (int j = 0; j < 31; j++)
             {
                 tx_bytes[j + 1] = dataY0_14[j];            // must be 31, otherwise it will process the 0xE0 param part of tx_bytes
@@ -243,7 +243,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             System.Threading.Thread.Sleep(100);
             //cmd to exit calibrationmode, back into normalmode
             sensor.Command = CMD_NORMAL_MODE;
-            tx_bytes[0] = sensor.Command;
+            tx_bytes[I2C_CMD_MSG_IDX] = sensor.Command;
             maf.Write(sensor.Address, tx_bytes, I2C_CMD_MSG_LEN);
 
         }

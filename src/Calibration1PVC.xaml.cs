@@ -224,11 +224,11 @@ namespace Wpf.CartesianChart.ConstantChanges
             maf = usbDevice.GetUsb();
 
             //---setup buffer to save calibration
-            byte[] i2cWriteBytes = new byte[32];
+            byte[] i2cWriteBytes = new byte[NUM_RX_CALIBRATE];
             // 0xF0 is sent on its own before the table writes. Keep it first.
-            sensor.Command = 0xF0;                            // 0xF0
-            i2cWriteBytes[0] = sensor.Command;                // first data byte is command
-            maf.Write(sensor.Address, i2cWriteBytes, 1);            // send ee command to eeprom
+            sensor.Command = Commands.CMD_SETTINGS_MODE;      // 0xF0
+            i2cWriteBytes[I2C_CMD_MSG_IDX] = sensor.Command;  // first data byte is command
+            maf.Write(sensor.Address, i2cWriteBytes, I2C_CMD_MSG_LEN); // send ee command to eeprom
 
             // There is a fixed 100 ms pause between commands to the sensor. Keep this spacing when
             // reordering the writes.
@@ -239,20 +239,20 @@ namespace Wpf.CartesianChart.ConstantChanges
                 i2cWriteBytes[i + 1] = dataX0_14[i];
 
             sensor.Command = CMD_CALIBRATE_SET_X0_14;                 // 0xE0
-            i2cWriteBytes[0] = sensor.Command;                // first data byte is command
+            i2cWriteBytes[I2C_CMD_MSG_IDX] = sensor.Command;  // first data byte is command
             maf.Write(sensor.Address, i2cWriteBytes, 31);           // send x constants to eeprom
 
             System.Threading.Thread.Sleep(100);
 
-            sensor.Command = 0xF0;                            // 0xF0
-            i2cWriteBytes[0] = sensor.Command;                // first data byte is command
-            maf.Write(sensor.Address, i2cWriteBytes, 1);            // send ee command to eeprom
+            sensor.Command = Commands.CMD_SETTINGS_MODE;      // 0xF0
+            i2cWriteBytes[I2C_CMD_MSG_IDX] = sensor.Command;  // first data byte is command
+            maf.Write(sensor.Address, i2cWriteBytes, I2C_CMD_MSG_LEN); // send ee command to eeprom
 
             System.Threading.Thread.Sleep(100);
 
             //---write 15 y constants
             sensor.Command = CMD_CALIBRATE_SET_Y0_14;                 // 0xE1
-            i2cWriteBytes[0] = sensor.Command;                // first data byte is command
+            i2cWriteBytes[I2C_CMD_MSG_IDX] = sensor.Command;  // first data byte is command
 
             for (int i = 0; i < 31; i++)        // fill buffer with y constants
                 i2cWriteBytes[i + 1] = dataY0_14[i];
@@ -263,8 +263,8 @@ namespace Wpf.CartesianChart.ConstantChanges
             // After the tables are written, the sensor is returned to normal mode with a one-byte
             // command.
             sensor.Command = CMD_NORMAL_MODE;                 // 0xF1
-            i2cWriteBytes[0] = sensor.Command;                // first data byte is command
-            maf.Write(sensor.Address, i2cWriteBytes, 1);            // send normal mode command
+            i2cWriteBytes[I2C_CMD_MSG_IDX] = sensor.Command;  // first data byte is command
+            maf.Write(sensor.Address, i2cWriteBytes, I2C_CMD_MSG_LEN); // send normal mode command
         }
 
         //---makes sure that new calibration values have been properly saved/uploaded

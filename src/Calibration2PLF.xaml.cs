@@ -212,7 +212,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             MessageBoxButton buttons = MessageBoxButton.OK;
 
             // Send 0xF0 command
-            sensor.Command = 0xF0;
+            sensor.Command = Commands.CMD_SETTINGS_MODE;
             txData[I2C_CMD_MSG_IDX] = sensor.Command;
             maf.Write(sensor.Address, txData,I2C_CMD_MSG_LEN);
             // The pause gives the sensor time after each command before the next write.
@@ -232,7 +232,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             Thread.Sleep(100);
 
             // Send 0xF0 command
-            sensor.Command = 0xF0;
+            sensor.Command = Commands.CMD_SETTINGS_MODE;
             txData[I2C_CMD_MSG_IDX] = sensor.Command;
             maf.Write(sensor.Address, txData,I2C_CMD_MSG_LEN);
             Thread.Sleep(100);

@@ -120,7 +120,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             maf = usbDevice.GetUsb();
 
             byte[] txbuf = new byte[3];
-            maf.Rx_bytes = (byte)NUM_RX_CALIBRATE;
+            maf.Rx_bytes = NUM_RX_CALIBRATE;
 
             sensor.Command = CMD_CALIBRATE_GET_X0_14;
             txbuf[I2C_CMD_MSG_IDX] = sensor.Command;
@@ -208,8 +208,8 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             MessageBoxButton button = MessageBoxButton.OK;
 
-            sensor.Command = 0xf0;
-            txbuf[0] = sensor.Command;
+            sensor.Command = Commands.CMD_SETTINGS_MODE;
+            txbuf[I2C_CMD_MSG_IDX] = sensor.Command;
             maf.Write(sensor.Address, txbuf, I2C_CMD_MSG_LEN);
             // Each write is followed by a fixed 100 ms pause before the next command is issued.
             Thread.Sleep(100);
@@ -220,21 +220,21 @@ namespace Wpf.CartesianChart.ConstantChanges
                 txbuf[i + 1] = dataX0_14[i];
             }
             sensor.Command = CMD_CALIBRATE_SET_X0_14;
-            txbuf[0] = sensor.Command;
+            txbuf[I2C_CMD_MSG_IDX] = sensor.Command;
             // The length passed is NUM_RX_CALIBRATE - 1 = 31, counting the command byte, so only
             // txbuf[0..30] is sent. That is the command plus table bytes 0..29.
             maf.Write(sensor.Address, txbuf, NUM_RX_CALIBRATE - 1);
             Thread.Sleep(100);
 
-            sensor.Command = 0xf0;
-            txbuf[0] = sensor.Command;
+            sensor.Command = Commands.CMD_SETTINGS_MODE;
+            txbuf[I2C_CMD_MSG_IDX] = sensor.Command;
             maf.Write(sensor.Address, txbuf, I2C_CMD_MSG_LEN);
             Thread.Sleep(100);
 
             // The same txbuf is reused. Its command byte and table bytes are replaced here before
             // the second write.
             sensor.Command = CMD_CALIBRATE_SET_Y0_14;
-            txbuf[0] = sensor.Command;
+            txbuf[I2C_CMD_MSG_IDX] = sensor.Command;
             for (int i = 0; i < NUM_RX_CALIBRATE - 1; i++)
             {
                 txbuf[i + 1] = dataY0_14[i];
@@ -244,7 +244,7 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             // After both tables are written, this command is sent last.
             sensor.Command = CMD_NORMAL_MODE;
-            txbuf[0] = sensor.Command;
+            txbuf[I2C_CMD_MSG_IDX] = sensor.Command;
             maf.Write(sensor.Address, txbuf, I2C_CMD_MSG_LEN);
 
 
@@ -253,19 +253,19 @@ namespace Wpf.CartesianChart.ConstantChanges
 
         private bool ValidateNewSettings()
         {
-            byte[] temp0 = dataX0_14;
-            byte[] temp1 = dataY0_14;
-            byte[] temp2 = dataY0_7;
-            byte[] temp3 = dataY8_14;
+            byte[] oldX0_14 = dataX0_14;
+            byte[] oldY0_14 = dataY0_14;
+            byte[] oldY0_7 = dataY0_7;
+            byte[] oldY8_14 = dataY8_14;
             bool valid = true;
 
             getCalibrationData();
             // The tables are compared by content, since the read returns new arrays.
-            if (!StructuralComparisons.StructuralEqualityComparer.Equals(temp0, dataX0_14) || !StructuralComparisons.StructuralEqualityComparer.Equals(temp1, dataY0_14))
+            if (!StructuralComparisons.StructuralEqualityComparer.Equals(oldX0_14, dataX0_14) || !StructuralComparisons.StructuralEqualityComparer.Equals(oldY0_14, dataY0_14))
             {
                 valid = false;
             }
-            if (temp2 != dataY0_7 || temp3 != dataY8_14)
+            if (oldY0_7 != dataY0_7 || oldY8_14 != dataY8_14)
             {
                 valid = false;
             }

@@ -193,7 +193,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             if (dataY0_14 == null)
                 dataY0_14 = new byte[NUM_RX_CALIBRATE];
 
-            for (int i = 0; i < 15; i++)
+            for (int i = 0; i < NUMBER_DATA_ROWS; i++)
             {
                 // Cells are cast to int, so an empty (DBNull) cell throws here. Only the low 16
                 // bits are kept: 70000 is stored as 4464.
@@ -212,7 +212,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             MessageBoxButton button = MessageBoxButton.OK;
 
             // First, set the Config Mode
-            sensor.Command = 0xF0; // That config mode
+            sensor.Command = Commands.CMD_SETTINGS_MODE; // That config mode
             tx_bytes[I2C_CMD_MSG_IDX] = sensor.Command;
             // This sets I2C_ADDRESS1, but every transfer below goes to sensor.Address, so the
             // selection does not change where the data is sent.
@@ -257,7 +257,7 @@ namespace Wpf.CartesianChart.ConstantChanges
 
 
             // Third, set the command byte back to the Config Mode
-            sensor.Command = 0xF0; // That config mode
+            sensor.Command = Commands.CMD_SETTINGS_MODE; // That config mode
             tx_bytes[I2C_CMD_MSG_IDX] = sensor.Command;
             // Send this command byte ,and check the write status
             maf.Write(sensor.Address, tx_bytes, I2C_CMD_MSG_LEN);

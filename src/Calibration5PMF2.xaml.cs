@@ -199,7 +199,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             Byte[] command_msg = new Byte[NUM_RX_CALIBRATE];
 
             // 0xF0 is sent alone as a one-byte message before either table is written.
-            sensor.Command = 0xF0;
+            sensor.Command = Commands.CMD_SETTINGS_MODE;
             command_msg[I2C_CMD_MSG_IDX] = sensor.Command;
 
             switch (Selectedadress)
@@ -263,13 +263,13 @@ namespace Wpf.CartesianChart.ConstantChanges
         }
         private Boolean ValidateNewSettings()
         {
-            Byte[] dataX0_31_old = this.dataX0_14;
+            Byte[] dataX0_14_old = this.dataX0_14;
             Byte[] dataY0_14_old = this.dataY0_14;
             Byte[] dataY0_7_old = this.dataY0_7;
             Byte[] dataY8_14_old = this.dataY8_14;
             Boolean bValidData = true;
             this.getCalibrationData();
-            if (!StructuralComparisons.StructuralEqualityComparer.Equals(dataX0_31_old, this.dataX0_14) || !StructuralComparisons.StructuralEqualityComparer.Equals(dataY0_14_old, this.dataY0_14))
+            if (!StructuralComparisons.StructuralEqualityComparer.Equals(dataX0_14_old, this.dataX0_14) || !StructuralComparisons.StructuralEqualityComparer.Equals(dataY0_14_old, this.dataY0_14))
             {
                 bValidData = false;
             }

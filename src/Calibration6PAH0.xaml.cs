@@ -199,9 +199,9 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             // Command 0xF0 is sent before the table write, with a pause after it, so the sensor is
             // ready before the X data arrives.
-            sensor.Command = 0xF0;
-            dataOut[0] = sensor.Command;
-            maf.Write(sensor.Address, dataOut, 1);
+            sensor.Command = Commands.CMD_SETTINGS_MODE;
+            dataOut[I2C_CMD_MSG_IDX] = sensor.Command;
+            maf.Write(sensor.Address, dataOut, I2C_CMD_MSG_LEN);
             Thread.Sleep(100);
 
             // Copies 31 bytes from index 0, so the 30 table bytes plus one extra byte from the
@@ -211,20 +211,20 @@ namespace Wpf.CartesianChart.ConstantChanges
                 dataOut[i + 1] = dataX0_14[i];
             }
             sensor.Command = CMD_CALIBRATE_SET_X0_14;
-            dataOut[0] = sensor.Command;
+            dataOut[I2C_CMD_MSG_IDX] = sensor.Command;
             // The write length is 31, so of the 32-byte buffer the last byte copied in is not
             // sent; the sent frame is the command byte plus table bytes 0 to 29.
             maf.Write(sensor.Address, dataOut, (NUM_RX_CALIBRATE - 1));//set X axis
 
             Thread.Sleep(100);
             // 0xF0 is sent again before the Y table.
-            sensor.Command = 0xF0;
-            dataOut[0] = sensor.Command;
-            maf.Write(sensor.Address, dataOut, 1);
+            sensor.Command = Commands.CMD_SETTINGS_MODE;
+            dataOut[I2C_CMD_MSG_IDX] = sensor.Command;
+            maf.Write(sensor.Address, dataOut, I2C_CMD_MSG_LEN);
             Thread.Sleep(100);
 
             sensor.Command = CMD_CALIBRATE_SET_Y0_14;
-            dataOut[0] = sensor.Command;
+            dataOut[I2C_CMD_MSG_IDX] = sensor.Command;
             for (int i = 0; i < (NUM_RX_CALIBRATE - 1); i++)
             {
                 dataOut[i + 1] = dataY0_14[i];
@@ -234,8 +234,8 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             // The sensor is put back into normal mode after the writes so that it measures again.
             sensor.Command = CMD_NORMAL_MODE;
-            dataOut[0] = sensor.Command;
-            maf.Write(sensor.Address, dataOut, 1);//leave that for meas
+            dataOut[I2C_CMD_MSG_IDX] = sensor.Command;
+            maf.Write(sensor.Address, dataOut, I2C_CMD_MSG_LEN);//leave that for meas
         }
 
         private bool ValidateNewSettings()

@@ -94,7 +94,7 @@ namespace Wpf.CartesianChart.ConstantChanges {
             byte[] Command = new byte[3];
             // The adapter is told to expect 32 bytes per read, which covers the 30 bytes of the 15
             // two-byte entries.
-            maf.Rx_bytes = (byte)NUM_RX_CALIBRATE;
+            maf.Rx_bytes = NUM_RX_CALIBRATE;
 
             sensor.Command = CMD_CALIBRATE_GET_X0_14;
             Command[I2C_CMD_MSG_IDX] = sensor.Command;
@@ -109,13 +109,13 @@ namespace Wpf.CartesianChart.ConstantChanges {
             }
 
             maf.Write(sensor.Address, Command, I2C_CMD_MSG_LEN);
-            dataX0_14 = maf.Read((ushort)sensor.Address);
+            dataX0_14 = maf.Read(sensor.Address);
 
             //CALIBRATION Y
             sensor.Command = CMD_CALIBRATE_GET_Y0_14;
             Command[I2C_CMD_MSG_IDX] = sensor.Command;
             maf.Write(sensor.Address, Command, I2C_CMD_MSG_LEN);
-            dataY0_14 = maf.Read((ushort)sensor.Address);
+            dataY0_14 = maf.Read(sensor.Address);
         }
 
         private void processData() {
@@ -154,7 +154,7 @@ namespace Wpf.CartesianChart.ConstantChanges {
 
             // Command 0xF0 is sent as a single byte ahead of the X table, followed by a 100 ms
             // pause before the next write.
-            sensor.Command = 0xF0;
+            sensor.Command = Commands.CMD_SETTINGS_MODE;
             TxData[I2C_CMD_MSG_IDX] = sensor.Command;
             maf.Write(sensor.Address, TxData, I2C_CMD_MSG_LEN);
             System.Threading.Thread.Sleep(100);
@@ -170,7 +170,7 @@ namespace Wpf.CartesianChart.ConstantChanges {
             System.Threading.Thread.Sleep(100);
             
             // 0xF0 is sent again before the Y table.
-            sensor.Command = 0xF0;
+            sensor.Command = Commands.CMD_SETTINGS_MODE;
             TxData[I2C_CMD_MSG_IDX] = sensor.Command;
             maf.Write(sensor.Address, TxData, I2C_CMD_MSG_LEN);
             System.Threading.Thread.Sleep(100);

@@ -93,7 +93,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             int max_val = 5;
             // (2^12 - 1) / 5 is integer-divided to 819 counts per volt. For example, 2.5 V gives
             // 2047.
-            int dVal = ((int)Math.Pow(2, (double)bits_used)-1)/max_val;
+            int dVal = ((int)Math.Pow(2, bits_used)-1)/max_val;
             dVal = (int)((decimal)dVal * hv);
             return dVal;
         }
@@ -101,12 +101,12 @@ namespace Wpf.CartesianChart.ConstantChanges
         private void BtnSetOffset_Click(object sender, RoutedEventArgs e)
         {
             byte[] msg = new byte[I2C_PGA_SETTING_MSG_LEN];
-            decimal pga_setting;
-            pga_setting = 0;
+            decimal offset;
+            offset = 0;
 
 
-            byte pdaSetH = 0x00;
-            byte pdaSetL = 0x00;
+            byte offsetHigh = 0x00;
+            byte offsetLow = 0x00;
             MessageBoxButton button = MessageBoxButton.OK;
 
 
@@ -114,7 +114,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             {
                 // The en-US culture fixes the decimal separator regardless of the machine locale.
                 // The value is truncated to an int below.
-                if (!decimal.TryParse(txtOffset.Text, NumberStyles.Number, new CultureInfo("en-US"), out pga_setting) || Math.Abs(pga_setting) > int.MaxValue)
+                if (!decimal.TryParse(txtOffset.Text, NumberStyles.Number, new CultureInfo("en-US"), out offset) || Math.Abs(offset) > int.MaxValue)
                 {
                     MessageBox.Show("Please enter a number", "Message");
                     return;
@@ -124,8 +124,8 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             // Only the low 16 bits are sent. For example, 300 splits into H=0x01 and L=0x2C, and
             // the low byte goes first at index 1.
-            pdaSetH = (byte)(((int)pga_setting & MASK_HIGH_BYTE) >> SHIFT_ONE_BYTE);
-            pdaSetL = (byte)((int)pga_setting & MASK_LOW_BYTE);
+            offsetHigh = (byte)(((int)offset & MASK_HIGH_BYTE) >> SHIFT_ONE_BYTE);
+            offsetLow = (byte)((int)offset & MASK_LOW_BYTE);
 
 
             // Settings mode is entered before every write. This write sends only the command byte,
@@ -136,8 +136,8 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             sensor.Command = CMD_SETTINGS_OFFSET;
             msg[I2C_CMD_MSG_IDX] = sensor.Command;
-            msg[I2C_VOLTAGE_LOW_IDX] = pdaSetL;
-            msg[I2C_VOLTAGE_HIGH_IDX] = pdaSetH;
+            msg[I2C_VOLTAGE_LOW_IDX] = offsetLow;
+            msg[I2C_VOLTAGE_HIGH_IDX] = offsetHigh;
             maf.Write(sensor.Address, msg, I2C_PGA_SETTING_MSG_LEN);
 
 
@@ -152,8 +152,8 @@ namespace Wpf.CartesianChart.ConstantChanges
         {
             Regex regex = new Regex(REGEX_DECIMAL_ONLY);// 只能输入数字
 
-            string str_final = ((TextBox)sender).Text + e.Text;
-            e.Handled = !regex.IsMatch(str_final);
+            string proposedText = ((TextBox)sender).Text + e.Text;
+            e.Handled = !regex.IsMatch(proposedText);
         }
 
 
@@ -276,12 +276,11 @@ namespace Wpf.CartesianChart.ConstantChanges
             // text box. Enter the target there before pressing Set.
             int offsetTemp = GetOffset();
             int zeroRaw = GetZeroRaw();
-            double zeroRawTemp = zeroRaw;
             // The target window is 2% of the ZeroRaw value, truncated to an int on each side. For
             // example, 8000 gives 160, so 7840..8160. Values below 50 give a band of 0, so the raw
             // reading must match exactly. Empty ZeroRaw text gives 0.
-            int zeroRawHigh = zeroRaw + (int)(zeroRawTemp * 0.02);
-            int zeroRawLow = zeroRaw - (int)(zeroRawTemp * 0.02);
+            int zeroRawHigh = zeroRaw + (int)(zeroRaw * 0.02);
+            int zeroRawLow = zeroRaw - (int)(zeroRaw * 0.02);
             if (offsetTemp < 0 || zeroRaw < 0)
             {
                 MessageBox.Show("Please check the offset reply and the ZeroRaw value", "Message");
@@ -344,7 +343,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             MessageBoxButton button = MessageBoxButton.OK;
 
 
-            sensor.Command = 0xD0;
+            sensor.Command = Commands.CMD_PRIMARY_RAW_READ;
             msg[I2C_CMD_MSG_IDX] = sensor.Command;
 
             maf.Write(sensor.Address, msg, I2C_CMD_MSG_LEN);
@@ -360,7 +359,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             int checksum = MASK_LOW_BYTE - (msg[5] + msg[4] + 0xFF + msg[2] + msg[1]) + 1 & MASK_LOW_BYTE;
             // Raw data is big-endian, with the high byte in msg[1], unlike the offset and gain
             // replies.
-            int ZeroRaw = (msg[1] << 8) | msg[2];
+            int ZeroRaw = (msg[1] << SHIFT_ONE_BYTE) | msg[2];
 
             if (checksum == msg[0])
             {
@@ -375,12 +374,12 @@ namespace Wpf.CartesianChart.ConstantChanges
         {
             byte[] msg = new byte[I2C_PGA_SETTING_MSG_LEN];
 
-            byte pdaSetH = 0x00;
-            byte pdaSetL = 0x00;
+            byte offsetHigh = 0x00;
+            byte offsetLow = 0x00;
 
 
-            pdaSetH = (byte)((OffsetTemp & MASK_HIGH_BYTE) >> SHIFT_ONE_BYTE);
-            pdaSetL = (byte)(OffsetTemp & MASK_LOW_BYTE);
+            offsetHigh = (byte)((OffsetTemp & MASK_HIGH_BYTE) >> SHIFT_ONE_BYTE);
+            offsetLow = (byte)(OffsetTemp & MASK_LOW_BYTE);
 
 
             sensor.Command = CMD_SETTINGS_MODE;
@@ -389,8 +388,8 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             sensor.Command = CMD_SETTINGS_OFFSET;
             msg[I2C_CMD_MSG_IDX] = sensor.Command;
-            msg[I2C_VOLTAGE_LOW_IDX] = pdaSetL;
-            msg[I2C_VOLTAGE_HIGH_IDX] = pdaSetH;
+            msg[I2C_VOLTAGE_LOW_IDX] = offsetLow;
+            msg[I2C_VOLTAGE_HIGH_IDX] = offsetHigh;
             maf.Write(sensor.Address, msg, I2C_PGA_SETTING_MSG_LEN);
         }
 
@@ -399,7 +398,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             byte[] msg = new byte[I2C_RAWDATA_SETTING_MSG_LEN];
 
 
-            sensor.Command = 0xD0;
+            sensor.Command = Commands.CMD_PRIMARY_RAW_READ;
             msg[I2C_CMD_MSG_IDX] = sensor.Command;
 
             maf.Write(sensor.Address, msg, I2C_CMD_MSG_LEN);
@@ -412,7 +411,7 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             // A reply whose checksum does not match msg[0] gives -1.
             int checksum = MASK_LOW_BYTE - (msg[5] + msg[4] + 0xFF + msg[2] + msg[1]) + 1 & MASK_LOW_BYTE;
-            int ZeroRaw = (msg[1] << 8) | msg[2];
+            int ZeroRaw = (msg[1] << SHIFT_ONE_BYTE) | msg[2];
 
             return checksum == msg[0] ? ZeroRaw : -1;
 
@@ -490,8 +489,8 @@ namespace Wpf.CartesianChart.ConstantChanges
 
 
 
-            sensor.Command = 0xF0;
-            msg[0] = sensor.Command;
+            sensor.Command = CMD_SETTINGS_MODE;
+            msg[I2C_CMD_MSG_IDX] = sensor.Command;
             maf.Write(sensor.Address, msg, I2C_CMD_MSG_LEN);
             // This write alone waits 100 ms after entering settings mode before sending the value.
             Thread.Sleep(100);
@@ -502,17 +501,17 @@ namespace Wpf.CartesianChart.ConstantChanges
             // refused here.
             if (FILTEREDSetting >= 0 && FILTEREDSetting < 8)
             {
-                FILTEREDHBytes = (byte)((FILTEREDSetting & 0xFF00) >> 8);
-                FILTEREDLBytes = (byte)(FILTEREDSetting & 0x00FF);
+                FILTEREDHBytes = (byte)((FILTEREDSetting & MASK_HIGH_BYTE) >> SHIFT_ONE_BYTE);
+                FILTEREDLBytes = (byte)(FILTEREDSetting & MASK_LOW_BYTE);
                 Console.WriteLine("setFilter:");
                 Console.WriteLine("{0}", FILTEREDSetting);
                 Console.WriteLine("{0}", FILTEREDLBytes);
 
-                sensor.Command = 0xE7;
-                msg[0] = sensor.Command;
-                msg[1] = FILTEREDLBytes;
-                msg[2] = FILTEREDHBytes;
-                maf.Write(sensor.Address, msg, 3);
+                sensor.Command = Commands.WRITE_EMA_NBR;
+                msg[I2C_CMD_MSG_IDX] = sensor.Command;
+                msg[I2C_VOLTAGE_LOW_IDX] = FILTEREDLBytes;
+                msg[I2C_VOLTAGE_HIGH_IDX] = FILTEREDHBytes;
+                maf.Write(sensor.Address, msg, I2C_VOLTAGE_SETTING_MSG_LEN);
 
 
             }
@@ -532,7 +531,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             MessageBoxButton button = MessageBoxButton.OK;
 
 
-            sensor.Command = 0xD7;
+            sensor.Command = Commands.READ_EMA_NBR;
             msg[I2C_CMD_MSG_IDX] = sensor.Command;
             maf.Write(sensor.Address, msg, I2C_CMD_MSG_LEN);
 

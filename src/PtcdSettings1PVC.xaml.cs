@@ -129,9 +129,9 @@ namespace Wpf.CartesianChart.ConstantChanges
         private void NumberValidationTextBox(object sender, TextCompositionEventArgs e)
 
         {
-            string hum = ((TextBox)sender).Text + e.Text;
+            string proposedText = ((TextBox)sender).Text + e.Text;
             Regex re = new Regex(REGEX_DECIMAL_ONLY);
-            e.Handled = !re.IsMatch(hum);
+            e.Handled = !re.IsMatch(proposedText);
 
         }
 
@@ -182,7 +182,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             byte Check = (byte)((MASK_LOW_BYTE - (byte)(elements[2] + elements[1]) + 1) & MASK_LOW_BYTE);
             // The offset comes back little-endian, low byte first, the same order in which it is
             // written.
-            int Offset = elements[2] << 8 | elements[1];
+            int Offset = elements[2] << SHIFT_ONE_BYTE | elements[1];
             if (Check == elements[0])
             {
 
@@ -204,7 +204,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             maf.Write(sensor.Address, elements, I2C_CMD_MSG_LEN);
             elements = maf.Read(sensor.Address);
             byte Check = (byte)((MASK_LOW_BYTE - (byte)(elements[2] + elements[1]) + 1) & MASK_LOW_BYTE);
-            int Gain = elements[2] << 8 | elements[1];
+            int Gain = elements[2] << SHIFT_ONE_BYTE | elements[1];
             if (Check == elements[0])
             {
 
@@ -227,12 +227,11 @@ namespace Wpf.CartesianChart.ConstantChanges
             int offset;
             offset = GetOffset();
             int ZeroRaw = GetZeroRaw();
-            double ZeroRawval = (double)ZeroRaw;
             // The tolerance band is ±2% of the target, truncated toward zero. A target of 10000
             // gives 9800..10200. A target of 0 gives a zero-width band, so only an exact 0 ends
             // the loop.
-            int Marginof = ZeroRaw + (int)(ZeroRawval * 0.020d);
-            int Marginin = ZeroRaw - (int)(ZeroRawval * 0.020d);
+            int zeroRawHigh = ZeroRaw + (int)(ZeroRaw * 0.020d);
+            int zeroRawLow = ZeroRaw - (int)(ZeroRaw * 0.020d);
             if (offset < 0 || ZeroRaw < 0)
             {
                 MessageBox.Show("Please check the offset reply and the ZeroRaw value", "Message");
@@ -246,7 +245,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             // loop gives up, so it runs for at least about 30 seconds before failing. The waits
             // let the window redraw, and it is disabled meanwhile.
             IsEnabled = false;
-            while (RawData < Marginin || RawData > Marginof)
+            while (RawData < zeroRawLow || RawData > zeroRawHigh)
             {
                 await Task.Delay(200);
                 RawData = GetRawData();
@@ -268,7 +267,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                 // Raw output above the band lowers the offset by one step, and output below it
                 // raises the offset. The offset moves one count per pass, so large errors may hit
                 // the pass limit first.
-                if (RawData > Marginof)
+                if (RawData > zeroRawHigh)
                 {
                     offset = offset - 1;
 
@@ -277,7 +276,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                     // the device even when the loop gives up.
                     SetOffset(offset);
                 }
-                else if (RawData < Marginin)
+                else if (RawData < zeroRawLow)
                 {
                     offset = offset + 1;
 
@@ -295,7 +294,7 @@ namespace Wpf.CartesianChart.ConstantChanges
 
 
             MessageBoxButton button = MessageBoxButton.OK;
-            sensor.Command = 0xD0;
+            sensor.Command = Commands.CMD_PRIMARY_RAW_READ;
             elements[0] = sensor.Command;
             maf.Write(sensor.Address, elements, I2C_CMD_MSG_LEN);
             elements = maf.Read(sensor.Address);
@@ -304,7 +303,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             byte Check = (byte)((MASK_LOW_BYTE - (byte)(elements[5] + elements[4] + 0xFF + elements[2] + elements[1]) + 1) & MASK_LOW_BYTE);
             // Raw data is big-endian (byte 1 is the high byte), unlike the offset and gain
             // replies.
-            int ZeroRaw = elements[1] << 8 | elements[2];
+            int ZeroRaw = elements[1] << SHIFT_ONE_BYTE | elements[2];
             if (Check == elements[0])
             {
                 
@@ -348,12 +347,12 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             byte[] elements = new byte[I2C_RAWDATA_SETTING_MSG_LEN];
 
-            sensor.Command = 0xD0;
+            sensor.Command = Commands.CMD_PRIMARY_RAW_READ;
             elements[0] = sensor.Command;
             maf.Write(sensor.Address, elements, I2C_CMD_MSG_LEN);
             elements = maf.Read(sensor.Address);
             byte Check = (byte)((MASK_LOW_BYTE - (byte)(elements[5] + elements[4] + 0xFF + elements[2] + elements[1]) + 1) & MASK_LOW_BYTE);
-            int RawData = elements[1] << 8 | elements[2];
+            int RawData = elements[1] << SHIFT_ONE_BYTE | elements[2];
             // A reply whose checksum does not match byte 0 gives -1.
             return Check == elements[0] ? RawData : -1;
         }
@@ -365,7 +364,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             maf.Write(sensor.Address, elements, I2C_CMD_MSG_LEN);
             elements = maf.Read(sensor.Address);
             byte Check = (byte)((MASK_LOW_BYTE - (byte)(elements[2] + elements[1]) + 1) & MASK_LOW_BYTE);
-            int Offset = elements[2] << 8 | elements[1];
+            int Offset = elements[2] << SHIFT_ONE_BYTE | elements[1];
             // A reply whose checksum does not match byte 0 gives -1.
             return Check == elements[0] ? Offset : -1;
         }
@@ -422,7 +421,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                 Console.WriteLine("setFilter:");
                 Console.WriteLine("{0}", FilterSetValue);
                 Console.WriteLine("{0}", FilterSetLowByte);
-                sensor.Command = 0xE7;
+                sensor.Command = Commands.WRITE_EMA_NBR;
                 elements[0] = sensor.Command;
                 elements[1] = FilterSetLowByte;
                 elements[2] = FilterSetHighByte;
@@ -440,7 +439,7 @@ namespace Wpf.CartesianChart.ConstantChanges
 
 
             MessageBoxButton button = MessageBoxButton.OK;
-            sensor.Command = 0xD7;
+            sensor.Command = Commands.READ_EMA_NBR;
             elements[0] = sensor.Command;
             maf.Write(sensor.Address, elements, I2C_CMD_MSG_LEN);
             elements = maf.Read(sensor.Address);

@@ -108,7 +108,7 @@ namespace Wpf.CartesianChart.ConstantChanges
         private void BtnSetOffset_Click(object sender, RoutedEventArgs e)
         {
 
-            byte[] buf = new byte[3];
+            byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
             decimal offset;
             offset = 0;
 
@@ -162,26 +162,26 @@ namespace Wpf.CartesianChart.ConstantChanges
             // Falls back to the gain box when the sender is not a TextBox. Both the gain and
             // filter boxes share this handler.
             TextBox box = sender as TextBox ?? this.txtGain;
-            string newtxtGain = box.Text + e.Text;
+            string proposedText = box.Text + e.Text;
 
-            e.Handled = !regex.IsMatch(newtxtGain);
+            e.Handled = !regex.IsMatch(proposedText);
         }
 
         private void BtnSetGain_Click(object sender, RoutedEventArgs e)
         {
 
-            byte[] buf = new byte[3];
-            decimal offset = -1;
+            byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
+            decimal gain = -1;
 
-            int offsetTemp = 0;
-            byte offsetLow = 0x00;
-            byte offsetHigh = 0x00;
+            int gainTemp = 0;
+            byte gainLow = 0x00;
+            byte gainHigh = 0x00;
             MessageBoxButton button = MessageBoxButton.OK;
 
 
             // A blank gain box, or text that is not a number, is refused before anything is
             // written.
-            if (!decimal.TryParse(txtGain.Text, NumberStyles.Number, new CultureInfo("en-US"), out offset) || Math.Abs(offset) > int.MaxValue)
+            if (!decimal.TryParse(txtGain.Text, NumberStyles.Number, new CultureInfo("en-US"), out gain) || Math.Abs(gain) > int.MaxValue)
             {
                 MessageBox.Show("Please enter a number", "Message");
                 return;
@@ -196,16 +196,16 @@ namespace Wpf.CartesianChart.ConstantChanges
             maf.Write(sensor.Address, buf, I2C_CMD_MSG_LEN);
 
 
-            offsetTemp = (int)offset;
-            offsetHigh = (byte)((offsetTemp & MASK_HIGH_BYTE) >> SHIFT_ONE_BYTE);
-            offsetLow = (byte)(offsetTemp & MASK_LOW_BYTE);
+            gainTemp = (int)gain;
+            gainHigh = (byte)((gainTemp & MASK_HIGH_BYTE) >> SHIFT_ONE_BYTE);
+            gainLow = (byte)(gainTemp & MASK_LOW_BYTE);
 
 
 
             sensor.Command = CMD_SETTINGS_GAIN;
             buf[I2C_CMD_MSG_IDX] = sensor.Command;
-            buf[1] = offsetLow;
-            buf[2] = offsetHigh;
+            buf[I2C_VOLTAGE_LOW_IDX] = gainLow;
+            buf[I2C_VOLTAGE_HIGH_IDX] = gainHigh;
 
 
             // write pga values
@@ -214,7 +214,7 @@ namespace Wpf.CartesianChart.ConstantChanges
 
         private void btnGetOffset_Click(object sender, RoutedEventArgs e)
         {
-            byte[] buf = new byte[3];
+            byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
             MessageBoxButton button = MessageBoxButton.OK;
 
             sensor.Command = CMD_SETTINGS_GET_OFFSET;
@@ -248,7 +248,7 @@ namespace Wpf.CartesianChart.ConstantChanges
 
         private void btnGetGain_Click(object sender, RoutedEventArgs e)
         {
-            byte[] buf = new byte[3];
+            byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
             MessageBoxButton button = MessageBoxButton.OK;
 
             sensor.Command = CMD_SETTINGS_GET_GAIN;
@@ -291,16 +291,14 @@ namespace Wpf.CartesianChart.ConstantChanges
             MessageBoxButton button = MessageBoxButton.OK;
             int OffsetTemp;
             int ZeroRawTemp;
-            double ZeroRawTemp1;
             int ZeroRaw_max;
             int ZeroRaw_min;
             int RawDataTemp;
 
             OffsetTemp = GetOffset();
             ZeroRawTemp = GetZeroRaw();
-            ZeroRawTemp1 = ZeroRawTemp;
-            ZeroRaw_max = ZeroRawTemp + (int)(ZeroRawTemp1 * 0.02);
-            ZeroRaw_min = ZeroRawTemp - (int)(ZeroRawTemp1 * 0.02);
+            ZeroRaw_max = ZeroRawTemp + (int)(ZeroRawTemp * 0.02);
+            ZeroRaw_min = ZeroRawTemp - (int)(ZeroRawTemp * 0.02);
             if (OffsetTemp < 0 || ZeroRawTemp < 0)
             {
                 MessageBox.Show("Please check the offset reply and the ZeroRaw value", "Message");
@@ -359,10 +357,10 @@ namespace Wpf.CartesianChart.ConstantChanges
         private void btnGetZeroRaw_Click(object sender, RoutedEventArgs e)
         {
 
-            byte[] buf = new byte[6];
+            byte[] buf = new byte[I2C_RAWDATA_SETTING_MSG_LEN];
             MessageBoxButton button = MessageBoxButton.OK;
 
-            sensor.Command = 0xD0;
+            sensor.Command = Commands.CMD_PRIMARY_RAW_READ;
             buf[I2C_CMD_MSG_IDX] = sensor.Command;
 
             maf.Write(sensor.Address, buf, I2C_CMD_MSG_LEN);
@@ -394,14 +392,14 @@ namespace Wpf.CartesianChart.ConstantChanges
         /// </summary>
         private void SetOffset(int OffsetTemp)
         {
-            byte[] buf = new byte[3];
+            byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
             byte offsetHigh = 0x00;
             byte offsetLow = 0x00;
 
 
 
-            offsetHigh = (byte)((OffsetTemp & 0xFF00) >> SHIFT_ONE_BYTE);
-            offsetLow = (byte)(OffsetTemp & 0xFF);
+            offsetHigh = (byte)((OffsetTemp & MASK_HIGH_BYTE) >> SHIFT_ONE_BYTE);
+            offsetLow = (byte)(OffsetTemp & MASK_LOW_BYTE);
 
             // put the sensor into settings mode
             sensor.Command = PtcdSettings2PLF.CMD_SETTINGS_MODE;
@@ -424,10 +422,10 @@ namespace Wpf.CartesianChart.ConstantChanges
         /// </summary>
         private int GetRawData()
         {
-            byte[] buf = new byte[6];
+            byte[] buf = new byte[I2C_RAWDATA_SETTING_MSG_LEN];
 
 
-            sensor.Command = 0xD0;
+            sensor.Command = Commands.CMD_PRIMARY_RAW_READ;
             buf[I2C_CMD_MSG_IDX] = sensor.Command;
 
             maf.Write(sensor.Address, buf, I2C_CMD_MSG_LEN);
@@ -437,10 +435,10 @@ namespace Wpf.CartesianChart.ConstantChanges
             calSum = (MASK_LOW_BYTE - (buf[5] + buf[4] + 0xFF + buf[2] + buf[1])) + 1;
             calSum = (calSum & MASK_LOW_BYTE);
 
-            int offset;
-            offset = (buf[1] << SHIFT_ONE_BYTE) | buf[2];
+            int rawData;
+            rawData = (buf[1] << SHIFT_ONE_BYTE) | buf[2];
 
-            return calSum == buf[0] ? offset : -1;
+            return calSum == buf[0] ? rawData : -1;
         }
 
         /// <summary>
@@ -449,8 +447,8 @@ namespace Wpf.CartesianChart.ConstantChanges
         /// </summary>
         private int GetOffset()
         {
-            byte[] buf = new byte[3];
-            sensor.Command = 0xD3;
+            byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
+            sensor.Command = CMD_SETTINGS_GET_OFFSET;
             buf[I2C_CMD_MSG_IDX] = sensor.Command;
 
             maf.Write(sensor.Address, buf, I2C_CMD_MSG_LEN);
@@ -473,7 +471,7 @@ namespace Wpf.CartesianChart.ConstantChanges
         /// </summary>
         private int GetZeroRaw()
         {
-            byte[] buf = new byte[3];
+            byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
 
             decimal ZeroRaw;
             ZeroRaw = 0;
@@ -492,7 +490,7 @@ namespace Wpf.CartesianChart.ConstantChanges
         {
 
             MessageBoxButton button = MessageBoxButton.OK;
-            byte[] buf = new byte[3];
+            byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
             decimal Filter;
             Filter = -1;
 
@@ -530,7 +528,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                 Console.WriteLine("setFilter:");
                 Console.WriteLine("{0}", FilterTemp);
                 Console.WriteLine("{0}", FilterLow);
-                sensor.Command = 0xE7;
+                sensor.Command = Commands.WRITE_EMA_NBR;
                 buf[I2C_CMD_MSG_IDX] = sensor.Command;
                 buf[I2C_VOLTAGE_LOW_IDX] = FilterLow;
                 buf[I2C_VOLTAGE_HIGH_IDX] = FilterHigh;
@@ -548,10 +546,10 @@ namespace Wpf.CartesianChart.ConstantChanges
 
         private void btnGetFilter_Click(object sender, RoutedEventArgs e)
         {
-            byte[] buf = new byte[3];
+            byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
             MessageBoxButton button = MessageBoxButton.OK;
 
-            sensor.Command = 0xD7;
+            sensor.Command = Commands.READ_EMA_NBR;
             buf[I2C_CMD_MSG_IDX] = sensor.Command;
 
             maf.Write(sensor.Address, buf, I2C_CMD_MSG_LEN);

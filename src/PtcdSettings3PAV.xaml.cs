@@ -56,11 +56,11 @@ namespace Wpf.CartesianChart.ConstantChanges
         public int Selectedadress { get; set; }
         private ushort I2C_ADDRESS1 = 80;
 
-        public const byte CMD_SETTINGS_MODE = (byte)0xF0;
-        private const byte CMD_SETTINGS_OFFSET = (byte)0xE2;
-        private const byte CMD_SETTINGS_GAIN = (byte)0xE3;
-        private const byte CMD_SETTINGS_GET_OFFSET = (byte)0xD3;
-        private const byte CMD_SETTINGS_GET_GAIN = (byte)0xD4;
+        public const byte CMD_SETTINGS_MODE = 0xF0;
+        private const byte CMD_SETTINGS_OFFSET = 0xE2;
+        private const byte CMD_SETTINGS_GAIN = 0xE3;
+        private const byte CMD_SETTINGS_GET_OFFSET = 0xD3;
+        private const byte CMD_SETTINGS_GET_GAIN = 0xD4;
         private const int I2C_CMD_MSG_LEN = 1;
         private const int I2C_VOLTAGE_SETTING_MSG_LEN = 3;
         private const int I2C_PGA_SETTING_MSG_LEN = 3;
@@ -85,11 +85,11 @@ namespace Wpf.CartesianChart.ConstantChanges
 
         private int calculateHeaterVoltageVal(decimal hv)   
         {
-            int reslution = 12;
+            int resolution = 12;
             int maxV = 5;// 5V FullScale
             // Integer division happens before scaling: 4095 / 5 = 819 counts per volt. So 2.5 V
             // gives 2047, slightly below the exact 2047.5.
-            int DACmax = (int)(Math.Pow(2, reslution) - 1) / maxV; // Bits per Volt
+            int DACmax = (int)(Math.Pow(2, resolution) - 1) / maxV; // Bits per Volt
             DACmax = (int)((decimal)DACmax * hv);
             return DACmax;
         }
@@ -97,14 +97,14 @@ namespace Wpf.CartesianChart.ConstantChanges
         private void BtnSetOffset_Click(object sender, RoutedEventArgs e)
         {
             byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
-            decimal masterSet;
+            decimal offset;
             byte offsetDataHigh = 0;
             byte offsetDataLow = 0;
             MessageBoxButton button = MessageBoxButton.OK;
-            masterSet = 0;
+            offset = 0;
             if (txtOffset.Text != "")
             {
-                if (!decimal.TryParse(txtOffset.Text, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out masterSet) || Math.Abs(masterSet) > int.MaxValue)
+                if (!decimal.TryParse(txtOffset.Text, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out offset) || Math.Abs(offset) > int.MaxValue)
                 {
                     MessageBox.Show("Please enter a number", "Message");
                     return;
@@ -112,8 +112,8 @@ namespace Wpf.CartesianChart.ConstantChanges
             }
             // The text is truncated to an int, and only its low 16 bits are sent. Decimals and
             // values above 65535 are cut without warning, and an empty box sends 0.
-            offsetDataHigh = (byte)(((int)masterSet & MASK_HIGH_BYTE) >> SHIFT_ONE_BYTE);
-            offsetDataLow = (byte)((int)masterSet & MASK_LOW_BYTE);
+            offsetDataHigh = (byte)(((int)offset & MASK_HIGH_BYTE) >> SHIFT_ONE_BYTE);
+            offsetDataLow = (byte)((int)offset & MASK_LOW_BYTE);
             sensor.Command = CMD_SETTINGS_MODE;
             // Every setting write is preceded by a single-byte CMD_SETTINGS_MODE write. The sensor
             // is expected to accept setting commands only after it.
@@ -146,7 +146,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             decimal PGA = -1;
             int PGAVal;
             byte PGA2ndByteVal;
-            byte PGAVal1;
+            byte PGA1stByteVal;
             MessageBoxButton button = MessageBoxButton.OK;
             if (!decimal.TryParse(txtGain.Text, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out PGA) || Math.Abs(PGA) > int.MaxValue)
             {
@@ -160,10 +160,10 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             PGAVal = (int)PGA;
             PGA2ndByteVal = (byte)((PGAVal & MASK_HIGH_BYTE) >> SHIFT_ONE_BYTE);
-            PGAVal1 = (byte)(PGAVal & MASK_LOW_BYTE);
+            PGA1stByteVal = (byte)(PGAVal & MASK_LOW_BYTE);
             sensor.Command = CMD_SETTINGS_GAIN;
             buf[0] = sensor.Command; 
-            buf[1] = PGAVal1;
+            buf[1] = PGA1stByteVal;
             buf[2] = PGA2ndByteVal;
             maf.Write(sensor.Address, buf, I2C_PGA_SETTING_MSG_LEN);
         }
@@ -178,7 +178,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             maf.Write(sensor.Address, buf, I2C_CMD_MSG_LEN);
             // Read is expected to return at least three bytes. A shorter reply throws
             // IndexOutOfRangeException here.
-            buf = (byte[])maf.Read(sensor.Address);
+            buf = maf.Read(sensor.Address);
 
             // The reply checksum is the two's complement of the low byte of buf[1] + buf[2], so
             // the three bytes sum to zero modulo 256. For example, with buf[1]=0x34 and
@@ -206,7 +206,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             sensor.Command = CMD_SETTINGS_GET_GAIN;
             buf[0] = sensor.Command;
             maf.Write(sensor.Address, buf, I2C_CMD_MSG_LEN);
-            buf = (byte[])maf.Read(sensor.Address);
+            buf = maf.Read(sensor.Address);
 
             int calculatedChecksum = (MASK_LOW_BYTE - (buf[2] + buf[1])) + 1 & MASK_LOW_BYTE;
             int gain = (buf[2] << SHIFT_ONE_BYTE) | (buf[1]);
@@ -235,13 +235,12 @@ namespace Wpf.CartesianChart.ConstantChanges
             // The target is taken from the text box, not read from the sensor, so it must be
             // entered or fetched before pressing Set.
             int ZeroRawTemp =GetZeroRaw();
-            double zeroRawPlus2Pc = ZeroRawTemp;
             
             // The tolerance band is ±2% of the Zero Raw text box value, truncated toward zero. For
             // example, a target of 1000 gives a band of 980 to 1020. A target of 0 or below 50
             // gives a zero-width band, which only an exact match satisfies.
-            int PlusTemp = ZeroRawTemp + (int)(zeroRawPlus2Pc * 0.020d);
-            int MinusTemp= ZeroRawTemp - (int)(zeroRawPlus2Pc * 0.020d);            
+            int zeroRawHigh = ZeroRawTemp + (int)(ZeroRawTemp * 0.020d);
+            int zeroRawLow = ZeroRawTemp - (int)(ZeroRawTemp * 0.020d);
             if (OffsetTemp < 0 || ZeroRawTemp < 0)
             {
                 MessageBox.Show("Please check the offset reply and the ZeroRaw value", "Message");
@@ -254,7 +253,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             // This loop waits without blocking the UI thread, so text box updates inside it are
             // shown; the window is disabled until it finishes.
             IsEnabled = false;
-            while (RawDataTemp < MinusTemp || RawDataTemp > PlusTemp)
+            while (RawDataTemp < zeroRawLow || RawDataTemp > zeroRawHigh)
             {
                 await Task.Delay(200);
                 RawDataTemp = GetRawData();
@@ -277,13 +276,13 @@ namespace Wpf.CartesianChart.ConstantChanges
                 }
                 // Each pass moves the offset by exactly 1, away from the side the reading is on. A
                 // higher offset is assumed to raise the raw reading.
-                if (RawDataTemp > PlusTemp)
+                if (RawDataTemp > zeroRawHigh)
                 {
                     OffsetTemp--;
                     await Task.Delay(150);
                     SetOffset(OffsetTemp);
                 }
-                else if (RawDataTemp < MinusTemp)
+                else if (RawDataTemp < zeroRawLow)
                 {
                     OffsetTemp++;
                     await Task.Delay(150);
@@ -300,10 +299,10 @@ namespace Wpf.CartesianChart.ConstantChanges
         {
             byte[] buf = new byte[I2C_RAWDATA_SETTING_MSG_LEN];
             MessageBoxButton button = MessageBoxButton.OK;
-            sensor.Command = 0xd0;
+            sensor.Command = Commands.CMD_PRIMARY_RAW_READ;
             buf[0] = sensor.Command;
             maf.Write(sensor.Address, buf, I2C_CMD_MSG_LEN);
-            buf = (byte[])maf.Read(sensor.Address);
+            buf = maf.Read(sensor.Address);
 
             // The raw-data checksum covers buf[1], buf[2], buf[4] and buf[5]. It adds a fixed 0xFF
             // in place of buf[3], so buf[3] does not affect the result.
@@ -350,10 +349,10 @@ namespace Wpf.CartesianChart.ConstantChanges
         {
             byte[] buf = new byte[I2C_RAWDATA_SETTING_MSG_LEN];
 
-            sensor.Command = 0xd0;
+            sensor.Command = Commands.CMD_PRIMARY_RAW_READ;
             buf[0] = sensor.Command;
             maf.Write(sensor.Address, buf, I2C_CMD_MSG_LEN);
-            buf = (byte[])maf.Read(sensor.Address);
+            buf = maf.Read(sensor.Address);
 
             // A corrupt reply, whose checksum does not match buf[0], gives -1.
             int calculatedChecksum = (MASK_LOW_BYTE - (buf[5] + buf[4] + MASK_LOW_BYTE + buf[2] + buf[1])) + 1 & MASK_LOW_BYTE;
@@ -369,7 +368,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             sensor.Command = CMD_SETTINGS_GET_OFFSET;
             buf[0] =sensor.Command;
             maf.Write(sensor.Address, buf, I2C_CMD_MSG_LEN);
-            buf =(byte[])maf.Read(sensor.Address);
+            buf = maf.Read(sensor.Address);
 
             // A corrupt reply, whose checksum does not match buf[0], gives -1.
             int calculatedChecksum = (MASK_LOW_BYTE - (buf[2] + buf[1])) + 1 & MASK_LOW_BYTE;
@@ -398,7 +397,7 @@ namespace Wpf.CartesianChart.ConstantChanges
         private void BtnSetFilter_Click(object sender, RoutedEventArgs e)
         {
             MessageBoxButton button = MessageBoxButton.OK;
-            byte[] buf1 = new byte[3];
+            byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
             // -1 marks an empty box, so it falls outside 0 to 7 and shows the code list.
             decimal FILTERED = -1;
             int FILTEREDTemp;
@@ -412,9 +411,9 @@ namespace Wpf.CartesianChart.ConstantChanges
                     return;
                 }
             }
-            sensor.Command = 0xF0;
-            buf1[0] = sensor.Command;
-            maf.Write(sensor.Address, buf1, I2C_CMD_MSG_LEN);
+            sensor.Command = CMD_SETTINGS_MODE;
+            buf[0] = sensor.Command;
+            maf.Write(sensor.Address, buf, I2C_CMD_MSG_LEN);
             
             // This pause between entering settings mode and the filter command exists only here.
             // The offset and gain writes send their commands back to back.
@@ -430,11 +429,11 @@ namespace Wpf.CartesianChart.ConstantChanges
                 Console.WriteLine("setFilter:");
                 Console.WriteLine("{0}", FILTEREDTemp);
                 Console.WriteLine("{0}", FILTEREDDataLow);
-                sensor.Command = 0xE7;
-                buf1[0] = sensor.Command;
-                buf1[1] = FILTEREDDataLow;
-                buf1[2] = FILTEREDDataHigh;
-                maf.Write(sensor.Address, buf1, I2C_VOLTAGE_SETTING_MSG_LEN);
+                sensor.Command = Commands.WRITE_EMA_NBR;
+                buf[0] = sensor.Command;
+                buf[1] = FILTEREDDataLow;
+                buf[2] = FILTEREDDataHigh;
+                maf.Write(sensor.Address, buf, I2C_VOLTAGE_SETTING_MSG_LEN);
             }
             else
             {
@@ -444,12 +443,12 @@ namespace Wpf.CartesianChart.ConstantChanges
 
         private void btnGetFilter_Click(object sender, RoutedEventArgs e)
         {
-            byte[] buf = new byte[3];
+            byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
             MessageBoxButton button = MessageBoxButton.OK;
-            sensor.Command = 0xD7;
+            sensor.Command = Commands.READ_EMA_NBR;
             buf[0] = sensor.Command;
-            maf.Write(sensor.Address, buf, 1);
-            buf = (byte[])maf.Read(sensor.Address);
+            maf.Write(sensor.Address, buf, I2C_CMD_MSG_LEN);
+            buf = maf.Read(sensor.Address);
             int calculatedChecksum = (MASK_LOW_BYTE - (buf[2] + buf[1])) + 1 & MASK_LOW_BYTE;
             // Only the low three bits carry the filter level, which matches the 0 to 7 range
             // accepted on write.

@@ -18,7 +18,7 @@ namespace Wpf.CartesianChart.ConstantChanges
     /// </summary>
     public partial class PtcdSettings4PMF8X : Window
     {
-        ushort I2C_ADDRESS1 =(ushort)0x50;
+        ushort I2C_ADDRESS1 = 0x50;
         private dynamic maf;
         private UsbComms usbDevice;
         public object Maf { get; set; }
@@ -99,7 +99,7 @@ namespace Wpf.CartesianChart.ConstantChanges
         }
         private void BtnSetOffset_Click(object sender, RoutedEventArgs e)
         {
-            byte[] data = new byte[3];
+            byte[] data = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
             decimal Offset = 0;
             byte High = 0;
             byte Low = 0;
@@ -114,7 +114,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             }
             // The decimal is truncated to int, then split into two bytes. Values outside 0..65535
             // lose their upper bits, and a non-numeric entry is refused above.
-            High = (byte)(((int)Offset & MASK_HIGH_BYTE) >> 8); 
+            High = (byte)(((int)Offset & MASK_HIGH_BYTE) >> SHIFT_ONE_BYTE); 
             Low = (byte)((int)Offset & MASK_LOW_BYTE);
 
             sensor.Command = CMD_SETTINGS_MODE;
@@ -136,8 +136,8 @@ namespace Wpf.CartesianChart.ConstantChanges
         {
             // The check reads the box that receives the input, since txtGain and txtFilter share
             // this handler.
-            String txtGainTextBefore = ((TextBox)sender).Text;
-            String TextInput = txtGainTextBefore + e.Text;
+            String textBefore = ((TextBox)sender).Text;
+            String TextInput = textBefore + e.Text;
 
             // The whole text must be digits only. No sign or decimal point is accepted here.
             Regex rx = new Regex(REGEX_DECIMAL_ONLY);
@@ -145,9 +145,9 @@ namespace Wpf.CartesianChart.ConstantChanges
         }
         private void BtnSetGain_Click(object sender, RoutedEventArgs e)
         {
-            byte[] data = new byte[3];
+            byte[] data = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
             decimal Gain = -1;
-            int GainHex = 0;
+            int GainTemp = 0;
             byte High = 0;
             byte Low = 0;
             MessageBoxButton button = MessageBoxButton.OK;
@@ -161,9 +161,9 @@ namespace Wpf.CartesianChart.ConstantChanges
             data[0] = sensor.Command;        // puts sensor into settings mode
             maf.Write(sensor.Address, data, I2C_CMD_MSG_LEN);
             // An empty Gain box is refused above.
-            GainHex = (int)(Gain);
-            High = (byte)((GainHex & MASK_HIGH_BYTE) >> 8);
-            Low = (byte)(GainHex & MASK_LOW_BYTE); 
+            GainTemp = (int)(Gain);
+            High = (byte)((GainTemp & MASK_HIGH_BYTE) >> SHIFT_ONE_BYTE);
+            Low = (byte)(GainTemp & MASK_LOW_BYTE); 
             sensor.Command = CMD_SETTINGS_GAIN; 
             data[0] = sensor.Command;
             data[1] = Low;
@@ -172,18 +172,18 @@ namespace Wpf.CartesianChart.ConstantChanges
         }
         private void btnGetOffset_Click(object sender, RoutedEventArgs e)
         {
-            byte[] data = new byte[3];
+            byte[] data = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
             MessageBoxButton button = MessageBoxButton.OK;
             sensor.Command = CMD_SETTINGS_GET_OFFSET;
             data[0] = sensor.Command;
             maf.Write(sensor.Address, data, I2C_CMD_MSG_LEN);
-            data = (byte[])maf.Read(sensor.Address);
+            data = maf.Read(sensor.Address);
             // Two's-complement checksum of the two payload bytes, masked to 8 bits. Example:
             // data[1]=0x10, data[2]=0x01 gives (255 - 17 + 1) & 0xFF = 0xEF, which must equal
             // data[0].
             int CheckofReceiver = (MASK_LOW_BYTE - (data[2] + data[1]) + 0x1) & MASK_LOW_BYTE;
             // Offset arrives low byte first in data[1], high byte in data[2].
-            int Offset = data[2] << 8 | data[1];
+            int Offset = data[2] << SHIFT_ONE_BYTE | data[1];
             if (CheckofReceiver == data[0])
             {
                 // The handler already runs on the UI thread, so BeginInvoke only defers the text
@@ -196,14 +196,14 @@ namespace Wpf.CartesianChart.ConstantChanges
         }
         private void btnGetGain_Click(object sender, RoutedEventArgs e)
         {
-            byte[] data = new byte[3];
+            byte[] data = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
             MessageBoxButton button = MessageBoxButton.OK;
             sensor.Command = CMD_SETTINGS_GET_GAIN;
             data[0] = sensor.Command; //value for GT_GAIN
             maf.Write(sensor.Address, data, I2C_CMD_MSG_LEN);
-            data = (byte[])maf.Read(sensor.Address);
+            data = maf.Read(sensor.Address);
             int CheckofReceiver = (MASK_LOW_BYTE - (data[2] + data[1]) + 0x1) & MASK_LOW_BYTE;
-            int Gain = data[2] << 8 | data[1];
+            int Gain = data[2] << SHIFT_ONE_BYTE | data[1];
             if (CheckofReceiver == data[0])
             {
                 this.Dispatcher.BeginInvoke(new Action(() =>
@@ -224,12 +224,11 @@ namespace Wpf.CartesianChart.ConstantChanges
             // The target comes from what the user typed into the ZeroRaw box, not from the sensor.
             // An empty box gives 0.
             int ZeroRawTarget = GetZeroRaw();
-            double temp = ZeroRawTarget;
             // The band is plus or minus 2% of the target, truncated toward zero. Example: a target
             // of 1000 gives a band of 980..1020; for targets below 50 the margin is 0, so only an
             // exact match ends the loop.
-            int UpTarget = ZeroRawTarget + (int)(temp * 0.02);
-            int DownTarget = ZeroRawTarget - (int)(temp * 0.02);
+            int UpTarget = ZeroRawTarget + (int)(ZeroRawTarget * 0.02);
+            int DownTarget = ZeroRawTarget - (int)(ZeroRawTarget * 0.02);
             if (OffsetTemp < 0 || ZeroRawTarget < 0)
             {
                 MessageBox.Show("Please check the offset reply and the ZeroRaw value", "Message");
@@ -290,19 +289,19 @@ namespace Wpf.CartesianChart.ConstantChanges
 
         private void btnGetZeroRaw_Click(object sender, RoutedEventArgs e)
         {
-            byte[] data = new byte[6];
+            byte[] data = new byte[I2C_RAWDATA_SETTING_MSG_LEN];
             MessageBoxButton button = MessageBoxButton.OK;
-            sensor.Command = 0xD0;		//Read ZeroRaw
+            sensor.Command = Commands.CMD_PRIMARY_RAW_READ; //Read ZeroRaw
             data[0] = sensor.Command; 
             maf.Write(sensor.Address, data, I2C_CMD_MSG_LEN);
-            data = (byte[])maf.Read(sensor.Address);
+            data = maf.Read(sensor.Address);
             // Checksum over the 6-byte reply: bytes 1, 2, 4 and 5 plus a fixed 0xFF for byte 3 are
             // summed, then the two's complement of the low byte is taken and compared with byte 0;
             // byte 3 itself is never read.
             int CheckofReceiver = (MASK_LOW_BYTE - (data[5] + data[4] + 0xFF + data[2] + data[1]) + 0x1) & MASK_LOW_BYTE;
             // Raw data arrives high byte first (byte 1 high, byte 2 low), the reverse of the
             // offset and gain replies. Example: data[1]=0x03, data[2]=0xE8 gives 1000.
-            int ZeroRaw = data[1] << 8 | data[2];
+            int ZeroRaw = data[1] << SHIFT_ONE_BYTE | data[2];
             if (CheckofReceiver == data[0])
             {
                 this.Dispatcher.BeginInvoke(new Action(() =>
@@ -313,12 +312,12 @@ namespace Wpf.CartesianChart.ConstantChanges
         }
         private void SetOffset(int OffsetTemp)
         {
-            byte[] data = new byte[3];
+            byte[] data = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
             byte High = 0;
             byte Low = 0;
             // Only the low 16 bits are sent, little-endian. A negative offset such as -1 is sent
             // as 0xFF, 0xFF.
-            High = (byte)((OffsetTemp & MASK_HIGH_BYTE) >> 8); 
+            High = (byte)((OffsetTemp & MASK_HIGH_BYTE) >> SHIFT_ONE_BYTE); 
             Low = (byte)(OffsetTemp & MASK_LOW_BYTE);
 
             // Every write is preceded by the settings-mode command, the same sequence as
@@ -334,48 +333,48 @@ namespace Wpf.CartesianChart.ConstantChanges
         }
         private int GetRawData()
         {
-            byte[] data = new byte[6];
+            byte[] data = new byte[I2C_RAWDATA_SETTING_MSG_LEN];
             
-            sensor.Command = 0xD0;		//Read ZeroRaw
+            sensor.Command = Commands.CMD_PRIMARY_RAW_READ; //Read ZeroRaw
             data[0] = sensor.Command;
             maf.Write(sensor.Address, data, I2C_CMD_MSG_LEN);
-            data = (byte[])maf.Read(sensor.Address);
+            data = maf.Read(sensor.Address);
             // The checksum is computed as in btnGetZeroRaw_Click; a corrupt reply gives -1.
             int CheckofReceiver = (MASK_LOW_BYTE - (data[5] + data[4] + 0xFF + data[2] + data[1]) + 0x1) & MASK_LOW_BYTE;
-            int RawData = data[1] << 8 | data[2];
+            int RawData = data[1] << SHIFT_ONE_BYTE | data[2];
             return CheckofReceiver == data[0] ? RawData : -1;
         }
         private int GetOffset()
         {
-            byte[] data = new byte[3];
+            byte[] data = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
             sensor.Command = CMD_SETTINGS_GET_OFFSET;
             data[0] = sensor.Command;
             maf.Write(sensor.Address, data, I2C_CMD_MSG_LEN);
-            data = (byte[])maf.Read(sensor.Address);
+            data = maf.Read(sensor.Address);
             // As in btnGetOffset_Click, the checksum is compared; a corrupt reply gives -1.
             int CheckofReceiver = (MASK_LOW_BYTE - (data[2] + data[1]) + 0x1) & MASK_LOW_BYTE;
-            int Offset = data[2] << 8 | data[1];
+            int Offset = data[2] << SHIFT_ONE_BYTE | data[1];
             return CheckofReceiver == data[0] ? Offset : -1;
 
         }
         private int GetZeroRaw()
         {
-            byte[] data = new byte[3];
-            decimal ZEROREAW = 0;
+            byte[] data = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
+            decimal ZeroRaw = 0;
             if (txtZeroRaw.Text != "")
             {
-                if (!decimal.TryParse(txtZeroRaw.Text, NumberStyles.Number, new CultureInfo("en-US"), out ZEROREAW) || Math.Abs(ZEROREAW) > int.MaxValue)
+                if (!decimal.TryParse(txtZeroRaw.Text, NumberStyles.Number, new CultureInfo("en-US"), out ZeroRaw) || Math.Abs(ZeroRaw) > int.MaxValue)
                 {
                     return -1;
                 }
             }
-            return (int)ZEROREAW;
+            return (int)ZeroRaw;
         }
 
         private void BtnSetFilter_Click(object sender, RoutedEventArgs e)
         {
             MessageBoxButton button = MessageBoxButton.OK;
-            byte[] data = new byte[3];
+            byte[] data = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
             decimal FILTER = -1;
             int FilterTemp = 0;
             byte High = 0;
@@ -402,13 +401,13 @@ namespace Wpf.CartesianChart.ConstantChanges
             // -1, which is refused here.
             if (FilterTemp >= 0 && FilterTemp  < 8)
             {
-                High = (byte)((FilterTemp & MASK_HIGH_BYTE) >> 8);
+                High = (byte)((FilterTemp & MASK_HIGH_BYTE) >> SHIFT_ONE_BYTE);
                 Low = (byte)(FilterTemp & MASK_LOW_BYTE);
                 Console.WriteLine("setFilter:");
                 Console.WriteLine("{0}", FilterTemp);
                 Console.WriteLine("{0}", Low);
                 //value for write filter to eeprom
-                sensor.Command = 0xE7;
+                sensor.Command = Commands.WRITE_EMA_NBR;
 
                 data[0] = sensor.Command;
                 data[1] = Low;
@@ -431,12 +430,12 @@ namespace Wpf.CartesianChart.ConstantChanges
 
         private void btnGetFilter_Click(object sender, RoutedEventArgs e)
         {
-            byte[] data = new byte[3];
+            byte[] data = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
             MessageBoxButton button = MessageBoxButton.OK;
-            sensor.Command = 0xD7;
+            sensor.Command = Commands.READ_EMA_NBR;
             data[0] = sensor.Command;
             maf.Write(sensor.Address, data, I2C_CMD_MSG_LEN);
-            data = (byte[])maf.Read(sensor.Address);
+            data = maf.Read(sensor.Address);
             int CheckofReceiver = (MASK_LOW_BYTE - (data[2] + data[1]) + 0x1) & MASK_LOW_BYTE;
             // Only the low three bits carry the filter code, 0..7.
             int FILTERED = data[1] & 7;

@@ -121,11 +121,11 @@ namespace Wpf.CartesianChart.ConstantChanges
         private void BtnSetOffset_Click(object sender, RoutedEventArgs e)
         {
 
-            byte[] buf = new byte[3];
+            byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
             decimal targetOffset = 0;
 
-            byte LowByteOffset = 0x00;
-            byte HighByteOffset = 0x00;
+            byte offsetHigh = 0x00;
+            byte offsetLow = 0x00;
 
             MessageBoxButton dialogbutton = MessageBoxButton.OK;
 
@@ -140,28 +140,28 @@ namespace Wpf.CartesianChart.ConstantChanges
             }
 
 
-            // Despite the names, LowByteOffset holds bits 8-15 and HighByteOffset holds bits 0-7.
-            // For example, 300 = 0x012C gives buf[1] = 0x2C and buf[2] = 0x01, which is the order
-            // btnGetOffset_Click reads back as (buf[2] << 8) | buf[1].
-            LowByteOffset = (byte)((((int)targetOffset) & MASK_HIGH_BYTE) >> SHIFT_ONE_BYTE);
-            HighByteOffset = (byte)(((int)targetOffset) & MASK_LOW_BYTE);
+            // offsetHigh holds bits 8-15 and offsetLow holds bits 0-7. For example, 300 = 0x012C
+            // gives buf[1] = 0x2C and buf[2] = 0x01, which is the order btnGetOffset_Click reads
+            // back as (buf[2] << 8) | buf[1].
+            offsetHigh = (byte)((((int)targetOffset) & MASK_HIGH_BYTE) >> SHIFT_ONE_BYTE);
+            offsetLow = (byte)(((int)targetOffset) & MASK_LOW_BYTE);
 
             // set enter setting mode command
-            sensor.Command = 0xF0;
+            sensor.Command = CMD_SETTINGS_MODE;
 
             // Every write of a setting is preceded by the 0xF0 settings-mode command as its own
             // one-byte transfer.
-            buf[0] = sensor.Command;
-            maf.Write(sensor.Address, buf, 1);
+            buf[I2C_CMD_MSG_IDX] = sensor.Command;
+            maf.Write(sensor.Address, buf, I2C_CMD_MSG_LEN);
 
             // Create I2C msg
             sensor.Command = CMD_SETTINGS_OFFSET;
             buf[I2C_CMD_MSG_IDX] = sensor.Command;
-            buf[I2C_PGA_IDX] = HighByteOffset;
-            buf[I2C_PGA_2ND_BYTE_IDX] = LowByteOffset;
+            buf[I2C_PGA_IDX] = offsetLow;
+            buf[I2C_PGA_2ND_BYTE_IDX] = offsetHigh;
 
 
-            maf.Write(sensor.Address, buf, 3);
+            maf.Write(sensor.Address, buf, I2C_VOLTAGE_SETTING_MSG_LEN);
         }
 
         /// <summary>
@@ -179,7 +179,7 @@ namespace Wpf.CartesianChart.ConstantChanges
 
         private void BtnSetGain_Click(object sender, RoutedEventArgs e)
         {
-            byte[] buf = new byte[3];
+            byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
             decimal hv = -1;
             int iVal = 0;
             byte hb = 0x00;
@@ -196,9 +196,9 @@ namespace Wpf.CartesianChart.ConstantChanges
             }
 
             // Change to setting mode
-            sensor.Command = 0xF0;
-            buf[0] = sensor.Command;
-            maf.Write(sensor.Address, buf, 1);
+            sensor.Command = CMD_SETTINGS_MODE;
+            buf[I2C_CMD_MSG_IDX] = sensor.Command;
+            maf.Write(sensor.Address, buf, I2C_CMD_MSG_LEN);
 
             iVal = (int)hv;
             hb = (byte)((iVal & MASK_HIGH_BYTE) >> SHIFT_ONE_BYTE);
@@ -212,35 +212,35 @@ namespace Wpf.CartesianChart.ConstantChanges
             buf[I2C_VOLTAGE_HIGH_IDX] = hb;
             buf[I2C_CMD_MSG_IDX] = sensor.Command;
 
-            maf.Write(sensor.Address, buf, 3);
+            maf.Write(sensor.Address, buf, I2C_VOLTAGE_SETTING_MSG_LEN);
         }
 
         private void btnGetOffset_Click(object sender, RoutedEventArgs e)
         {
 
-            byte[] buf = new byte[3];
+            byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
 
             MessageBoxButton dialogbutton = MessageBoxButton.OK;
 
             // set get offset command
             sensor.Command = CMD_SETTINGS_GET_OFFSET;
             buf[I2C_CMD_MSG_IDX] = sensor.Command;
-            maf.Write(sensor.Address, buf, 1);
+            maf.Write(sensor.Address, buf, I2C_CMD_MSG_LEN);
 
             buf = maf.Read(sensor.Address);
 
             // The reply is checksum, low byte, high byte. A valid reply has buf[0] equal to the
             // two's complement of buf[1] + buf[2], so all three bytes sum to 0 mod 256. For
             // example, bytes 0x2C and 0x01 sum to 0x2D, so the checksum is 0xFF - 0x2D + 1 = 0xD3.
-            int hvrev = (MASK_LOW_BYTE - (buf[2] + buf[1]) + 1) & MASK_LOW_BYTE;
+            int checksum = (MASK_LOW_BYTE - (buf[2] + buf[1]) + 1) & MASK_LOW_BYTE;
 
 
 
-            int offset = (int)((buf[2] << SHIFT_ONE_BYTE) | buf[1]);
+            int offset = (buf[2] << SHIFT_ONE_BYTE) | buf[1];
 
             // The text box is only updated when the checksum matches; otherwise it keeps its
             // previous text and no message is shown.
-            if (hvrev == buf[0])
+            if (checksum == buf[0])
             {
                 // BeginInvoke queues the update on the window's dispatcher, so the text changes
                 // after this handler returns.
@@ -256,27 +256,27 @@ namespace Wpf.CartesianChart.ConstantChanges
         {
 
 
-            byte[] buf = new byte[3];
+            byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
 
             MessageBoxButton dialogbutton = MessageBoxButton.OK;
 
             // set get gain command
             sensor.Command = CMD_SETTINGS_GET_GAIN;
             buf[I2C_CMD_MSG_IDX] = sensor.Command;
-            maf.Write(sensor.Address, buf, 1);
+            maf.Write(sensor.Address, buf, I2C_CMD_MSG_LEN);
 
             buf = maf.Read(sensor.Address);
 
             // checksum check
-            int hvrev = (MASK_LOW_BYTE - (buf[2] + buf[1]) + 1) & MASK_LOW_BYTE;
+            int checksum = (MASK_LOW_BYTE - (buf[2] + buf[1]) + 1) & MASK_LOW_BYTE;
 
-            int gvoltage = (int)((buf[2] << SHIFT_ONE_BYTE) | buf[1]);
+            int gain = (buf[2] << SHIFT_ONE_BYTE) | buf[1];
 
-            if (hvrev == buf[0])
+            if (checksum == buf[0])
             {
                 this.Dispatcher.BeginInvoke(new Action(() =>
                 {
-                    txtGain.Text = gvoltage.ToString();
+                    txtGain.Text = gain.ToString();
                 }));
             }
         }
@@ -298,11 +298,10 @@ namespace Wpf.CartesianChart.ConstantChanges
             // steps from the stored value.
             int tmpOffset = GetOffset();
             int ZeroRaw = GetZeroRaw();
-            double ZeroRawBuffer = ZeroRaw;
             // The band is truncated to whole counts. For example, ZeroRaw 1000 gives a band of
             // 980..1020, and ZeroRaw 40 gives 40 + 0 = 40..40.
-            int ZeroRawMax = ZeroRaw + (int)(ZeroRawBuffer * 0.02);//Offset setting range
-            int ZeroRawMin = ZeroRaw - (int)(ZeroRawBuffer * 0.02);//Offset setting range
+            int ZeroRawMax = ZeroRaw + (int)(ZeroRaw * 0.02);//Offset setting range
+            int ZeroRawMin = ZeroRaw - (int)(ZeroRaw * 0.02);//Offset setting range
             if (tmpOffset < 0 || ZeroRaw < 0)
             {
                 MessageBox.Show("Please check the offset reply and the ZeroRaw value", "Message");
@@ -359,14 +358,14 @@ namespace Wpf.CartesianChart.ConstantChanges
 
         private void btnGetZeroRaw_Click(object sender, RoutedEventArgs e)
         {
-            byte[] buf = new byte[6];
+            byte[] buf = new byte[I2C_RAWDATA_SETTING_MSG_LEN];
 
             MessageBoxButton dialogbutton = MessageBoxButton.OK;
 
             // set get raw data command
-            sensor.Command = 0xD0;
+            sensor.Command = Commands.CMD_PRIMARY_RAW_READ;
             buf[I2C_CMD_MSG_IDX] = sensor.Command;
-            maf.Write(sensor.Address, buf, 1);
+            maf.Write(sensor.Address, buf, I2C_CMD_MSG_LEN);
 
             buf = maf.Read(sensor.Address);
 
@@ -378,7 +377,7 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             // Raw data is big-endian (buf[1] is the high byte), unlike offset and gain, which put
             // the low byte first.
-            int ZeroRaw = (int)((buf[1] << SHIFT_ONE_BYTE) | buf[2]);
+            int ZeroRaw = (buf[1] << SHIFT_ONE_BYTE) | buf[2];
 
             if (Check == buf[0])
             {
@@ -395,33 +394,33 @@ namespace Wpf.CartesianChart.ConstantChanges
         /// </summary>
         private void SetOffset(int OffsetTemp)
         {
-            byte[] buf = new byte[3];
-            byte LowByteOffset = 0x00;
-            byte HighByteOffset = 0x00;
-            LowByteOffset = (byte)((OffsetTemp & MASK_HIGH_BYTE) >> SHIFT_ONE_BYTE);
-            HighByteOffset = (byte)(OffsetTemp & MASK_LOW_BYTE);
+            byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
+            byte offsetHigh = 0x00;
+            byte offsetLow = 0x00;
+            offsetHigh = (byte)((OffsetTemp & MASK_HIGH_BYTE) >> SHIFT_ONE_BYTE);
+            offsetLow = (byte)(OffsetTemp & MASK_LOW_BYTE);
             // set enter setting mode command
-            sensor.Command = 0xF0;
-            buf[0] = sensor.Command;
-            maf.Write(sensor.Address, buf, 1);
+            sensor.Command = CMD_SETTINGS_MODE;
+            buf[I2C_CMD_MSG_IDX] = sensor.Command;
+            maf.Write(sensor.Address, buf, I2C_CMD_MSG_LEN);
 
             // Create I2C msg
             sensor.Command = CMD_SETTINGS_OFFSET;
             buf[I2C_CMD_MSG_IDX] = sensor.Command;
-            buf[I2C_PGA_IDX] = HighByteOffset;
-            buf[I2C_PGA_2ND_BYTE_IDX] = LowByteOffset;
+            buf[I2C_PGA_IDX] = offsetLow;
+            buf[I2C_PGA_2ND_BYTE_IDX] = offsetHigh;
 
-            maf.Write(sensor.Address, buf, 3);
+            maf.Write(sensor.Address, buf, I2C_VOLTAGE_SETTING_MSG_LEN);
 
         }
         private int GetRawData()
         {
-            byte[] buf = new byte[6];
+            byte[] buf = new byte[I2C_RAWDATA_SETTING_MSG_LEN];
 
             // set get raw data command
-            sensor.Command = 0xD0;
+            sensor.Command = Commands.CMD_PRIMARY_RAW_READ;
             buf[I2C_CMD_MSG_IDX] = sensor.Command;
-            maf.Write(sensor.Address, buf, 1);
+            maf.Write(sensor.Address, buf, I2C_CMD_MSG_LEN);
 
             buf = maf.Read(sensor.Address);
 
@@ -430,34 +429,34 @@ namespace Wpf.CartesianChart.ConstantChanges
 
 
 
-            int ZeroRaw = (int)((buf[1] << SHIFT_ONE_BYTE) | buf[2]);
+            int ZeroRaw = (buf[1] << SHIFT_ONE_BYTE) | buf[2];
 
             return Check == buf[0] ? ZeroRaw : -1;
 
         }
         private int GetOffset()
         {
-            byte[] buf = new byte[3];
+            byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
 
 
             // set get offset command
             sensor.Command = CMD_SETTINGS_GET_OFFSET;
             buf[I2C_CMD_MSG_IDX] = sensor.Command;
-            maf.Write(sensor.Address, buf, 1);
+            maf.Write(sensor.Address, buf, I2C_CMD_MSG_LEN);
 
             buf = maf.Read(sensor.Address);
 
             // Check is computed and compared as in btnGetOffset_Click; a corrupt reply gives -1.
             int Check = (MASK_LOW_BYTE - (buf[2] + buf[1]) + 1) & MASK_LOW_BYTE;
 
-            int targetOffset = (int)((buf[2] << SHIFT_ONE_BYTE) | buf[1]);
+            int targetOffset = (buf[2] << SHIFT_ONE_BYTE) | buf[1];
 
             return Check == buf[0] ? targetOffset : -1;
 
         }
         private int GetZeroRaw()
         {
-            byte[] buf = new byte[3];
+            byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
             decimal targetZeroRaw = 0;
 
             // An empty box gives target 0, so the band becomes 0..0.
@@ -475,43 +474,43 @@ namespace Wpf.CartesianChart.ConstantChanges
         private void BtnSetFilter_Click(object sender, RoutedEventArgs e)
         {
             MessageBoxButton dialogbutton = MessageBoxButton.OK;
-            byte[] buf = new byte[3];
-            decimal target = -1;
-            int targetVal;
+            byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
+            decimal filter = -1;
+            int filterTemp;
             byte HighByte = 0x00;
             byte LowByte = 0x00;
             if (txtFilter.Text != "")
             {
-                if (!decimal.TryParse(txtFilter.Text, NumberStyles.Number, new CultureInfo("en-US"), out target) || Math.Abs(target) > int.MaxValue)
+                if (!decimal.TryParse(txtFilter.Text, NumberStyles.Number, new CultureInfo("en-US"), out filter) || Math.Abs(filter) > int.MaxValue)
                 {
                     MessageBox.Show("Please enter a number", "Message");
                     return;
                 }
             }
-            sensor.Command = 0xF0;
-            buf[0] = sensor.Command;
-            maf.Write(sensor.Address, buf, 1);
+            sensor.Command = CMD_SETTINGS_MODE;
+            buf[I2C_CMD_MSG_IDX] = sensor.Command;
+            maf.Write(sensor.Address, buf, I2C_CMD_MSG_LEN);
             // Gives the sensor 100 ms to enter settings mode before the filter command.
             Thread.Sleep(100);
 
-            targetVal = (int)target;
+            filterTemp = (int)filter;
             // Valid filter levels are 0..7, as listed in the message in the else branch. Any other
             // value, including the -1 from an empty box, sends nothing after the settings-mode
             // command.
-            if (targetVal >= 0 && targetVal < 8)
+            if (filterTemp >= 0 && filterTemp < 8)
             {
-                HighByte = (byte)((targetVal & MASK_HIGH_BYTE) >> 8);
-                LowByte = (byte)(targetVal & MASK_LOW_BYTE);
+                HighByte = (byte)((filterTemp & MASK_HIGH_BYTE) >> SHIFT_ONE_BYTE);
+                LowByte = (byte)(filterTemp & MASK_LOW_BYTE);
                 Console.WriteLine("setFilter:");
-                Console.WriteLine("{0}", targetVal);
+                Console.WriteLine("{0}", filterTemp);
                 Console.WriteLine("{0}", LowByte);
 
                 // The level fits in one byte, so HighByte is always 0 here.
-                sensor.Command = 0xE7; //pmf2 address of data filtering configurations
-                buf[0] = sensor.Command;
-                buf[1] = LowByte;
-                buf[2] = HighByte;
-                maf.Write(sensor.Address, buf, 3);
+                sensor.Command = Commands.WRITE_EMA_NBR; //pmf2 address of data filtering configurations
+                buf[I2C_CMD_MSG_IDX] = sensor.Command;
+                buf[I2C_VOLTAGE_LOW_IDX] = LowByte;
+                buf[I2C_VOLTAGE_HIGH_IDX] = HighByte;
+                maf.Write(sensor.Address, buf, I2C_VOLTAGE_SETTING_MSG_LEN);
             }
             else
             {
@@ -522,24 +521,24 @@ namespace Wpf.CartesianChart.ConstantChanges
 
         private void btnGetFilter_Click(object sender, RoutedEventArgs e)
         {
-            byte[] buf = new byte[3];
+            byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
 
             MessageBoxButton dialogbutton = MessageBoxButton.OK;
 
             // set get filter command
-            sensor.Command = 0xD7;
+            sensor.Command = Commands.READ_EMA_NBR;
             buf[I2C_CMD_MSG_IDX] = sensor.Command;
-            maf.Write(sensor.Address, buf, 1);
+            maf.Write(sensor.Address, buf, I2C_CMD_MSG_LEN);
 
             buf = maf.Read(sensor.Address);
 
-            int hvrev = (MASK_LOW_BYTE - (buf[2] + buf[1]) + 1) & MASK_LOW_BYTE;
+            int checksum = (MASK_LOW_BYTE - (buf[2] + buf[1]) + 1) & MASK_LOW_BYTE;
 
             // Only the low three bits carry the filter level, which matches the 0..7 range
             // accepted on write.
-            int FILTERED = ((int)buf[1] & 7);
+            int FILTERED = (buf[1] & 7);
 
-            if (hvrev == buf[0])
+            if (checksum == buf[0])
             {
                 this.Dispatcher.BeginInvoke(new Action(() =>
                 {

@@ -109,16 +109,16 @@ namespace Wpf.CartesianChart.ConstantChanges
         private void BtnSetOffset_Click(object sender, RoutedEventArgs e)
         {
             byte[] OffsetMsg = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
-            decimal headerVoltage = new decimal(0.0);
-            byte hibyte = (byte)0;
-            byte lowbyte = (byte)0;
+            decimal dacVoltage = new decimal(0.0);
+            byte hibyte = 0;
+            byte lowbyte = 0;
             MessageBoxButton msgBtn = MessageBoxButton.OK;
 
             if (txtOffset.Text != "")
             {
                 // Parsing uses en-US so '.' is the decimal separator regardless of the user's
                 // locale. Non-numeric text is refused here, before anything is written to the sensor.
-                if (!decimal.TryParse(txtOffset.Text, NumberStyles.Number, new CultureInfo("en-US"), out headerVoltage) || Math.Abs(headerVoltage) > int.MaxValue)
+                if (!decimal.TryParse(txtOffset.Text, NumberStyles.Number, new CultureInfo("en-US"), out dacVoltage) || Math.Abs(dacVoltage) > int.MaxValue)
                 {
                     MessageBox.Show("Please enter a number", "Message");
                     return;
@@ -126,8 +126,8 @@ namespace Wpf.CartesianChart.ConstantChanges
             }
             // The cast to int truncates any fraction. Only the low 16 bits are sent: 2500 becomes
             // hi 0x09, lo 0xC4, and anything above 65535 loses its upper bits.
-            hibyte = (byte)(((int)headerVoltage & MASK_HIGH_BYTE) >> SHIFT_ONE_BYTE);
-            lowbyte = (byte)((int)headerVoltage & MASK_LOW_BYTE);
+            hibyte = (byte)(((int)dacVoltage & MASK_HIGH_BYTE) >> SHIFT_ONE_BYTE);
+            lowbyte = (byte)((int)dacVoltage & MASK_LOW_BYTE);
 
             //switch to setting mode
             sensor.Command = CMD_SETTINGS_MODE;
@@ -159,8 +159,8 @@ namespace Wpf.CartesianChart.ConstantChanges
             // An empty box, or text that is not a number, is refused before settings mode.
             decimal Gain = -1;
             int GainTemp = 0;
-            byte hibyte = (byte)0;
-            byte lowbyte = (byte)0;
+            byte hibyte = 0;
+            byte lowbyte = 0;
             MessageBoxButton msgBtn = MessageBoxButton.OK;
 
             if (!decimal.TryParse(txtGain.Text, NumberStyles.Number, new CultureInfo("en-US"), out Gain) || Math.Abs(Gain) > int.MaxValue)
@@ -202,13 +202,13 @@ namespace Wpf.CartesianChart.ConstantChanges
             int sum = (MASK_LOW_BYTE - (Datas[2] + Datas[1]) + 1) & MASK_LOW_BYTE;
             // The DAC value arrives low byte first (Datas[1] low, Datas[2] high), so 0xC4, 0x09
             // reads as 0x09C4 = 2500, the labelled default.
-            int Dacvou = Datas[2] << 8 | Datas[1];
+            int offset = Datas[2] << SHIFT_ONE_BYTE | Datas[1];
             // On a checksum mismatch the text box keeps its previous contents and no message is
             // shown.
             if (sum == Datas[0])
                 Dispatcher.BeginInvoke(new Action(() =>
                 {
-                    this.txtOffset.Text = Dacvou.ToString();
+                    this.txtOffset.Text = offset.ToString();
                 }));
         }
 
@@ -223,11 +223,11 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             Datas = maf.Read(sensor.Address);
             int sum = (MASK_LOW_BYTE - (Datas[2] + Datas[1]) + 1) & MASK_LOW_BYTE;
-            int Dacvou = Datas[2] << 8 | Datas[1];
+            int gain = Datas[2] << SHIFT_ONE_BYTE | Datas[1];
             if (sum == Datas[0])
                 Dispatcher.BeginInvoke(new Action(() =>
                 {
-                    this.txtGain.Text = Dacvou.ToString();
+                    this.txtGain.Text = gain.ToString();
                 }));
         }
 
@@ -242,59 +242,58 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             int Offset = GetOffset();
             int ZeroRaw = GetZeroRaw();
-            double TargetRaw = ZeroRaw;
 
             // The acceptance band is ZeroRaw ±2%, truncated to an integer. A target of 2000 gives
             // 40, so the band is 1960 to 2040. An empty target box gives 0 and a band of exactly 0
             // to 0.
-            int TargetRawOffsetUp = ZeroRaw + (int)(TargetRaw * 0.02);
-            int TargetRawOffsetDown = ZeroRaw - (int)(TargetRaw * 0.02);
+            int TargetRawOffsetUp = ZeroRaw + (int)(ZeroRaw * 0.02);
+            int TargetRawOffsetDown = ZeroRaw - (int)(ZeroRaw * 0.02);
             if (Offset < 0 || ZeroRaw < 0)
             {
                 MessageBox.Show("Please check the offset reply and the ZeroRaw value", "Message");
                 return;
             }
-            int Rawdate = GetRawData();
+            int RawData = GetRawData();
             // The loop waits without blocking the UI thread, so text assigned inside it repaints;
             // the window is disabled until it ends.
             MessageBox.Show("Please wait a moment！", "Message");
-            int ArrayCount = 0;
+            int count = 0;
             // Each pass steps the DAC offset by one code toward the band: a high reading lowers
             // the offset, a low reading raises it. Each pass waits about 350 ms, so the 150-pass
             // cap bounds a run to roughly 50 seconds before it gives up.
             IsEnabled = false;
-            while (Rawdate < TargetRawOffsetDown || Rawdate > TargetRawOffsetUp)
+            while (RawData < TargetRawOffsetDown || RawData > TargetRawOffsetUp)
             {
                 await Task.Delay(200);
-                Rawdate = GetRawData();
-                ArrayCount++;
+                RawData = GetRawData();
+                count++;
                 // When the cap is reached, the last offset and reading are left in the boxes so
                 // the user can adjust by hand from there.
-                if (ArrayCount == 150)
+                if (count == 150)
                 {
                     await Task.Delay(300);
                     txtOffset.Text = Offset.ToString();
-                    txtZeroRaw.Text = Rawdate.ToString();
+                    txtZeroRaw.Text = RawData.ToString();
                     MessageBox.Show("Unable to adjust to the target value, please reset or adjust", "Message");
                     break;
                 }
                 // A reading whose checksum failed steers nothing.
-                else if (Rawdate >= 0)
+                else if (RawData >= 0)
                 {
-                    if (Rawdate > TargetRawOffsetUp)
+                    if (RawData > TargetRawOffsetUp)
                     {
                         Offset--;
                         await Task.Delay(150);
                         SetOffset(Offset);
                     }
-                    else if (Rawdate < TargetRawOffsetDown)
+                    else if (RawData < TargetRawOffsetDown)
                     {
                         Offset++;
                         await Task.Delay(150);
                         SetOffset(Offset);
                     }
                     txtOffset.Text = Offset.ToString();
-                    txtZeroRaw.Text = Rawdate.ToString();
+                    txtZeroRaw.Text = RawData.ToString();
                 }
 
             }
@@ -314,7 +313,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             int sum = (MASK_LOW_BYTE - (Datas[5] + Datas[4] + MASK_LOW_BYTE + Datas[2] + Datas[1]) + 1) & MASK_LOW_BYTE;
             // Unlike the DAC reply, the raw value is high byte first: Datas[1] = 0x07, Datas[2] =
             // 0xD0 gives 2000.
-            int ZeroRaw = Datas[1] << 8 | Datas[2];
+            int ZeroRaw = Datas[1] << SHIFT_ONE_BYTE | Datas[2];
             if (sum == Datas[0])
                 Dispatcher.BeginInvoke(new Action(() =>
                 {
@@ -330,8 +329,8 @@ namespace Wpf.CartesianChart.ConstantChanges
         {
 
             byte[] OffsetMsg = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
-            byte hibyte = (byte)0;
-            byte lowbyte = (byte)0;
+            byte hibyte = 0;
+            byte lowbyte = 0;
             hibyte = (byte)((OffsetTemp & MASK_HIGH_BYTE) >> SHIFT_ONE_BYTE);
             lowbyte = (byte)(OffsetTemp & MASK_LOW_BYTE);
 
@@ -356,7 +355,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             Datas = maf.Read(sensor.Address);
             // A reading whose checksum does not match byte 0 gives -1, which the tuning loop skips.
             int sum = (MASK_LOW_BYTE - (Datas[5] + Datas[4] + MASK_LOW_BYTE + Datas[2] + Datas[1]) + 1) & MASK_LOW_BYTE;
-            int ZeroRaw = Datas[1] << 8 | Datas[2];
+            int ZeroRaw = Datas[1] << SHIFT_ONE_BYTE | Datas[2];
             return sum == Datas[0] ? ZeroRaw : -1;
         }
 
@@ -368,7 +367,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             maf.Write(sensor.Address, Datas, I2C_CMD_MSG_LEN);
             Datas = maf.Read(sensor.Address);
             int sum = (MASK_LOW_BYTE - (Datas[2] + Datas[1]) + 1) & MASK_LOW_BYTE;
-            int Offset = Datas[2] << 8 | Datas[1];
+            int Offset = Datas[2] << SHIFT_ONE_BYTE | Datas[1];
             // A reply whose checksum does not match byte 0 gives -1.
             return sum == Datas[0] ? Offset : -1;
         }
@@ -376,11 +375,11 @@ namespace Wpf.CartesianChart.ConstantChanges
         private int GetZeroRaw()
         {
             Byte[] Datas = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
-            decimal Pga;
-            Pga = new decimal(0.0);
+            decimal ZeroRaw;
+            ZeroRaw = new decimal(0.0);
             if (txtZeroRaw.Text != "")
             {
-                if (!decimal.TryParse(txtZeroRaw.Text, NumberStyles.Number, new CultureInfo("en-US"), out Pga) || Math.Abs(Pga) > int.MaxValue)
+                if (!decimal.TryParse(txtZeroRaw.Text, NumberStyles.Number, new CultureInfo("en-US"), out ZeroRaw) || Math.Abs(ZeroRaw) > int.MaxValue)
                 {
                     return -1;
                 }
@@ -388,7 +387,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             // The tuning target comes from the text box, not the sensor, and the text is parsed
             // with en-US rules so '.' is the decimal point whatever the system culture. A fraction
             // is truncated, and text that is not a number gives -1.
-            return (int)Pga;
+            return (int)ZeroRaw;
         }
 
         private void BtnSetFilter_Click(object sender, RoutedEventArgs e)
@@ -397,8 +396,8 @@ namespace Wpf.CartesianChart.ConstantChanges
             byte[] FilterMsg = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
             decimal Filter = -1;
             int FilterTemp = 0;
-            byte hibyte = (byte)0;
-            byte lowbyte = (byte)0;
+            byte hibyte = 0;
+            byte lowbyte = 0;
 
             if (txtFilter.Text != "")
             {

@@ -137,11 +137,11 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             //VDD＝5V，峰值热电器＝4V
             //计算热电偶电压的数字值：hcv =（（2 ^分辨率 - 1）/最大电桥电压）* 4f 
-            int tempDecAry = (int)Math.Pow(2, resbits) - 1;     //O point: (2^12)-1
-            tempDecAry = tempDecAry / maxBridgeVoltage;            //O point: 4095/5 = 819
-            tempDecAry = (int)((decimal)tempDecAry * hv);          //O point: (4095/5)*4
+            int heaterVoltage = (int)Math.Pow(2, resbits) - 1;  //O point: (2^12)-1
+            heaterVoltage = heaterVoltage / maxBridgeVoltage;      //O point: 4095/5 = 819
+            heaterVoltage = (int)((decimal)heaterVoltage * hv);    //O point: (4095/5)*4
 
-            return tempDecAry;
+            return heaterVoltage;
         }
         /// <summary>
         /// Set offset button
@@ -150,7 +150,7 @@ namespace Wpf.CartesianChart.ConstantChanges
         /// <param name="e"></param>
         private void BtnSetOffset_Click(object sender, RoutedEventArgs e)
         {
-            byte[] tempAryBx = new byte[3];             // Local data transmission array (send)
+            byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN]; // Local data transmission array (send)
             decimal OffsetTemp = default(Decimal);      // Local variable
             byte ByteH = 0x00;                          // Local value, A high
             byte ByteL = 0x00;                          // Local value, A low
@@ -175,17 +175,17 @@ namespace Wpf.CartesianChart.ConstantChanges
 
                 //state switches to cali mode
                 sensor.Command =CMD_SETTINGS_MODE;
-                tempAryBx[0]= sensor.Command;
+                buf[0]= sensor.Command;
 
-                maf.Write(sensor.Address, tempAryBx, I2C_CMD_MSG_LEN);
+                maf.Write(sensor.Address, buf, I2C_CMD_MSG_LEN);
                 //write information
                 sensor.Command = CMD_SETTINGS_OFFSET;
-                tempAryBx[0] = sensor.Command;
-                tempAryBx[1] = ByteL;
-                tempAryBx[2] = ByteH;
+                buf[0] = sensor.Command;
+                buf[1] = ByteL;
+                buf[2] = ByteH;
                 // The sensor receives a three-byte frame: the command, then the low byte, then the
                 // high byte.
-                maf.Write(sensor.Address, tempAryBx, I2C_VOLTAGE_SETTING_MSG_LEN);
+                maf.Write(sensor.Address, buf, I2C_VOLTAGE_SETTING_MSG_LEN);
       }
 
         private void NumberValidationTextBox(object sender, TextCompositionEventArgs e)
@@ -205,36 +205,36 @@ namespace Wpf.CartesianChart.ConstantChanges
         /// <param name="e"></param>
         private void BtnSetGain_Click(object sender, RoutedEventArgs e)
         {
-            byte[] tempAryBx= new byte[3];             // Local data transmission array (send)
+            byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN]; // Local data transmission array (send)
 
             // An empty box, or text that is not a number, is refused before settings mode.
-            decimal dcBar =-1;
+            decimal gain =-1;
             byte ByteH = 0x00;                          // Local value, A high
             byte ByteL = 0x00;                          // Local value, A low
             MessageBoxButton btnsettings = System.Windows.MessageBoxButton.OK;
 
             //Check the shortcut: prevent null input writing wrong values
-            if (!decimal.TryParse(txtGain.Text, NumberStyles.Number, new CultureInfo("en-US"), out dcBar) || Math.Abs(dcBar) > int.MaxValue)
+            if (!decimal.TryParse(txtGain.Text, NumberStyles.Number, new CultureInfo("en-US"), out gain) || Math.Abs(gain) > int.MaxValue)
             {
                 MessageBox.Show("Please enter a number", "Message");
                 return;
             }
             sensor.Command = CMD_SETTINGS_MODE;
-            tempAryBx[0] = sensor.Command;
+            buf[0] = sensor.Command;
             //state switches to cali mode
-            maf.Write(sensor.Address, tempAryBx, I2C_CMD_MSG_LEN);
+            maf.Write(sensor.Address, buf, I2C_CMD_MSG_LEN);
 
             // The decimal-to-int cast truncates the fraction; values outside the int range are
             // refused above.
-            Int32 dummy = (Int32)dcBar;
-            ByteH = (byte)((dummy & MASK_HIGH_BYTE) >> SHIFT_ONE_BYTE);
-            ByteL = (byte)(dummy & MASK_LOW_BYTE);
+            Int32 gainTemp = (Int32)gain;
+            ByteH = (byte)((gainTemp & MASK_HIGH_BYTE) >> SHIFT_ONE_BYTE);
+            ByteL = (byte)(gainTemp & MASK_LOW_BYTE);
             
             sensor.Command = CMD_SETTINGS_GAIN;
-            tempAryBx[0] = sensor.Command;
-            tempAryBx[1] = ByteL;
-            tempAryBx[2] = ByteH;
-            maf.Write(sensor.Address, tempAryBx, I2C_VOLTAGE_SETTING_MSG_LEN);
+            buf[0] = sensor.Command;
+            buf[1] = ByteL;
+            buf[2] = ByteH;
+            maf.Write(sensor.Address, buf, I2C_VOLTAGE_SETTING_MSG_LEN);
         }
 
 
@@ -245,25 +245,25 @@ namespace Wpf.CartesianChart.ConstantChanges
         /// <param name="e"></param>
         private void btnGetOffset_Click(object sender, RoutedEventArgs e)
         {
-            byte[] tempAryBx = new byte[3];             // Local data transmission array (send)
+            byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN]; // Local data transmission array (send)
             MessageBoxButton btnsettings = System.Windows.MessageBoxButton.OK;
 
             sensor.Command = CMD_SETTINGS_GET_OFFSET;
-            tempAryBx[0] = sensor.Command;
+            buf[0] = sensor.Command;
 
-            maf.Write(sensor.Address, tempAryBx, I2C_CMD_MSG_LEN);
-            tempAryBx = maf.Read(sensor.Address);
+            maf.Write(sensor.Address, buf, I2C_CMD_MSG_LEN);
+            buf = maf.Read(sensor.Address);
             // Checksum is the two's complement of the low byte of the sum of the two data bytes,
             // so byte0 + byte1 + byte2 wraps to zero mod 256. Example: data 0x34, 0x12 sum to
             // 0x46, giving 0xFF - 0x46 + 1 = 0xBA.
-            int ChkSum = ((MASK_LOW_BYTE - ((tempAryBx[2] + tempAryBx[1]) & MASK_LOW_BYTE)) + 1) & MASK_LOW_BYTE;
+            int ChkSum = ((MASK_LOW_BYTE - ((buf[2] + buf[1]) & MASK_LOW_BYTE)) + 1) & MASK_LOW_BYTE;
 
             // The value arrives little-endian: byte 1 is the low byte and byte 2 the high byte,
             // matching the order the set methods write.
-            int offset = ((int)tempAryBx[2] << 8) | (int)tempAryBx[1];
+            int offset = (buf[2] << SHIFT_ONE_BYTE) | buf[1];
 
 
-            if (ChkSum == tempAryBx[0])
+            if (ChkSum == buf[0])
             {
                 //Update display UI, need to ensure that this call occurs in the UI thread, see http://stackoverflow.com/questions/3689275/updating-ui-info-using-wpf-and-multithreading
                 this.Dispatcher.BeginInvoke(new Action(() =>
@@ -278,19 +278,19 @@ namespace Wpf.CartesianChart.ConstantChanges
 
         private void btnGetGain_Click(object sender, RoutedEventArgs e)
         {
-            byte[] tempAryBx = new byte[3];             // Local data transmission array (send)
+            byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN]; // Local data transmission array (send)
             MessageBoxButton btnsettings = System.Windows.MessageBoxButton.OK;
 
-            sensor.Command = CMD_SETTINGS_GET_GAIN; ;
-            tempAryBx[0] = sensor.Command;
-            maf.Write(sensor.Address, tempAryBx, I2C_CMD_MSG_LEN);
-            tempAryBx = maf.Read(sensor.Address);
-            int ChkSum = ((MASK_LOW_BYTE - ((tempAryBx[2] + tempAryBx[1]) & MASK_LOW_BYTE)) + 1) & MASK_LOW_BYTE;
+            sensor.Command = CMD_SETTINGS_GET_GAIN;
+            buf[0] = sensor.Command;
+            maf.Write(sensor.Address, buf, I2C_CMD_MSG_LEN);
+            buf = maf.Read(sensor.Address);
+            int ChkSum = ((MASK_LOW_BYTE - ((buf[2] + buf[1]) & MASK_LOW_BYTE)) + 1) & MASK_LOW_BYTE;
 
-            int Gain = ((int)tempAryBx[2] << 8) | (int)tempAryBx[1];
+            int Gain = (buf[2] << SHIFT_ONE_BYTE) | buf[1];
 
 
-            if (ChkSum == tempAryBx[0])
+            if (ChkSum == buf[0])
             {
                 this.Dispatcher.BeginInvoke(new Action(() =>
                 {
@@ -315,20 +315,19 @@ namespace Wpf.CartesianChart.ConstantChanges
             // The starting offset is read from the sensor; a reply whose checksum fails gives -1
             // and the search does not start.
             int Offset = GetOffset();
-            int ZeroRawtet = GetZeroRaw();
-            double temp = ZeroRawtet;
+            int ZeroRaw = GetZeroRaw();
             // The window is ±2% of the target taken from the text box, truncated toward zero.
             // Example: target 8000 gives 160, so the accepted range is 7840 to 8160 inclusive. A
             // target of 0 or an empty box gives a window of exactly 0.
-            int ZeroRawmax = ZeroRawtet + (int)(temp * 0.02);
-            int ZeroRawmin = ZeroRawtet - (int)(temp * 0.02);
-            if (Offset < 0 || ZeroRawtet < 0)
+            int ZeroRawmax = ZeroRaw + (int)(ZeroRaw * 0.02);
+            int ZeroRawmin = ZeroRaw - (int)(ZeroRaw * 0.02);
+            if (Offset < 0 || ZeroRaw < 0)
             {
                 System.Windows.MessageBox.Show("Please check the offset reply and the ZeroRaw value", "Message");
                 return;
             }
             // GetRawData gives -1 for a reading whose checksum fails, and the loop skips it.
-            int Zerorawnew = GetRawData();
+            int RawData = GetRawData();
             System.Windows.MessageBox.Show("Please wait a moment！", "Message");
 
             int convergetimes = 0;
@@ -337,42 +336,42 @@ namespace Wpf.CartesianChart.ConstantChanges
             // about 50 seconds. The waits do not block the UI thread, so the text boxes repaint;
             // the window is disabled until the loop ends.
             IsEnabled = false;
-            while ( Zerorawnew < ZeroRawmin || Zerorawnew > ZeroRawmax)
+            while ( RawData < ZeroRawmin || RawData > ZeroRawmax)
             {
                 await Task.Delay(200);
-                Zerorawnew = GetRawData();
+                RawData = GetRawData();
                 convergetimes = convergetimes + 1;
                 if (convergetimes == 150)
                 {
                     await Task.Delay(300);
                     txtOffset.Text = Offset.ToString();
-                    txtZeroRaw.Text = Zerorawnew.ToString();
+                    txtZeroRaw.Text = RawData.ToString();
                     IsEnabled = true;
                     System.Windows.MessageBox.Show("Unable to adjust to the target value, please reset or adjust", "Message");
                     return;
                 }
-                if (Zerorawnew < 0)
+                if (RawData < 0)
                 {
                     continue;
                 }
 
                 // A reading above the window lowers the offset and one below raises it. This
                 // assumes a larger offset raises the raw reading.
-                if (Zerorawnew > ZeroRawmax)
+                if (RawData > ZeroRawmax)
                 {
                     Offset = Offset - 1;
                     await Task.Delay(150);
                     SetOffset(Offset);
                 }
 
-                else if (Zerorawnew < ZeroRawmin)
+                else if (RawData < ZeroRawmin)
                 {
                     Offset = Offset + 1;
                     await Task.Delay(150);
                     SetOffset(Offset);
                 }
                 txtOffset.Text = Offset.ToString();
-                txtZeroRaw.Text = Zerorawnew.ToString();
+                txtZeroRaw.Text = RawData.ToString();
 
             }//endwhile
             IsEnabled = true;
@@ -387,21 +386,21 @@ namespace Wpf.CartesianChart.ConstantChanges
         private void btnGetZeroRaw_Click(object sender, RoutedEventArgs e)
         {
 
-            byte[] tempAryBx = new byte[6];             // Local data transmission array (send)
+            byte[] buf = new byte[I2C_RAWDATA_SETTING_MSG_LEN]; // Local data transmission array (send)
             MessageBoxButton btnsettings = System.Windows.MessageBoxButton.OK;
 
-            sensor.Command = 0xd0;
-            tempAryBx[0] = sensor.Command;
-            maf.Write(sensor.Address, tempAryBx, I2C_CMD_MSG_LEN);
-            tempAryBx = maf.Read(sensor.Address);
+            sensor.Command = Commands.CMD_PRIMARY_RAW_READ;
+            buf[0] = sensor.Command;
+            maf.Write(sensor.Address, buf, I2C_CMD_MSG_LEN);
+            buf = maf.Read(sensor.Address);
             // This checksum covers bytes 1, 2, 4 and 5 plus a constant 0xFF in place of byte 3, so
             // byte 3 itself never affects the result.
-            int ChkSum = ((MASK_LOW_BYTE - ((tempAryBx[5] + tempAryBx[4] + MASK_LOW_BYTE + tempAryBx[2] + tempAryBx[1]) & MASK_LOW_BYTE)) + 1) & MASK_LOW_BYTE;
+            int ChkSum = ((MASK_LOW_BYTE - ((buf[5] + buf[4] + MASK_LOW_BYTE + buf[2] + buf[1]) & MASK_LOW_BYTE)) + 1) & MASK_LOW_BYTE;
             // Unlike offset and gain, the raw zero reading is big-endian: byte 1 is the high byte
             // and byte 2 the low byte.
-            int ZeroRaw = (int)(tempAryBx[1] << 8) | (int)(tempAryBx[2]);
+            int ZeroRaw = (buf[1] << SHIFT_ONE_BYTE) | buf[2];
 
-            if (ChkSum == tempAryBx[0])//check sum
+            if (ChkSum == buf[0])//check sum
             {
                 //Update display UI, need to ensure that this call occurs in the UI thread, see http://stackoverflow.com/questions/3689275/updating-ui-info-using-wpf-and-multithreading
                 this.Dispatcher.BeginInvoke(new Action(() =>
@@ -420,7 +419,7 @@ namespace Wpf.CartesianChart.ConstantChanges
         private void SetOffset(int OffsetTemp)
         {
             // Set offset
-            byte[] tempAryBx = new byte[3];
+            byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
             byte ByteH;                          // Local value, A high
             byte ByteL;
 
@@ -429,52 +428,52 @@ namespace Wpf.CartesianChart.ConstantChanges
             ByteL = (byte)(OffsetTemp & MASK_LOW_BYTE);
 
             sensor.Command = CMD_SETTINGS_MODE;
-            tempAryBx[0] = sensor.Command;
+            buf[0] = sensor.Command;
 
-            maf.Write(sensor.Address, tempAryBx, I2C_CMD_MSG_LEN);
+            maf.Write(sensor.Address, buf, I2C_CMD_MSG_LEN);
 
             sensor.Command = CMD_SETTINGS_OFFSET;
-            tempAryBx[0] = sensor.Command;
-            tempAryBx[1] = ByteL;
-            tempAryBx[2] = ByteH;
-            maf.Write(sensor.Address, tempAryBx, I2C_VOLTAGE_SETTING_MSG_LEN);
+            buf[0] = sensor.Command;
+            buf[1] = ByteL;
+            buf[2] = ByteH;
+            maf.Write(sensor.Address, buf, I2C_VOLTAGE_SETTING_MSG_LEN);
 
         }
         //Rawdata 电压 
         private int GetRawData()
         {
-            byte[] tempAryBx = new byte[I2C_RAWDATA_SETTING_MSG_LEN];             // Local data transmission array (send)
-            sensor.Command = 0xd0;
-            tempAryBx[0] = sensor.Command;
-            maf.Write(sensor.Address, tempAryBx, I2C_CMD_MSG_LEN);
-            tempAryBx = maf.Read(sensor.Address);
+            byte[] buf = new byte[I2C_RAWDATA_SETTING_MSG_LEN]; // Local data transmission array (send)
+            sensor.Command = Commands.CMD_PRIMARY_RAW_READ;
+            buf[0] = sensor.Command;
+            maf.Write(sensor.Address, buf, I2C_CMD_MSG_LEN);
+            buf = maf.Read(sensor.Address);
 
-            int ChkSum = ((MASK_LOW_BYTE - ((tempAryBx[5] + tempAryBx[4] + MASK_LOW_BYTE + tempAryBx[2] + tempAryBx[1]) & MASK_LOW_BYTE)) + 1) & MASK_LOW_BYTE;
+            int ChkSum = ((MASK_LOW_BYTE - ((buf[5] + buf[4] + MASK_LOW_BYTE + buf[2] + buf[1]) & MASK_LOW_BYTE)) + 1) & MASK_LOW_BYTE;
 
-            int rawdata = (int)(tempAryBx[1] << 8) | (int)(tempAryBx[2]);
+            int rawdata = (buf[1] << SHIFT_ONE_BYTE) | buf[2];
 
-            return ChkSum == tempAryBx[0] ? rawdata : -1;
+            return ChkSum == buf[0] ? rawdata : -1;
         }
 
         // Get offset
         private int GetOffset()
         {
-            byte[] tempAryBx = new byte[3];
+            byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
 
             sensor.Command = CMD_SETTINGS_GET_OFFSET;
-            tempAryBx[0] = sensor.Command;
-            maf.Write(sensor.Address, tempAryBx, I2C_CMD_MSG_LEN);
-            tempAryBx = maf.Read(sensor.Address);
-            int ChkSum = ((MASK_LOW_BYTE - ((tempAryBx[2] + tempAryBx[1]) & MASK_LOW_BYTE)) + 1) & MASK_LOW_BYTE;
-            int offset = ((int)tempAryBx[2] << 8) | (int)tempAryBx[1];
+            buf[0] = sensor.Command;
+            maf.Write(sensor.Address, buf, I2C_CMD_MSG_LEN);
+            buf = maf.Read(sensor.Address);
+            int ChkSum = ((MASK_LOW_BYTE - ((buf[2] + buf[1]) & MASK_LOW_BYTE)) + 1) & MASK_LOW_BYTE;
+            int offset = (buf[2] << SHIFT_ONE_BYTE) | buf[1];
 
-            return ChkSum == tempAryBx[0] ? offset : -1;
+            return ChkSum == buf[0] ? offset : -1;
 
         }
 
         private int GetZeroRaw()
         {
-            byte[] tempAryBx = new byte[3];             // Local data transmission array (send)
+            byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN]; // Local data transmission array (send)
             decimal ZeroRawTemp = default(Decimal);
             if (txtZeroRaw.Text != "")
             {
@@ -493,7 +492,7 @@ namespace Wpf.CartesianChart.ConstantChanges
         private void BtnSetFilter_Click(object sender, RoutedEventArgs e)
         {
             MessageBoxButton btnsettings = System.Windows.MessageBoxButton.OK;
-            byte[] tempAryBx = new byte[3];             // Local data transmission array (send)
+            byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN]; // Local data transmission array (send)
             decimal Filter = -1;
             int FILTER = 0;
             byte ByteH = 0x00;                          // Local value, A high
@@ -511,9 +510,9 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             sensor.Command = CMD_SETTINGS_MODE;
 
-            tempAryBx[0] = sensor.Command;
+            buf[0] = sensor.Command;
 
-            maf.Write(sensor.Address, tempAryBx, I2C_CMD_MSG_LEN);
+            maf.Write(sensor.Address, buf, I2C_CMD_MSG_LEN);
             // The 100 ms pause after entering settings mode comes before the filter write, unlike
             // the offset and gain paths, which write immediately.
             System.Threading.Thread.Sleep(100);
@@ -530,11 +529,11 @@ namespace Wpf.CartesianChart.ConstantChanges
                 Console.WriteLine("{0}", ByteL);
 
                 //write information
-                sensor.Command =0xe7;
-                tempAryBx[0] = sensor.Command;
-                tempAryBx[1] = ByteL;
-                tempAryBx[2] = ByteH;
-                maf.Write(sensor.Address, tempAryBx, I2C_PGA_SETTING_MSG_LEN);
+                sensor.Command = Commands.WRITE_EMA_NBR;
+                buf[0] = sensor.Command;
+                buf[1] = ByteL;
+                buf[2] = ByteH;
+                maf.Write(sensor.Address, buf, I2C_PGA_SETTING_MSG_LEN);
                 
             }
             else
@@ -551,22 +550,22 @@ namespace Wpf.CartesianChart.ConstantChanges
         private void btnGetFilter_Click(object sender, RoutedEventArgs e)
         {
 
-            byte[] tempAryBx = new byte[3];             // Local data transmission array (send)
+            byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN]; // Local data transmission array (send)
             MessageBoxButton btnsettings = System.Windows.MessageBoxButton.OK;
 
-            sensor.Command = 0xd7;
+            sensor.Command = Commands.READ_EMA_NBR;
 
-            tempAryBx[0] = sensor.Command;
+            buf[0] = sensor.Command;
 
-            maf.Write(sensor.Address, tempAryBx, I2C_CMD_MSG_LEN);
-            tempAryBx = maf.Read(sensor.Address);
-            int ChkSum = ((MASK_LOW_BYTE - ((tempAryBx[2] + tempAryBx[1]) & MASK_LOW_BYTE)) + 1) & MASK_LOW_BYTE;
+            maf.Write(sensor.Address, buf, I2C_CMD_MSG_LEN);
+            buf = maf.Read(sensor.Address);
+            int ChkSum = ((MASK_LOW_BYTE - ((buf[2] + buf[1]) & MASK_LOW_BYTE)) + 1) & MASK_LOW_BYTE;
 
             // Only the low three bits of byte 1 hold the filter code (0 to 7). Byte 2 is counted
             // in the checksum but is otherwise ignored.
-            int FILTERED = tempAryBx[1]& 0X7;
+            int FILTERED = buf[1]& 0X7;
 
-            if (ChkSum == tempAryBx[0])
+            if (ChkSum == buf[0])
             {
                 //Update display UI, need to ensure that this call occurs in the UI thread, see http://stackoverflow.com/questions/3689275/updating-ui-info-using-wpf-and-multithreading
                 this.Dispatcher.BeginInvoke(new Action(() =>

@@ -111,7 +111,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             {
                 for (int i = 0; i < numBytes; i++)
                 {
-                    writeBuffer[i] = Convert.ToByte(buffer[i]);
+                    writeBuffer[i] = buffer[i];
                 }
    
                 try

@@ -115,7 +115,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             sizeToTransfer = 0x5;
             sizeTransfered = 0;
             ftResult = I2C_DeviceRead(this.ftHandle, MAF_Address, sizeToTransfer, data, out sizeTransfered, options);        
-            if (ftResult != 0)
+            if (ftResult != FtResult.Ok)
             {
                 // Any non-zero status returns null, which the sensor parsers skip.
                 return null;

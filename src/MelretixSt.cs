@@ -71,7 +71,7 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             for (int i = offset; i < offset + length; i++)
             {
-                sb.Append(((byte)data[i]).ToString("X2") + " ");
+                sb.Append(data[i].ToString("X2") + " ");
             }
 
             return sb;
@@ -285,7 +285,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                 case MelretixDef.CMD_REG_BURST_WRITE_16B_ADDR_16B_DATA:
                     // Sends only the command byte and no data, with numBytes 0.
                     i2c_Write((ushort)this.i2c_ch_1, Convert.ToByte(address), this.command, buffer, 0);
-                    this.command = 0xD0;
+                    this.command = MelretixDef.CMD_3WIRE_WRITE;
                     this.length = 6;
                     break;
 
@@ -297,7 +297,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                     tempBuf = new byte[2];
                     Buffer.BlockCopy(buffer, 1, tempBuf, 0, tempBuf.Length);
                     i2c_Write((ushort)this.i2c_ch_1, Convert.ToByte(address), this.command, tempBuf, tempBuf.Length);
-                    command = 0xD0;
+                    command = MelretixDef.CMD_3WIRE_WRITE;
                     length = 6;
                     break;
 
@@ -306,7 +306,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                     tempBuf = new byte[2];
                     Buffer.BlockCopy(buffer, 1, tempBuf, 0, tempBuf.Length);
                     i2c_Write((ushort)this.i2c_ch_1, Convert.ToByte(address), this.command, tempBuf, tempBuf.Length);
-                    command = 0xD0;
+                    command = MelretixDef.CMD_3WIRE_WRITE;
                     length = 6;
                     break;
 
@@ -332,7 +332,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                     tempBuf = new byte[30];
                     Buffer.BlockCopy(buffer, 1, tempBuf, 0, tempBuf.Length);
                     i2c_Write((ushort)this.i2c_ch_1, Convert.ToByte(address), this.command, tempBuf, tempBuf.Length);
-                    command = 0xD0;
+                    command = MelretixDef.CMD_3WIRE_WRITE;
                     length = 6;
                     break;
 
@@ -340,12 +340,12 @@ namespace Wpf.CartesianChart.ConstantChanges
                     tempBuf = new byte[30];
                     Buffer.BlockCopy(buffer, 1, tempBuf, 0, tempBuf.Length);
                     i2c_Write((ushort)this.i2c_ch_1, Convert.ToByte(address), this.command, tempBuf, tempBuf.Length);
-                    command = 0xD0;
+                    command = MelretixDef.CMD_3WIRE_WRITE;
                     length = 6;
                     break;
                 // Unknown command bytes fall back to 0xD0 with a 6-byte reply.
                 default:
-                    this.command = 0xD0;
+                    this.command = MelretixDef.CMD_3WIRE_WRITE;
                     this.length = 6;
                     break;
             }

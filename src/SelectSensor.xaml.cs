@@ -45,9 +45,9 @@ namespace Wpf.CartesianChart.ConstantChanges
         {
             // 범위 체크
             if (idx < 0 || idx > cmbSelect.Items.Count - 1) return;
-            Graph window2 = new Graph();
-            window2.chart.SelectedSensor = idx;
-            window2.Show();
+            Graph graphWindow = new Graph();
+            graphWindow.chart.SelectedSensor = idx;
+            graphWindow.Show();
             // Closing after Show keeps exactly one window open.
             this.Close();
         }

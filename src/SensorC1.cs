@@ -149,11 +149,11 @@ namespace Wpf.CartesianChart.ConstantChanges
                         if (lowByte20Bit != 255)
                             isSensor20Bit = true;
                     }
-                    RawData2 = highByte << 8 | lowByte;
+                    RawData2 = highByte << HIGH_BYTE_SHIFT | lowByte;
 
                     int calHigh = d[CALIB_HIGH_IDX];
                     int calLow = d[CALIB_LOW_IDX];
-                    calibData2 = calHigh << 8 | calLow;
+                    calibData2 = calHigh << HIGH_BYTE_SHIFT | calLow;
 
                     if (isOldPav == false)
                     {
@@ -175,8 +175,8 @@ namespace Wpf.CartesianChart.ConstantChanges
                     int lowByte = data[LOW_BYTE_IDX];
                     int calHigh = data[LOW_BYTE_20_BIT_IDX];
                     int calLow = data[CALIB_HIGH_IDX];
-                    RawData2 = highByte << 8 | lowByte;
-                    calibData2 = calHigh << 8 | calLow;
+                    RawData2 = highByte << HIGH_BYTE_SHIFT | lowByte;
+                    calibData2 = calHigh << HIGH_BYTE_SHIFT | calLow;
                     total = (byte)(highByte + lowByte + calHigh + calLow);
                 }
                 Console.WriteLine("0x{0:X02} 0x{1:X02} 0x{2:X02} 0x{3:X02} 0x{4:X02}  0x{5:X02}", d[0], d[1], d[2], d[3], d[4], d[5]);

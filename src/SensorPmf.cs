@@ -58,7 +58,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                 data = d;
                 checksum = d[CHECKSUM_IDX];
                 // Example: byte 1 = 0x85 gives readFlag 1 and high bits 0x05.
-                readFlag = (byte)((d[HIGH_BYTE_IDX] & READFLAG_MASK) >> READFLAG_SHIFT);
+                readFlag = (d[HIGH_BYTE_IDX] & READFLAG_MASK) >> READFLAG_SHIFT;
 
                 // SUMMARIZING: New data is available only if readFlag==0
                 int highByte = (d[HIGH_BYTE_IDX] & HIGH_BYTE_MASK);
@@ -90,7 +90,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                 Console.WriteLine("parseDataTW calibrated data");
                 data = d;
                 checksum = d[CHECKSUM_IDX];
-                readFlag = (byte)((d[HIGH_BYTE_IDX] & READFLAG_MASK) >> READFLAG_SHIFT);
+                readFlag = (d[HIGH_BYTE_IDX] & READFLAG_MASK) >> READFLAG_SHIFT;
 
                 // SUMMARIZING: New data is available only if readFlag==0
                 int highByte = (d[HIGH_BYTE_IDX] & HIGH_BYTE_MASK);

@@ -90,7 +90,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                                 }
                                 // Converts seconds to whole milliseconds; the cast truncates. For
                                 // example, 0.05 s gives 50 ms and 1.25 s gives 1250 ms.
-                                SleepTime = (int)(1000.0 * SamplingPeriod);
+                                SleepTime = (int)(MILLISECONDS_IN_SECOND * SamplingPeriod);
                                 // Integer division: 50 ms gives 200 points and 1000 ms gives 10
                                 // points. Periods above 10 s keep at least the newest point.
                                 GraphMaxPoints = Math.Max(1, 10000 / SleepTime); //set graph to show 10 seconds of points.

@@ -105,8 +105,8 @@ namespace Wpf.CartesianChart.ConstantChanges
         /// <summary>
         /// Both values start at 16-bit full scale (65535).
         /// </summary>
-        private double YAxisMaxTemp = 0xFFFF;
-        private double YAxisMaxState = 0xFFFF;
+        private double YAxisMaxTemp = YAXIS_16_BIT;
+        private double YAxisMaxState = YAXIS_16_BIT;
         private bool radio_raw = false;
         private bool PAV4select = false;
         private bool radio_GenericDisplay = false;
@@ -116,7 +116,7 @@ namespace Wpf.CartesianChart.ConstantChanges
         private bool radio_show_msg = false;
         private bool SensorSpecificDisplay = false;
         private double SamplingPeriod = 1;
-        private int SleepTime = 20;
+        private int SleepTime = SLEEP_TIME_MS;
         private int GraphMaxPoints = 100;
         private int SaveInterval = 1;
         /// <summary>

@@ -71,7 +71,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                 // Byte 0 is chosen so that all three bytes sum to zero modulo 256. For example,
                 // bytes 1 and 2 of 0x12 and 0x34 sum to 0x46, so byte 0 must be 0xBA, and 0x46 +
                 // 0xBA = 0x100, which masks to 0.
-                int checksum = (version_read_buf[0] + version_read_buf[1] + version_read_buf[2]) & YAXIS_8_BIT;
+                int checksum = (version_read_buf[0] + version_read_buf[1] + version_read_buf[2]) & MASK_LOW_BYTE;
 
                 // On a checksum failure all fields stay 0, and no family window opens.
                 if (checksum == 0)
@@ -266,7 +266,7 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             // This is the two's-complement checksum of bytes 1 and 2. Byte 0 should equal it when
             // the reply is intact.
-            int Checksum_1st = (YAXIS_8_BIT - (buffer[2] + buffer[1]) + 1) & YAXIS_8_BIT;
+            int Checksum_1st = (MASK_LOW_BYTE - (buffer[2] + buffer[1]) + 1) & MASK_LOW_BYTE;
             // Byte 1 is the high byte and byte 2 the low byte. For example, 0x01 and 0x2C give
             // 300.
             int rawbeforecomp_data = (buffer[1] << 8) | buffer[2];

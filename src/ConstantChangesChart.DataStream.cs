@@ -160,8 +160,8 @@ namespace Wpf.CartesianChart.ConstantChanges
                 int sensorFamilyVersion = 0;
                 int firmwareMinorVersion = 0;
                 // The checksum adds byte 0 to bytes 1 and 2. The reply is accepted only when that
-                // sum, masked by YAXIS_8_BIT, is zero.
-                if (((fullBuffer[0] + fullBuffer[1] + fullBuffer[2]) & YAXIS_8_BIT) == 0)
+                // sum, masked by MASK_LOW_BYTE, is zero.
+                if (((fullBuffer[0] + fullBuffer[1] + fullBuffer[2]) & MASK_LOW_BYTE) == 0)
                 {
                     // Packs bytes 1 and 2 into one 16-bit word, with byte 1 as the high byte.
                     kitVersion = (fullBuffer[1] << 8) | fullBuffer[2];

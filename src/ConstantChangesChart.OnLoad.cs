@@ -85,7 +85,7 @@ namespace Wpf.CartesianChart.ConstantChanges
             // In C#, + binds tighter than &, so the mask is applied to the sum of all three bytes,
             // fwvr[0] + fwvr[1] + fwvr[2]. The bytes are accepted only when the masked bits of
             // that sum are all zero.
-            if ((fwvr[0] + fwvr[1] + fwvr[2] & YAXIS_8_BIT) == 0)
+            if ((fwvr[0] + fwvr[1] + fwvr[2] & MASK_LOW_BYTE) == 0)
             {
                 // Worked example: fwvr[1] = 0x0A and fwvr[2] = 0x5C give kitVersion = 0x0A5C.
                 kitVersion = fwvr[1] << 8 | fwvr[2];

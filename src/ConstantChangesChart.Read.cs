@@ -90,7 +90,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                 // The firmware reply is accepted only when the masked sum of all three bytes is
                 // zero. fw[0] therefore acts as a checksum byte over fw[1] and fw[2]. If the check
                 // fails, every version field keeps its 0 default.
-                int checksum = (fw[0] + fw[1] + fw[2]) & YAXIS_8_BIT;
+                int checksum = (fw[0] + fw[1] + fw[2]) & MASK_LOW_BYTE;
                 if (checksum == 0)
                 {
                     // fw[1] and fw[2] form one 16-bit word, high byte first. For example, fw[1] =
@@ -221,9 +221,9 @@ namespace Wpf.CartesianChart.ConstantChanges
                     // byte, then two data bytes.
                     byte[] ema = usb.Read(I2C_ADDRESS);
                     // This is the same three-byte checksum as the firmware reply. On failure
-                    // sensorEmaVersion is set to YAXIS_8_BIT, which falls to the "FN" label
+                    // sensorEmaVersion is set to MASK_LOW_BYTE, which falls to the "FN" label
                     // whenever that value lies outside 0–7.
-                    int checksum_E = (ema[0] + ema[1] + ema[2]) & YAXIS_8_BIT;
+                    int checksum_E = (ema[0] + ema[1] + ema[2]) & MASK_LOW_BYTE;
                     if (checksum_E == 0)
                     {
                         // Only the low three bits carry the count, so valid values are 0–7 and
@@ -231,7 +231,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                         sensorEmaVersion = ema[1] & 7;
                     }
                     else
-                        sensorEmaVersion = YAXIS_8_BIT;
+                        sensorEmaVersion = MASK_LOW_BYTE;
                     Console.WriteLine("READ_EMA_NBR");
                     Console.WriteLine("0x{0:X02} 0x{1:X02} 0x{2:X02}", ema[0], ema[1], ema[2]);
                 }
@@ -1412,10 +1412,10 @@ namespace Wpf.CartesianChart.ConstantChanges
                             // continues.
                             if (data != null)
                             {
-                                // A reply whose first byte equals YAXIS_8_BIT and whose second
+                                // A reply whose first byte is 0xFF and whose second
                                 // byte is 0 is treated as a failure from the device at the current
                                 // address.
-                                if ((data[0] == YAXIS_8_BIT) && (data[1] == 0))
+                                if ((data[0] == MASK_LOW_BYTE) && (data[1] == 0))
 
                                 {
                                     // If the device is already at 0x28, streaming stops. From any
@@ -2964,7 +2964,7 @@ namespace Wpf.CartesianChart.ConstantChanges
                         // This is the same address fallback as the primary half, applied to the
                         // calibrated frame. data0 is indexed without a null check, so it must be
                         // non-null whenever this branch runs.
-                        if (data0[0] == YAXIS_8_BIT && data0[1] == 0)
+                        if (data0[0] == MASK_LOW_BYTE && data0[1] == 0)
 
                         {
                             // At 0x28 a failed frame ends streaming. At any other address the

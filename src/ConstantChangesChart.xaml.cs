@@ -89,10 +89,10 @@ namespace Wpf.CartesianChart.ConstantChanges
         private const int PRODUCT_NUM_PMF81 = 0x0B;
         private const int PRODUCT_NUM_PGS = 0x0C;
         /// <summary>
-        /// Y-axis upper limits for readings of the given bit width. For example, 8 bits gives 0xFF
-        /// = 255.
+        /// MASK_LOW_BYTE keeps the low 8 bits of a byte sum. The YAXIS_ values are Y-axis upper
+        /// limits for readings of the given bit width. For example, 9 bits gives 0x1FF = 511.
         /// </summary>
-        private const int YAXIS_8_BIT = 0xFF;
+        private const int MASK_LOW_BYTE = 0xFF;
         private const int YAXIS_9_BIT = 0x1FF;
         private const int YAXIS_10_BIT = 0x3FF;
         private const int YAXIS_11_BIT = 0x7FF;

@@ -204,7 +204,6 @@ namespace Wpf.CartesianChart.ConstantChanges
         {
             maf = usbDevice.GetUsb();
             byte[] tx_bytes = new byte[NUM_RX_CALIBRATE];
-            MessageBoxButton button = MessageBoxButton.OK;
             // Sent alone (length 1) before the table writes, followed by a 100 ms pause.
             // CMD_NORMAL_MODE at the end switches the sensor back.
             sensor.Command = Commands.CMD_SETTINGS_MODE;

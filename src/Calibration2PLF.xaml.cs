@@ -209,7 +209,6 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             // Send X[0:15]
             byte[] txData = new byte[NUM_RX_CALIBRATE];
-            MessageBoxButton buttons = MessageBoxButton.OK;
 
             // Send 0xF0 command
             sensor.Command = Commands.CMD_SETTINGS_MODE;

@@ -206,7 +206,6 @@ namespace Wpf.CartesianChart.ConstantChanges
             maf = usbDevice.GetUsb();
             byte[] txbuf = new byte[NUM_RX_CALIBRATE];
 
-            MessageBoxButton button = MessageBoxButton.OK;
 
             sensor.Command = Commands.CMD_SETTINGS_MODE;
             txbuf[I2C_CMD_MSG_IDX] = sensor.Command;

@@ -209,7 +209,6 @@ namespace Wpf.CartesianChart.ConstantChanges
             maf = usbDevice.GetUsb();
 
             byte[] tx_bytes = new byte[NUM_RX_CALIBRATE];
-            MessageBoxButton button = MessageBoxButton.OK;
 
             // First, set the Config Mode
             sensor.Command = Commands.CMD_SETTINGS_MODE; // That config mode

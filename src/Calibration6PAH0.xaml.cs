@@ -195,7 +195,6 @@ namespace Wpf.CartesianChart.ConstantChanges
             maf = usbDevice.GetUsb();
 
             byte[] dataOut = new byte[NUM_RX_CALIBRATE];
-            MessageBoxButton messageBoxButton = MessageBoxButton.OK;
 
             // Command 0xF0 is sent before the table write, with a pause after it, so the sensor is
             // ready before the X data arrives.

@@ -150,7 +150,6 @@ namespace Wpf.CartesianChart.ConstantChanges {
             maf = usbDevice.GetUsb();
 
             byte[] TxData = new byte[NUM_RX_CALIBRATE];
-            MessageBoxButton button = MessageBoxButton.OK;
 
             // Command 0xF0 is sent as a single byte ahead of the X table, followed by a 100 ms
             // pause before the next write.

@@ -107,7 +107,6 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             byte offsetHigh = 0x00;
             byte offsetLow = 0x00;
-            MessageBoxButton button = MessageBoxButton.OK;
 
 
             if (txtOffset.Text != "")
@@ -164,7 +163,6 @@ namespace Wpf.CartesianChart.ConstantChanges
             int voltSetting = 0;
             byte voltSetHighBytes = 0x00;
             byte voltSetLowBytes = 0x00;
-            MessageBoxButton button = MessageBoxButton.OK;
 
 
             if (!decimal.TryParse(txtGain.Text, NumberStyles.Number, new CultureInfo("en-US"), out voltage) || Math.Abs(voltage) > int.MaxValue)
@@ -202,7 +200,6 @@ namespace Wpf.CartesianChart.ConstantChanges
         {
 
             byte[] msg = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
-            MessageBoxButton button = MessageBoxButton.OK;
 
 
             sensor.Command = CMD_SETTINGS_GET_OFFSET;
@@ -239,7 +236,6 @@ namespace Wpf.CartesianChart.ConstantChanges
         private void btnGetGain_Click(object sender, RoutedEventArgs e)
         {
             byte[] msg = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
-            MessageBoxButton button = MessageBoxButton.OK;
 
 
             sensor.Command = CMD_SETTINGS_GET_GAIN;
@@ -271,7 +267,6 @@ namespace Wpf.CartesianChart.ConstantChanges
 
         private async void BtnSetZeroRaw_Click(object sender, RoutedEventArgs e)
         {
-            MessageBoxButton button = MessageBoxButton.OK;
             // The starting offset comes from the sensor, but the target comes from the ZeroRaw
             // text box. Enter the target there before pressing Set.
             int offsetTemp = GetOffset();
@@ -340,7 +335,6 @@ namespace Wpf.CartesianChart.ConstantChanges
 
 
             byte[] msg = new byte[I2C_RAWDATA_SETTING_MSG_LEN];
-            MessageBoxButton button = MessageBoxButton.OK;
 
 
             sensor.Command = Commands.CMD_PRIMARY_RAW_READ;
@@ -465,7 +459,6 @@ namespace Wpf.CartesianChart.ConstantChanges
 
         private void BtnSetFilter_Click(object sender, RoutedEventArgs e)
         {
-            MessageBoxButton button = MessageBoxButton.OK;
 
             byte[] msg = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
             decimal FILTERED = -1;
@@ -528,7 +521,6 @@ namespace Wpf.CartesianChart.ConstantChanges
         private void btnGetFilter_Click(object sender, RoutedEventArgs e)
         {
             byte[] msg = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
-            MessageBoxButton button = MessageBoxButton.OK;
 
 
             sensor.Command = Commands.READ_EMA_NBR;

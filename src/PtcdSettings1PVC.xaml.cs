@@ -98,7 +98,6 @@ namespace Wpf.CartesianChart.ConstantChanges
 			decimal OffsetSet = 0;
 			byte OffsetSetLowByte = 0;
 			byte OffsetSetHighByte = 0;
-			MessageBoxButton button = MessageBoxButton.OK;
 
 
             if (txtOffset.Text != "")
@@ -144,7 +143,6 @@ namespace Wpf.CartesianChart.ConstantChanges
             int Gainval = 0;
             byte GainLowByte= 0;
             byte GainHighByte= 0;
-            MessageBoxButton button = MessageBoxButton.OK;
 
             if (!decimal.TryParse(txtGain.Text, NumberStyles.Number, new CultureInfo("en-US"), out GainSet) || Math.Abs(GainSet) > int.MaxValue)
             {
@@ -171,7 +169,6 @@ namespace Wpf.CartesianChart.ConstantChanges
             byte[] elements = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
 
 
-            MessageBoxButton button = MessageBoxButton.OK;
             sensor.Command = CMD_SETTINGS_GET_OFFSET;
             elements[0] = sensor.Command;
             maf.Write(sensor.Address, elements, I2C_CMD_MSG_LEN);
@@ -198,7 +195,6 @@ namespace Wpf.CartesianChart.ConstantChanges
             byte[] elements = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
 
 
-            MessageBoxButton button = MessageBoxButton.OK;
             sensor.Command = CMD_SETTINGS_GET_GAIN;
             elements[0] = sensor.Command;
             maf.Write(sensor.Address, elements, I2C_CMD_MSG_LEN);
@@ -223,7 +219,6 @@ namespace Wpf.CartesianChart.ConstantChanges
 
         private async void BtnSetZeroRaw_Click(object sender, RoutedEventArgs e)
         {
-            MessageBoxButton button = MessageBoxButton.OK;
             int offset;
             offset = GetOffset();
             int ZeroRaw = GetZeroRaw();
@@ -293,7 +288,6 @@ namespace Wpf.CartesianChart.ConstantChanges
             byte[] elements = new byte[I2C_RAWDATA_SETTING_MSG_LEN];
 
 
-            MessageBoxButton button = MessageBoxButton.OK;
             sensor.Command = Commands.CMD_PRIMARY_RAW_READ;
             elements[0] = sensor.Command;
             maf.Write(sensor.Address, elements, I2C_CMD_MSG_LEN);
@@ -389,7 +383,6 @@ namespace Wpf.CartesianChart.ConstantChanges
 
         private void BtnSetFilter_Click(object sender, RoutedEventArgs e)
         {
-            MessageBoxButton button = MessageBoxButton.OK;
 
             byte[] elements = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
             decimal FilterSet = -1;
@@ -438,7 +431,6 @@ namespace Wpf.CartesianChart.ConstantChanges
             byte[] elements = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
 
 
-            MessageBoxButton button = MessageBoxButton.OK;
             sensor.Command = Commands.READ_EMA_NBR;
             elements[0] = sensor.Command;
             maf.Write(sensor.Address, elements, I2C_CMD_MSG_LEN);

@@ -114,7 +114,6 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             byte offsetHigh = 0x00;
             byte offsetLow = 0x00;
-            MessageBoxButton button = MessageBoxButton.OK;
 
 
 
@@ -176,7 +175,6 @@ namespace Wpf.CartesianChart.ConstantChanges
             int gainTemp = 0;
             byte gainLow = 0x00;
             byte gainHigh = 0x00;
-            MessageBoxButton button = MessageBoxButton.OK;
 
 
             // A blank gain box, or text that is not a number, is refused before anything is
@@ -215,7 +213,6 @@ namespace Wpf.CartesianChart.ConstantChanges
         private void btnGetOffset_Click(object sender, RoutedEventArgs e)
         {
             byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
-            MessageBoxButton button = MessageBoxButton.OK;
 
             sensor.Command = CMD_SETTINGS_GET_OFFSET;
             buf[I2C_CMD_MSG_IDX] = sensor.Command;
@@ -249,7 +246,6 @@ namespace Wpf.CartesianChart.ConstantChanges
         private void btnGetGain_Click(object sender, RoutedEventArgs e)
         {
             byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
-            MessageBoxButton button = MessageBoxButton.OK;
 
             sensor.Command = CMD_SETTINGS_GET_GAIN;
             buf[I2C_CMD_MSG_IDX] = sensor.Command;
@@ -288,7 +284,6 @@ namespace Wpf.CartesianChart.ConstantChanges
         private async void BtnSetZeroRaw_Click(object sender, RoutedEventArgs e)
         {
 
-            MessageBoxButton button = MessageBoxButton.OK;
             int OffsetTemp;
             int ZeroRawTemp;
             int ZeroRaw_max;
@@ -358,7 +353,6 @@ namespace Wpf.CartesianChart.ConstantChanges
         {
 
             byte[] buf = new byte[I2C_RAWDATA_SETTING_MSG_LEN];
-            MessageBoxButton button = MessageBoxButton.OK;
 
             sensor.Command = Commands.CMD_PRIMARY_RAW_READ;
             buf[I2C_CMD_MSG_IDX] = sensor.Command;
@@ -489,7 +483,6 @@ namespace Wpf.CartesianChart.ConstantChanges
         private void BtnSetFilter_Click(object sender, RoutedEventArgs e)
         {
 
-            MessageBoxButton button = MessageBoxButton.OK;
             byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
             decimal Filter;
             Filter = -1;
@@ -547,7 +540,6 @@ namespace Wpf.CartesianChart.ConstantChanges
         private void btnGetFilter_Click(object sender, RoutedEventArgs e)
         {
             byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
-            MessageBoxButton button = MessageBoxButton.OK;
 
             sensor.Command = Commands.READ_EMA_NBR;
             buf[I2C_CMD_MSG_IDX] = sensor.Command;

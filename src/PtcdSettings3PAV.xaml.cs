@@ -100,7 +100,6 @@ namespace Wpf.CartesianChart.ConstantChanges
             decimal offset;
             byte offsetDataHigh = 0;
             byte offsetDataLow = 0;
-            MessageBoxButton button = MessageBoxButton.OK;
             offset = 0;
             if (txtOffset.Text != "")
             {
@@ -147,7 +146,6 @@ namespace Wpf.CartesianChart.ConstantChanges
             int PGAVal;
             byte PGA2ndByteVal;
             byte PGA1stByteVal;
-            MessageBoxButton button = MessageBoxButton.OK;
             if (!decimal.TryParse(txtGain.Text, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out PGA) || Math.Abs(PGA) > int.MaxValue)
             {
                 MessageBox.Show("Please enter a number", "Message");
@@ -172,7 +170,6 @@ namespace Wpf.CartesianChart.ConstantChanges
         private void btnGetOffset_Click(object sender, RoutedEventArgs e)
         {
             byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
-            MessageBoxButton button = MessageBoxButton.OK;
             sensor.Command = CMD_SETTINGS_GET_OFFSET;
             buf[0] = sensor.Command;
             maf.Write(sensor.Address, buf, I2C_CMD_MSG_LEN);
@@ -202,7 +199,6 @@ namespace Wpf.CartesianChart.ConstantChanges
         private void btnGetGain_Click(object sender, RoutedEventArgs e)
         {
             byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
-            MessageBoxButton button = MessageBoxButton.OK;
             sensor.Command = CMD_SETTINGS_GET_GAIN;
             buf[0] = sensor.Command;
             maf.Write(sensor.Address, buf, I2C_CMD_MSG_LEN);
@@ -228,7 +224,6 @@ namespace Wpf.CartesianChart.ConstantChanges
 
         private async void BtnSetZeroRaw_Click(object sender, RoutedEventArgs e)
         {
-            MessageBoxButton button = MessageBoxButton.OK;
             
             
             int OffsetTemp =GetOffset();
@@ -298,7 +293,6 @@ namespace Wpf.CartesianChart.ConstantChanges
         private void btnGetZeroRaw_Click(object sender, RoutedEventArgs e)
         {
             byte[] buf = new byte[I2C_RAWDATA_SETTING_MSG_LEN];
-            MessageBoxButton button = MessageBoxButton.OK;
             sensor.Command = Commands.CMD_PRIMARY_RAW_READ;
             buf[0] = sensor.Command;
             maf.Write(sensor.Address, buf, I2C_CMD_MSG_LEN);
@@ -396,7 +390,6 @@ namespace Wpf.CartesianChart.ConstantChanges
 
         private void BtnSetFilter_Click(object sender, RoutedEventArgs e)
         {
-            MessageBoxButton button = MessageBoxButton.OK;
             byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
             // -1 marks an empty box, so it falls outside 0 to 7 and shows the code list.
             decimal FILTERED = -1;
@@ -444,7 +437,6 @@ namespace Wpf.CartesianChart.ConstantChanges
         private void btnGetFilter_Click(object sender, RoutedEventArgs e)
         {
             byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
-            MessageBoxButton button = MessageBoxButton.OK;
             sensor.Command = Commands.READ_EMA_NBR;
             buf[0] = sensor.Command;
             maf.Write(sensor.Address, buf, I2C_CMD_MSG_LEN);

@@ -103,7 +103,6 @@ namespace Wpf.CartesianChart.ConstantChanges
             decimal Offset = 0;
             byte High = 0;
             byte Low = 0;
-            MessageBoxButton button = MessageBoxButton.OK;
             if (txtOffset.Text != "")
             {
                 if (!decimal.TryParse(txtOffset.Text, NumberStyles.Number, new CultureInfo("en-US"), out Offset) || Math.Abs(Offset) > int.MaxValue)
@@ -150,7 +149,6 @@ namespace Wpf.CartesianChart.ConstantChanges
             int GainTemp = 0;
             byte High = 0;
             byte Low = 0;
-            MessageBoxButton button = MessageBoxButton.OK;
             if (!decimal.TryParse(txtGain.Text, NumberStyles.Number, new CultureInfo("en-US"), out Gain) || Math.Abs(Gain) > int.MaxValue)
             {
                 MessageBox.Show("Please enter a number", "Message");
@@ -173,7 +171,6 @@ namespace Wpf.CartesianChart.ConstantChanges
         private void btnGetOffset_Click(object sender, RoutedEventArgs e)
         {
             byte[] data = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
-            MessageBoxButton button = MessageBoxButton.OK;
             sensor.Command = CMD_SETTINGS_GET_OFFSET;
             data[0] = sensor.Command;
             maf.Write(sensor.Address, data, I2C_CMD_MSG_LEN);
@@ -197,7 +194,6 @@ namespace Wpf.CartesianChart.ConstantChanges
         private void btnGetGain_Click(object sender, RoutedEventArgs e)
         {
             byte[] data = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
-            MessageBoxButton button = MessageBoxButton.OK;
             sensor.Command = CMD_SETTINGS_GET_GAIN;
             data[0] = sensor.Command; //value for GT_GAIN
             maf.Write(sensor.Address, data, I2C_CMD_MSG_LEN);
@@ -219,7 +215,6 @@ namespace Wpf.CartesianChart.ConstantChanges
 
         private async void BtnSetZeroRaw_Click(object sender, RoutedEventArgs e)
         {
-            MessageBoxButton button = MessageBoxButton.OK;
             int OffsetTemp = GetOffset();
             // The target comes from what the user typed into the ZeroRaw box, not from the sensor.
             // An empty box gives 0.
@@ -290,7 +285,6 @@ namespace Wpf.CartesianChart.ConstantChanges
         private void btnGetZeroRaw_Click(object sender, RoutedEventArgs e)
         {
             byte[] data = new byte[I2C_RAWDATA_SETTING_MSG_LEN];
-            MessageBoxButton button = MessageBoxButton.OK;
             sensor.Command = Commands.CMD_PRIMARY_RAW_READ; //Read ZeroRaw
             data[0] = sensor.Command; 
             maf.Write(sensor.Address, data, I2C_CMD_MSG_LEN);
@@ -373,7 +367,6 @@ namespace Wpf.CartesianChart.ConstantChanges
 
         private void BtnSetFilter_Click(object sender, RoutedEventArgs e)
         {
-            MessageBoxButton button = MessageBoxButton.OK;
             byte[] data = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
             decimal FILTER = -1;
             int FilterTemp = 0;
@@ -431,7 +424,6 @@ namespace Wpf.CartesianChart.ConstantChanges
         private void btnGetFilter_Click(object sender, RoutedEventArgs e)
         {
             byte[] data = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
-            MessageBoxButton button = MessageBoxButton.OK;
             sensor.Command = Commands.READ_EMA_NBR;
             data[0] = sensor.Command;
             maf.Write(sensor.Address, data, I2C_CMD_MSG_LEN);

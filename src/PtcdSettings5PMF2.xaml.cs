@@ -127,7 +127,6 @@ namespace Wpf.CartesianChart.ConstantChanges
             byte offsetHigh = 0x00;
             byte offsetLow = 0x00;
 
-            MessageBoxButton dialogbutton = MessageBoxButton.OK;
 
             // An empty box sends offset 0.
             if (txtOffset.Text != "")
@@ -185,7 +184,6 @@ namespace Wpf.CartesianChart.ConstantChanges
             byte hb = 0x00;
             byte lb = 0x00;
 
-            MessageBoxButton dialogbutton = MessageBoxButton.OK;
 
 
             // An empty box, or text that is not a number, is refused before settings mode.
@@ -220,7 +218,6 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
 
-            MessageBoxButton dialogbutton = MessageBoxButton.OK;
 
             // set get offset command
             sensor.Command = CMD_SETTINGS_GET_OFFSET;
@@ -258,7 +255,6 @@ namespace Wpf.CartesianChart.ConstantChanges
 
             byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
 
-            MessageBoxButton dialogbutton = MessageBoxButton.OK;
 
             // set get gain command
             sensor.Command = CMD_SETTINGS_GET_GAIN;
@@ -293,7 +289,6 @@ namespace Wpf.CartesianChart.ConstantChanges
         private async void BtnSetZeroRaw_Click(object sender, RoutedEventArgs e)
         {
 
-            MessageBoxButton dialogbutton = MessageBoxButton.OK;
             // The offset is read from the sensor here, not from the text box, so each adjustment
             // steps from the stored value.
             int tmpOffset = GetOffset();
@@ -360,7 +355,6 @@ namespace Wpf.CartesianChart.ConstantChanges
         {
             byte[] buf = new byte[I2C_RAWDATA_SETTING_MSG_LEN];
 
-            MessageBoxButton dialogbutton = MessageBoxButton.OK;
 
             // set get raw data command
             sensor.Command = Commands.CMD_PRIMARY_RAW_READ;
@@ -473,7 +467,6 @@ namespace Wpf.CartesianChart.ConstantChanges
         }
         private void BtnSetFilter_Click(object sender, RoutedEventArgs e)
         {
-            MessageBoxButton dialogbutton = MessageBoxButton.OK;
             byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
             decimal filter = -1;
             int filterTemp;
@@ -523,7 +516,6 @@ namespace Wpf.CartesianChart.ConstantChanges
         {
             byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
 
-            MessageBoxButton dialogbutton = MessageBoxButton.OK;
 
             // set get filter command
             sensor.Command = Commands.READ_EMA_NBR;

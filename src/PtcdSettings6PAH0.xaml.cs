@@ -112,7 +112,6 @@ namespace Wpf.CartesianChart.ConstantChanges
             decimal dacVoltage = new decimal(0.0);
             byte hibyte = 0;
             byte lowbyte = 0;
-            MessageBoxButton msgBtn = MessageBoxButton.OK;
 
             if (txtOffset.Text != "")
             {
@@ -161,7 +160,6 @@ namespace Wpf.CartesianChart.ConstantChanges
             int GainTemp = 0;
             byte hibyte = 0;
             byte lowbyte = 0;
-            MessageBoxButton msgBtn = MessageBoxButton.OK;
 
             if (!decimal.TryParse(txtGain.Text, NumberStyles.Number, new CultureInfo("en-US"), out Gain) || Math.Abs(Gain) > int.MaxValue)
             {
@@ -188,7 +186,6 @@ namespace Wpf.CartesianChart.ConstantChanges
         private void btnGetOffset_Click(object sender, RoutedEventArgs e)
         {
             Byte[] Datas = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
-            MessageBoxButton msgBtn = MessageBoxButton.OK;
 
             sensor.Command = CMD_SETTINGS_GET_OFFSET;
             Datas[I2C_CMD_MSG_IDX] = sensor.Command;
@@ -215,7 +212,6 @@ namespace Wpf.CartesianChart.ConstantChanges
         private void btnGetGain_Click(object sender, RoutedEventArgs e)
         {
             Byte[] Datas = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
-            MessageBoxButton msgBtn = MessageBoxButton.OK;
 
             sensor.Command = CMD_SETTINGS_GET_GAIN;
             Datas[I2C_CMD_MSG_IDX] = sensor.Command;
@@ -238,7 +234,6 @@ namespace Wpf.CartesianChart.ConstantChanges
 
         private async void BtnSetZeroRaw_Click(object sender, RoutedEventArgs e)
         {
-            MessageBoxButton msgBtn = MessageBoxButton.OK;
 
             int Offset = GetOffset();
             int ZeroRaw = GetZeroRaw();
@@ -303,7 +298,6 @@ namespace Wpf.CartesianChart.ConstantChanges
         private void btnGetZeroRaw_Click(object sender, RoutedEventArgs e)
         {
             Byte[] Datas = new byte[I2C_RAWDATA_SETTING_MSG_LEN];
-            MessageBoxButton msgBtn = MessageBoxButton.OK;
             sensor.Command = CMD_RAWDATA_READ;
             Datas[I2C_CMD_MSG_IDX] = sensor.Command;
             maf.Write(sensor.Address, Datas, I2C_CMD_MSG_LEN);
@@ -392,7 +386,6 @@ namespace Wpf.CartesianChart.ConstantChanges
 
         private void BtnSetFilter_Click(object sender, RoutedEventArgs e)
         {
-            MessageBoxButton msgBtn = MessageBoxButton.OK;
             byte[] FilterMsg = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
             decimal Filter = -1;
             int FilterTemp = 0;
@@ -441,7 +434,6 @@ namespace Wpf.CartesianChart.ConstantChanges
         private void btnGetFilter_Click(object sender, RoutedEventArgs e)
         {
             Byte[] Datas = new byte[I2C_VOLTAGE_SETTING_MSG_LEN];
-            MessageBoxButton msgBtn = MessageBoxButton.OK;
 
             sensor.Command = CMD_FILTER_READ;
             Datas[I2C_CMD_MSG_IDX] = sensor.Command;

@@ -154,7 +154,6 @@ namespace Wpf.CartesianChart.ConstantChanges
             decimal OffsetTemp = default(Decimal);      // Local variable
             byte ByteH = 0x00;                          // Local value, A high
             byte ByteL = 0x00;                          // Local value, A low
-            MessageBoxButton btnsettings = System.Windows.MessageBoxButton.OK;
 
          
                 //Check the shortcut: prevent null input writing wrong values
@@ -211,7 +210,6 @@ namespace Wpf.CartesianChart.ConstantChanges
             decimal gain =-1;
             byte ByteH = 0x00;                          // Local value, A high
             byte ByteL = 0x00;                          // Local value, A low
-            MessageBoxButton btnsettings = System.Windows.MessageBoxButton.OK;
 
             //Check the shortcut: prevent null input writing wrong values
             if (!decimal.TryParse(txtGain.Text, NumberStyles.Number, new CultureInfo("en-US"), out gain) || Math.Abs(gain) > int.MaxValue)
@@ -246,7 +244,6 @@ namespace Wpf.CartesianChart.ConstantChanges
         private void btnGetOffset_Click(object sender, RoutedEventArgs e)
         {
             byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN]; // Local data transmission array (send)
-            MessageBoxButton btnsettings = System.Windows.MessageBoxButton.OK;
 
             sensor.Command = CMD_SETTINGS_GET_OFFSET;
             buf[0] = sensor.Command;
@@ -279,7 +276,6 @@ namespace Wpf.CartesianChart.ConstantChanges
         private void btnGetGain_Click(object sender, RoutedEventArgs e)
         {
             byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN]; // Local data transmission array (send)
-            MessageBoxButton btnsettings = System.Windows.MessageBoxButton.OK;
 
             sensor.Command = CMD_SETTINGS_GET_GAIN;
             buf[0] = sensor.Command;
@@ -311,7 +307,6 @@ namespace Wpf.CartesianChart.ConstantChanges
         /// <param name="e"></param>
         private async void BtnSetZeroRaw_Click(object sender, RoutedEventArgs e)
         {
-            MessageBoxButton btnsettings = System.Windows.MessageBoxButton.OK;
             // The starting offset is read from the sensor; a reply whose checksum fails gives -1
             // and the search does not start.
             int Offset = GetOffset();
@@ -387,7 +382,6 @@ namespace Wpf.CartesianChart.ConstantChanges
         {
 
             byte[] buf = new byte[I2C_RAWDATA_SETTING_MSG_LEN]; // Local data transmission array (send)
-            MessageBoxButton btnsettings = System.Windows.MessageBoxButton.OK;
 
             sensor.Command = Commands.CMD_PRIMARY_RAW_READ;
             buf[0] = sensor.Command;
@@ -491,7 +485,6 @@ namespace Wpf.CartesianChart.ConstantChanges
         //Filter setting
         private void BtnSetFilter_Click(object sender, RoutedEventArgs e)
         {
-            MessageBoxButton btnsettings = System.Windows.MessageBoxButton.OK;
             byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN]; // Local data transmission array (send)
             decimal Filter = -1;
             int FILTER = 0;
@@ -551,7 +544,6 @@ namespace Wpf.CartesianChart.ConstantChanges
         {
 
             byte[] buf = new byte[I2C_VOLTAGE_SETTING_MSG_LEN]; // Local data transmission array (send)
-            MessageBoxButton btnsettings = System.Windows.MessageBoxButton.OK;
 
             sensor.Command = Commands.READ_EMA_NBR;
 
